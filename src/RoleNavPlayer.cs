@@ -1,0 +1,18 @@
+using UnityEngine;
+
+/// <summary>
+/// Player navigation role; the Unity callbacks are empty, so all behaviour comes from RoleNavBase.
+/// </summary>
+public class RoleNavPlayer : RoleNavBase
+{
+    //------------------------------------------------------------------------
+    // Calling by Unity Engine
+    //------------------------------------------------------------------------
+    private void Start()
+    {
+    }
+
+    private void Update()
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty base type for bullet components such as WeaponBulletBulletTime.
+/// </summary>
+public class WeaponBulletBase : MonoBehaviour 
+{
+}
