@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using Kernel.Data;
-using Kernel;
 
 /// <summary>
 /// Coin purchase dialog with two buy buttons and a close button. It only forwards clicks, passing

@@ -350,7 +350,7 @@ public class CloudUtil
         for (int index = 0; index < rewardDatas.Count; index++)
         {
             RedeemData data = rewardDatas[index];
-            DataCenter.instance.AddGoods((GoodTypes)data.RewardType, data.Amount, GoodsReasons.RedeemReward);
+            DataCenter.instance.AddGoods(data.RewardType, data.Amount, GoodsReasons.RedeemReward);
         }
         return rewardDatas.Count > 0;
     }

@@ -2,9 +2,6 @@
  * 伤害结算信息（算出来的伤害）
  **/
 using UnityEngine;
-using Mogo.Util;
-using Mogo.GameData;
-using DynamicPolys;
 
 /// <summary>
 /// 伤害结算信息（算出来的伤害）

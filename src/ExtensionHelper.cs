@@ -1,19 +1,19 @@
 using UnityEngine;
 
-public class ExtensionHelper
+public static class ExtensionHelper
 {
 
     /// <summary>
     /// Also treats the literal strings "null" and "0" as empty.
     /// </summary>
-    public static bool IsEmptyString(string inStr)
+    public static bool IsEmptyString(this string inStr)
     {
         if (string.IsNullOrEmpty(inStr) || inStr == "null" || inStr == "0")
             return true;
         return false;
     }
 
-    public static void AddChildToTarget(Transform target, Transform child, bool reset = true)
+    public static void AddChildToTarget(this Transform target, Transform child, bool reset = true)
     {
         // Assigning parent keeps the world pose. With reset the child is moved to the parent's
         // origin with unit scale and no rotation.
@@ -26,7 +26,7 @@ public class ExtensionHelper
         }
     }
 
-    public static Vector3 ConvertWorldPosToNGUI(Camera gameCamera, Camera uiCamera, Vector3 worldPos)
+    public static Vector3 ConvertWorldPosToNGUI(this Camera gameCamera, Camera uiCamera, Vector3 worldPos)
     {
         Vector3 screenPos = gameCamera.WorldToScreenPoint(worldPos);
         // Depth is dropped so the UI camera maps the point onto its own plane.
@@ -34,12 +34,12 @@ public class ExtensionHelper
         return uiCamera.ScreenToWorldPoint(screenPos);
     }
 
-	public static TriggerTimer AddDeadTimer(GameObject go, float deadTime)
+	public static TriggerTimer AddDeadTimer(this GameObject go, float deadTime)
     {
 		return AddDeadTimer(null, go, deadTime);
     }
 
-    public static TriggerTimer AddDeadTimer(GameObject prefab, GameObject go, float deadTime)
+    public static TriggerTimer AddDeadTimer(this GameObject prefab, GameObject go, float deadTime)
     {
         // Reuses an existing TriggerTimer, so these helpers keep at most one per object.
         TriggerTimer delayDead = go.GetComponent<TriggerTimer>();
@@ -52,7 +52,7 @@ public class ExtensionHelper
         return delayDead;
     }
 
-    public static TriggerTimer AddTimer(GameObject go, float deadTime)
+    public static TriggerTimer AddTimer(this GameObject go, float deadTime)
     {
         TriggerTimer timer = go.GetComponent<TriggerTimer>();
         if (timer == null)
@@ -65,7 +65,7 @@ public class ExtensionHelper
         return timer;
     }
 
-    public static string FormatSecondsHMS(int leftSec)
+    public static string FormatSecondsHMS(this int leftSec)
     {
         // Hours are not wrapped, for example 3725 gives "01:02:05".
         int hour = leftSec / 3600;
@@ -80,7 +80,7 @@ public class ExtensionHelper
 	/// </summary>
 	/// <returns>The seconds M.</returns>
 	/// <param name="leftSec">Left sec.</param>
-	public static string FormatSecondsMS(int leftSec)
+	public static string FormatSecondsMS(this int leftSec)
 	{
 		// Whole hours are dropped, for example 3725 gives "02:05".
 		int subHour = leftSec % 3600;

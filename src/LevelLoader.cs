@@ -1,4 +1,3 @@
-using DigitalRubyShared;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;

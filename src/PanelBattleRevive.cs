@@ -227,7 +227,7 @@ public class PanelBattleRevive : MonoBehaviour
         }
         payChecker.ResetPayID();
 
-        if (state != PayStates.PaySucc)
+        if (state != PayStates.Succ)
         {
             PayCancel();
             return;

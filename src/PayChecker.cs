@@ -20,7 +20,7 @@ public class PayChecker
 	{
 		bool succ = false;
 		if(MatchPayID(payID)){
-			if(state == PayStates.Succeeded){
+			if(state == PayStates.Succ){
 				succ = true;
 			}
 			ResetPayID();

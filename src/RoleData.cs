@@ -1,5 +1,4 @@
 using System;
-using DG.Tweening.Core.Easing;
 using UnityEngine;
 using SimpleJSON;
 using DG.Tweening;

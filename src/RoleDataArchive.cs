@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 using SimpleJSON;
-using ProtoBuf;
-using NetPacket;
 
 ///战斗角色数据
 [System.Serializable]

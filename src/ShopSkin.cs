@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-using Kernel.Data;
-using Kernel;
 
 
 /// <summary>

@@ -75,7 +75,7 @@ public class SkillMerc : MonoBehaviour {
     //一直检查触发一直不用冷却的技能
     private void CheckPassiveFireForever()
     {
-        if (SkillData.Type != SkillTypes.Change) {
+        if (SkillData.Type != MercSkillData.SkillAttackType.Passive) {
             return;
         }
         if (MatchCond()) {
@@ -103,7 +103,7 @@ public class SkillMerc : MonoBehaviour {
     //检查触发被动技能
     private void CheckPassiveFire()
     {
-        if (SkillData.Type != SkillTypes.Change) {
+        if (SkillData.Type != MercSkillData.SkillAttackType.Passive) {
             return;
         }
         if (!IsCoolDown || !IsExecuteDone) {

@@ -1,4 +1,3 @@
-using cn;
 using ch.sycoforge.Decal;
 using UnityEngine;
 

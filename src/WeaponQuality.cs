@@ -1,4 +1,3 @@
-using cn;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using cn;
 
 public class WidgetAtkStatistic : WidgetBase {
     /// <summary>

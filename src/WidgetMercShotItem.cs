@@ -1,4 +1,3 @@
-using cn;
 using UnityEngine;
 using DG.Tweening;
 

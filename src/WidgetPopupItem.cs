@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using cn;
 
 /// <summary>
 /// A popup that hides itself after a timed show and then reports back through OnItemShowDone.

@@ -1,0 +1,35 @@
+/// <summary>
+/// 海报组ID / Poster set: the place in the game where a set of posters may pop up.
+/// </summary>
+public enum SmartPosterSetIDs
+{
+    S1_Main_GameStart,
+    S2_Main_BattleBack,
+    S3_Shop_Enter,
+    S4_Warehouse_Enter,
+    S5_Team_Enter,
+    S6_BuyDiamond_Enter_Coin,
+    S6_BuyDiamond_Enter_Diamond,
+    S7_FlipCard_Enter,
+    S8_LevelSelect_Enter,
+    S10_Battle_NoProp,
+    S11_Uncharted_Enter,
+    S12_Dungeon_Enter,
+    S13_GameOver_Lose,
+    S14_GameReady_PowerLack,
+    S20_LevelSelect_Mystical,
+    S21_No_Coin,
+    S22_No_Diamond,
+    S50_PayID3_Diamod2580,
+    S51_PayID4_Diamod4350,
+    S52_PayID6_Coin288888,
+    S53_PayID7_MonthCard,
+    S54_PayID10_Newbie,
+    S55_PayID11_Super,
+    S56_PayID12_Supply,
+    S57_PayID13_SWeapon,
+    S58_PayID14_SMerc,
+    S59_PayID16_PT,
+    S60_PayID17_Deluxe,
+    S61_PayID18_Senior,
+}
