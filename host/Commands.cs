@@ -41,6 +41,10 @@ public static class Commands
                 {
                     output.Add(PathOf(label.transform) + ": " + label.text);
                 }
+                foreach (var listener in Object.FindObjectsOfType<UIEventListener>().Where(l => l.onClick != null))
+                {
+                    output.Add("button " + PathOf(listener.transform));
+                }
                 return output;
             case "key":
                 if (arg == "escape")

@@ -1,4 +1,7 @@
 // The start's scene builders: what Unity's scene files would hold as root objects, built in code.
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -9,6 +12,16 @@ public static class Scenes
     /// <summary>Registers the entry scene and, for every other name (LevelData.ChapterPrefab), the battle scene.</summary>
     public static void Register()
     {
+        // How many entries the scenes' and prefabs' lists of objects hold.
+        Engine.ListCounts["PanelShop.goShopCategoryBtns"] = 6;
+        Engine.ListCounts["ShopWeapon.goWeaponCategoryBtns"] = 5;
+        Engine.ListCounts["WareHouseWeapon.goCategoryBtns"] = 5;
+        Engine.ListCounts["CharEquipsPanel.equipsBtns"] = 5;
+        Engine.ListCounts["EquipUpDialog.categoryBtns"] = 5;
+        Engine.ListCounts["PanelLevelSelect.goChapters"] = 2;
+        Engine.ListCounts["OpenStoryDialog.goStoryItems"] = 3;
+        Engine.ListCounts["PanelDailogue.goDailogues"] = 2;
+        Engine.ListCounts["PanelCharInfo.roleSelectBtns"] = 5;
         SceneManager.RegisterScene(Entry, BuildEntry);
         SceneManager.RegisterDefaultScene(BuildBattle);
     }
@@ -18,12 +31,68 @@ public static class Scenes
     {
         var go = new GameObject(name);
         go.SetActive(false);
+        if (name == "UI Root")
+        {
+            // NGUI's root: on the UI layer, with the UI camera that dialogs are parented under.
+            go.layer = LayerMask.NameToLayer("UI");
+            var uiCamera = new GameObject("Camera");
+            uiCamera.layer = go.layer;
+            uiCamera.AddComponent<Camera>();
+            uiCamera.transform.parent = go.transform;
+        }
         foreach (var type in components)
         {
             go.AddComponent(type);
         }
         go.SetActive(true);
+        Layout(go);
         return go;
+    }
+
+    /// <summary>
+    /// As the scene holds them: a panel's widgets (the placeholders "PanelX.field") sit under the panel's
+    /// root (the controller's goPanelX, or the panel's own goDialogPanel/goPanel...), and panel roots and
+    /// dialogs are hidden until the code shows them.
+    /// </summary>
+    static void Layout(GameObject root)
+    {
+        var controller = root.GetComponents<MonoBehaviour>().FirstOrDefault(c => c is EntryUIController || c is BattleUIController);
+        if (controller == null)
+        {
+            return;
+        }
+        var panelsRoot = Field(controller, "goPanelRoot");
+        foreach (var panel in root.GetComponents<MonoBehaviour>())
+        {
+            var name = panel.GetType().Name;
+            var panelRoot = Field(controller, "go" + name) ?? Field(panel, "goDialogPanel")
+                ?? panel.GetType().GetFields().Where(f => f.Name.StartsWith("goPanel")).Select(f => f.GetValue(panel) as GameObject).FirstOrDefault();
+            foreach (Transform child in root.transform.Cast<Transform>().ToList())
+            {
+                if (panelRoot != null && child.name.StartsWith(name + ".") && child != panelRoot.transform)
+                {
+                    child.parent = panelRoot.transform;
+                }
+                else if (panelsRoot != null && panel == controller && child.name.StartsWith(name + ".goPanel") && child != panelsRoot.transform)
+                {
+                    child.parent = panelsRoot.transform;
+                    child.gameObject.SetActive(false);
+                }
+            }
+            if (panelRoot != null && panel != controller)
+            {
+                panelRoot.SetActive(false);
+            }
+        }
+        foreach (var dialog in root.GetComponentsInChildren<MonoBehaviour>(true).Where(c => c.GetType().Name.EndsWith("Dialog")))
+        {
+            dialog.gameObject.SetActive(false);
+        }
+    }
+
+    static GameObject Field(object owner, string name)
+    {
+        return owner.GetType().GetField(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase)?.GetValue(owner) as GameObject;
     }
 
     static void BuildEntry()
@@ -39,9 +108,15 @@ public static class Scenes
             global.AddComponent<GlobalHttpUtil>();
             global.AddComponent<GlobalPosterUtils>();
             global.AddComponent<AnalyseUtil>();
+            // The quality colours set in the scene: white, green, blue, purple, orange.
+            var quality = global.AddComponent<WeaponQuality>();
+            var colours = new List<Color> { Color.white, Color.green, Color.blue, new Color(0.6f, 0.2f, 0.8f), new Color(1f, 0.5f, 0f) };
+            quality.itemGunNameColors = colours;
+            quality.itemBannerColors = colours;
+            quality.itemBgColors = colours;
             global.SetActive(true);
         }
-        Root("DataLoader", typeof(DataLoader));
+        Root("DataLoader", typeof(DataLoader)).GetComponent<DataLoader>().exitDialog.gameObject.SetActive(false);
         Root("UI Root",
             typeof(PanelOpenStory), typeof(PanelLogin), typeof(PanelMain), typeof(PanelStatus), typeof(PanelLoading),
             typeof(PanelLottery), typeof(PanelVip), typeof(PanelCharInfo), typeof(PanelMercSelect), typeof(PanelMercUp),

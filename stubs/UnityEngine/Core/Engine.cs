@@ -357,8 +357,16 @@ namespace UnityEngine
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (f.IsNotSerialized || f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true))) continue;
-                    if (f.IsDefined(typeof(HideInInspector), true) || f.GetValue(c) != null) continue;
+                    if (f.IsDefined(typeof(HideInInspector), true)) continue;
                     Type ft = f.FieldType;
+                    int count;
+                    if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && ListCounts.TryGetValue(c.GetType().Name + "." + f.Name, out count))
+                    {
+                        System.Collections.IList list = (System.Collections.IList)(f.GetValue(c) ?? Activator.CreateInstance(ft));
+                        for (int i = list.Count; i < count; i++) list.Add(Element(c, f.Name + i, ft.GetGenericArguments()[0]));
+                        f.SetValue(c, list);
+                    }
+                    if (f.GetValue(c) != null) continue;
                     if (ft == typeof(string)) f.SetValue(c, "");
                     else if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
                     else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
@@ -376,6 +384,14 @@ namespace UnityEngine
                 }
             }
             c.wirePending = pending;
+        }
+        /// <summary>The scene's list contents: "ComponentType.field" → how many entries the scene gives that List of objects.</summary>
+        public static readonly Dictionary<string, int> ListCounts = new Dictionary<string, int>();
+        static object Element(Component owner, string name, Type type)
+        {
+            GameObject g = Placeholder(owner, name);
+            if (type == typeof(GameObject)) return g;
+            return type == typeof(Transform) ? (object)g.tr : g.AddComponent(type);
         }
         static GameObject Placeholder(Component owner, string field)
         {

@@ -80,7 +80,7 @@ namespace UnityEngine
             c.go = this;
             comps.Add(c);
             Engine.components.Add(c);
-            if (type.Assembly != typeof(Object).Assembly) { c.wirePending = true; Engine.Wire(c, activeInHierarchy); }
+            if (type.Assembly != typeof(Object).Assembly) { c.wirePending = true; Engine.Wire(c, activeInHierarchy || autoFill); }
             if (activeInHierarchy && c is MonoBehaviour) Engine.Awaken((MonoBehaviour)c);
             return c;
         }
@@ -90,10 +90,13 @@ namespace UnityEngine
             foreach (Component c in comps) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
             return null;
         }
-        // A placeholder answers for what it lacks by adding it.
+        // A placeholder answers for what it lacks as the scene object would: with an ancestor's (a root it
+        // stands for, such as the UI root), else by adding it.
         internal Component OwnOrFill(Type type)
         {
             Component c = Own(type);
+            if (ReferenceEquals(c, null) && autoFill && !ReferenceEquals(tr.par, null))
+                c = tr.par.go.GetComponentInParent(type);
             if (ReferenceEquals(c, null) && autoFill && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
                 c = AddComponent(type);
             return c;
