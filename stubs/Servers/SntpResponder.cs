@@ -13,18 +13,21 @@ namespace Servers
 
         public static void Start()
         {
-            UdpClient udp;
-            try
-            {
-                udp = new UdpClient(new IPEndPoint(IPAddress.Loopback, Port));
-            }
-            catch (SocketException e)
-            {
-                Console.WriteLine("stand-in SNTP: port " + Port + " is taken (" + e.Message + "), using that one");
-                return;
-            }
             new Thread(() =>
             {
+                // While another run holds the port, that one answers; this one takes over when it is free.
+                UdpClient udp = null;
+                while (udp == null)
+                {
+                    try
+                    {
+                        udp = new UdpClient(new IPEndPoint(IPAddress.Loopback, Port));
+                    }
+                    catch (SocketException)
+                    {
+                        Thread.Sleep(200);
+                    }
+                }
                 while (true)
                 {
                     IPEndPoint from = null;

@@ -13,7 +13,8 @@ namespace Servers
 {
     public static class StandInServers
     {
-        public const int HttpPort = 18080;
+        /// <summary>The port of the http_proxy setting when it points at this machine, else 18080.</summary>
+        public static readonly int HttpPort = ProxyPort();
         public static readonly string ExchangeUrl = "http://127.0.0.1:" + HttpPort + "/exchange?code=";
 
         /// <summary>The last user-info JSON (form field "datainfo") that was posted.</summary>
@@ -34,6 +35,13 @@ namespace Servers
                 StartHttp();
                 SntpResponder.Start();
             }
+        }
+
+        private static int ProxyPort()
+        {
+            Uri proxy;
+            string setting = Environment.GetEnvironmentVariable("http_proxy");
+            return setting != null && Uri.TryCreate(setting, UriKind.Absolute, out proxy) && proxy.IsLoopback ? proxy.Port : 18080;
         }
 
         public static string DataFile(string name)

@@ -13,6 +13,15 @@ public static class GameRun
 {
     static readonly List<(FieldInfo field, object value)> initialStatics = Snapshot();
 
+    static GameRun()
+    {
+        // The game's HTTP reaches the stand-in server through the http_proxy setting.
+        if (Environment.GetEnvironmentVariable("http_proxy") == null)
+        {
+            Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:18080");
+        }
+    }
+
     /// <summary>The game's static fields as the program first has them (singletons empty).</summary>
     static List<(FieldInfo, object)> Snapshot()
     {
@@ -44,6 +53,16 @@ public static class GameRun
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", saveFolder);
         Commands.Start();
         return saveFolder;
+    }
+
+    /// <summary>From a new start to the main menu: the opening story plays out, Login, the opening tutorial's hints.</summary>
+    public static void ToMain()
+    {
+        Do("tick 200", "click PanelLogin.loginBtn");
+        for (int i = 0; i < 40 && Commands.Find("PlayTutorial.goPortait") != null; i++)
+        {
+            Do("click PlayTutorial.goPortait", "tick 3");
+        }
     }
 
     /// <summary>Runs host commands, one a line; returns what they printed.</summary>
