@@ -22,6 +22,7 @@ public static class Scenes
         Engine.ListCounts["OpenStoryDialog.goStoryItems"] = 3;
         Engine.ListCounts["PanelDailogue.goDailogues"] = 2;
         Engine.ListCounts["PanelCharInfo.roleSelectBtns"] = 5;
+        foreach (var shopTab in new[] { "ShopHotSell", "ShopPack", "ShopWeapon", "ShopSkin", "ShopMerc", "ShopMagic" }) Engine.ListCounts[shopTab + ".goActiveItems"] = 1;
         SceneManager.RegisterScene(Entry, BuildEntry);
         SceneManager.RegisterDefaultScene(BuildBattle);
     }
@@ -117,7 +118,7 @@ public static class Scenes
             global.SetActive(true);
         }
         Root("DataLoader", typeof(DataLoader)).GetComponent<DataLoader>().exitDialog.gameObject.SetActive(false);
-        Root("UI Root",
+        var ui = Root("UI Root",
             typeof(PanelOpenStory), typeof(PanelLogin), typeof(PanelMain), typeof(PanelStatus), typeof(PanelLoading),
             typeof(PanelLottery), typeof(PanelVip), typeof(PanelCharInfo), typeof(PanelMercSelect), typeof(PanelMercUp),
             typeof(PanelWareHouse), typeof(PanelOption), typeof(PanelContact), typeof(PanelShop), typeof(PanelBuyDiamond),
@@ -125,7 +126,21 @@ public static class Scenes
             typeof(PanelDailogue), typeof(PanelUncharted), typeof(PanelFreeDiamond), typeof(PanelGunStatus),
             typeof(PanelDaily), typeof(PanelRedeem), typeof(PanelDungeonReward), typeof(PanelEntryLevelUp),
             typeof(SoftTutorailUtil), typeof(EntryUIController));
+        ShopAndWarehouse(ui);
         Root("SmartPosterRoot", typeof(SmartPosterRoot));
+    }
+
+    /// <summary>The magic-crystal tab's buy items (one per diamond or coin pay ID); the hand dialog sits at the UI root, so "equip now" shows it from the shop.</summary>
+    static void ShopAndWarehouse(GameObject ui)
+    {
+        var container = ui.GetComponent<PanelShop>().MagicGroup.goGontainerBuyItems;
+        foreach (var payID in new[] { "2001", "2002", "2003", "2004", "2005", "2006" })
+        {
+            var item = new GameObject("BuyDiamondItem" + payID);
+            item.transform.parent = container.transform;
+            item.AddComponent<BuyDiamondItem>().payID = payID;
+        }
+        ui.GetComponent<PanelWareHouse>().WeaponGroup.handDialog.transform.parent = ui.transform;
     }
 
     static void BuildBattle(string name)

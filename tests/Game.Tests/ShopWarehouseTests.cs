@@ -1,0 +1,164 @@
+// Jobs 25-46 (jobs.md §C): shop, warehouse, weapons, equipment and mercenaries, from a new start.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class ShopWarehouseTests
+{
+    static DataCenter DC => DataCenter.instance;
+    static PlayerArchive Archive => DataCenter.instance.PlayerArchive;
+    static EntryUIController UI => Object.FindObjectOfType<EntryUIController>();
+
+    static void ToMain()
+    {
+        GameRun.Start();
+        GameRun.ToMain();
+    }
+
+    static bool Active(string name) => Commands.Find(name)?.activeInHierarchy == true;
+
+    [Fact]
+    public void ShopOpensDefaultTabAndSwitches()
+    {
+        ToMain();
+        GameRun.Do("click PanelMain.shopBtn", "tick 3");
+        Assert.True(UI.goPanelShop.activeSelf);
+        GameRun.Do("click PanelShop.goShopCategoryBtns2", "click PanelShop.goShopCategoryBtns1");
+        Assert.True(Active("ShopPack.goActiveItems0"));
+        Assert.False(Active("ShopWeapon.goActiveItems0"));
+        Assert.False(Active("ShopHotSell.goActiveItems0"));
+    }
+
+    [Fact]
+    public void BuyWeaponForCoinThenEquipNow()
+    {
+        ToMain();
+        int coins = Archive.Coin, count = Archive.WeaponDatas.Count;
+        GameRun.Do("click PanelMain.shopBtn", "click PanelShop.goShopCategoryBtns2", "tick 2", "click 1100301/WeaponGridItem.goBuyBtn");
+        Assert.Equal(coins - 2000, Archive.Coin);
+        Assert.Equal(count + 1, Archive.WeaponDatas.Count);
+        Assert.True(UI.equipDialog.gameObject.activeSelf);
+        var seq = UI.equipDialog.EquipGoodsSeqID;
+        Assert.Equal("1100301", Archive.GetWeaponArchive(seq).WeaponID);
+        GameRun.Do("click EquipConfirmDialog.goEquipNowBtn", "tick 2");
+        var hand = Object.FindObjectOfType<WeaponEquipHandDialog>();
+        Assert.True(hand != null && hand.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void BuyWeaponShortOfDiamondsShowsPosterOrMessage()
+    {
+        ToMain();
+        int diamonds = Archive.Diamond, count = Archive.WeaponDatas.Count;
+        GameRun.Do("click PanelMain.shopBtn", "click PanelShop.goShopCategoryBtns2", "tick 2", "click 2100101/WeaponGridItem.goBuyBtn", "tick 2");
+        Assert.Equal(diamonds, Archive.Diamond);
+        Assert.Equal(count, Archive.WeaponDatas.Count);
+        Assert.False(UI.equipDialog.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void HotSellWeaponAtDiscountWithCountdown()
+    {
+        ToMain();
+        Archive.AddDiamond(1000);
+        int diamonds = Archive.Diamond;
+        GameRun.Do("click PanelMain.shopBtn", "click PanelShop.goShopCategoryBtns0", "tick 2");
+        var hot = DC.GetDefaultHotSellData();
+        int price = (int)System.Math.Floor(DC.GetShopWeapon(hot.PropID, true).Price * hot.Discount);
+        Assert.Contains("折扣结束倒计时: ", UI.panelShop.HotSellGroup.coolDownLabel.text);
+        GameRun.Do("click ShopHotSell.weaponItem/WeaponGridItem.goBuyBtn");
+        Assert.Equal(diamonds - price, Archive.Diamond);
+        Assert.Contains(Archive.WeaponDatas.Values, w => w.WeaponID == hot.PropID);
+    }
+
+    [Fact]
+    public void BuySkinThenEquipNow()
+    {
+        ToMain();
+        Archive.AddCoin(10000);
+        GameRun.Do("click PanelMain.shopBtn", "click PanelShop.goShopCategoryBtns3", "tick 2", "click 70002/GridItemSkin.goBuyBtn");
+        Assert.NotNull(Archive.GetSkinArchive("70002", true));
+        Assert.True(UI.equipDialog.gameObject.activeSelf);
+        GameRun.Do("click EquipConfirmDialog.goEquipNowBtn");
+        Assert.Equal("70002", Archive.SkinID);
+    }
+
+    [Fact]
+    public void BuyMercForCoin()
+    {
+        ToMain();
+        Archive.AddCoin(20000);
+        int count = Archive.MercDatas.Count;
+        GameRun.Do("click PanelMain.shopBtn", "click PanelShop.goShopCategoryBtns4", "tick 2", "click 71001/GridItemMerc.goBuyBtn");
+        Assert.Equal(count + 1, Archive.MercDatas.Count);
+        Assert.Equal("恭喜！获取成功！", UI.confirmDialog.contentLabel.text);
+    }
+
+    [Fact]
+    public void BuyPackForDiamondsAndForCashUnpaid()
+    {
+        ToMain();
+        int diamonds = Archive.Diamond, parts = Archive.GetPropAmount("61001");
+        GameRun.Do("click PanelMain.shopBtn", "click PanelShop.goShopCategoryBtns1", "tick 2", "click 96005/PackGridItem.goBuyBtn");
+        Assert.Equal(diamonds - 200, Archive.Diamond);
+        Assert.Equal(parts + 5, Archive.GetPropAmount("61001"));
+        GameRun.Do("click 96003/PackGridItem.goBuyBtn", "tick 5");
+        Assert.Equal(diamonds - 200, Archive.Diamond);
+    }
+
+    [Fact]
+    public void MagicTabBuysOnlyWhenPaid()
+    {
+        ToMain();
+        int diamonds = Archive.Diamond;
+        GameRun.Do("click PanelMain.shopBtn", "click PanelShop.goShopCategoryBtns5", "tick 2", "click BuyDiamondItem2001/BuyDiamondItem.goBuyBtn", "tick 5");
+        Assert.Equal(diamonds, Archive.Diamond);
+        Android.AtomAppDevice.AnswerPaid = true;
+        try
+        {
+            GameRun.Do("click BuyDiamondItem2001/BuyDiamondItem.goBuyBtn", "tick 5");
+        }
+        finally
+        {
+            Android.AtomAppDevice.AnswerPaid = false;
+        }
+        Assert.Equal(diamonds + 500, Archive.Diamond);
+    }
+
+    [Fact]
+    public void WarehouseTabsListOwnedGoods()
+    {
+        ToMain();
+        GameRun.Do("click PanelMain.wareHouseBtn", "tick 3");
+        Assert.True(UI.goPanelWarehouse.activeSelf);
+        var grid = UI.panelWarehouse.WeaponGroup.gunGroup.transform;
+        Assert.Contains(grid.Cast<Transform>(), t => t.name == "1100301" && t.gameObject.activeSelf);
+        Assert.Contains(UI.panelWarehouse.SkinGroup.transform.GetComponentsInChildren<GridItemSkin>(), g => g.name == "70001");
+    }
+
+    [Fact]
+    public void EquipWeaponToHandsAndSwap()
+    {
+        ToMain();
+        var spare = Archive.AddWeapon("1100401", 1);
+        GameRun.Do("click PanelMain.wareHouseBtn", "tick 3", "click 1100401/WeaponGridItem.goEquipBtn", "click WeaponEquipHandDialog.goAssistantBtn");
+        Assert.Equal(spare, Archive.WeaponSeqID2);
+        Assert.False(UI.panelWarehouse.WeaponGroup.handDialog.gameObject.activeSelf);
+        int show = Archive.RoleData.ShowWeapon;
+        UI.ShowNextPanel(PanelStack.PreBattleNormal);
+        GameRun.Do("tick 2", "click PanelPreBattle.goSwitchWeaponBtn");
+        Assert.NotEqual(show, Archive.RoleData.ShowWeapon);
+    }
+
+    [Fact]
+    public void SellWeaponForCoins()
+    {
+        ToMain();
+        var seq = Archive.AddWeapon("1100401", 3);
+        int coins = Archive.Coin;
+        GameRun.Do("click PanelMain.wareHouseBtn", "tick 3", "click 1100401/WeaponGridItem.goSellBtn", "click SellWeaponDialog.goOkBtn");
+        Assert.DoesNotContain(seq, Archive.WeaponDatas.Keys);
+        int rank = DC.GetWeaponStarData("1100401", true).WeaponBaseData.Rank;
+        Assert.Equal(coins + (int)(100 * 3 * WeaponQuality.SellRate(rank)), Archive.Coin);
+    }
+}
