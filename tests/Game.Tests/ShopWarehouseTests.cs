@@ -161,4 +161,105 @@ public class ShopWarehouseTests
         int rank = DC.GetWeaponStarData("1100401", true).WeaponBaseData.Rank;
         Assert.Equal(coins + (int)(100 * 3 * WeaponQuality.SellRate(rank)), Archive.Coin);
     }
+
+    static void Give(string id, int amount) => DC.AddGoods(id, amount, GoodsReasons.FragmentExchange);
+
+    static WeaponUpDialog Enhance(string weaponID)
+    {
+        GameRun.Do("click PanelMain.wareHouseBtn", "tick 3", "click WareHouseWeapon.gunGroup/" + weaponID + "/WeaponGridItem.goEnhanceBtn", "tick 2");
+        return UI.panelGunStatus.goDialogWeaponUp.GetComponent<WeaponUpDialog>();
+    }
+
+    [Fact]
+    public void EquipSkinInWarehouse()
+    {
+        ToMain();
+        Archive.AddSkin("70003", 1);
+        GameRun.Do("click PanelMain.wareHouseBtn", "tick 3", "click 70003/GridItemSkin.goEquipBtn");
+        Assert.Equal("70003", Archive.SkinID);
+    }
+
+    [Fact]
+    public void FragmentsExchangeForWeapon()
+    {
+        ToMain();
+        Give("67001", 25);
+        GameRun.Do("click PanelMain.wareHouseBtn", "tick 3");
+        Assert.True(UI.panelWarehouse.FragmentGroup.IsExchangeEnable());
+        GameRun.Do("click 67001/FragmentGridItem.goExchangeBtn");
+        Assert.Equal(5, Archive.GetPropAmount("67001"));
+        Assert.Contains(Archive.WeaponDatas.Values, w => w.WeaponID == "1100101");
+        Assert.True(UI.panelWarehouse.FragmentGroup.fragmentDailog.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void WeaponLevelUpSpendsPartsAndCoins()
+    {
+        ToMain();
+        foreach (var part in new[] { "64101", "64102", "64103", "64104", "64105" }) Give(part, 6);
+        int coins = Archive.Coin;
+        var dialog = Enhance("1100301");
+        Assert.True(dialog.gameObject.activeInHierarchy);
+        GameRun.Do("click WeaponUpDialog.goLevelUpBtn");
+        Assert.Equal(2, dialog.WeaponArchive.Level);
+        Assert.Equal(1, Archive.GetPropAmount("64103"));
+        Assert.Equal(coins - WeaponQuality.QueryLevelUpCoin(1), Archive.Coin);
+        GameRun.Do("click WeaponUpDialog.goLevelUpBtn");
+        Assert.Equal(2, dialog.WeaponArchive.Level);
+        Assert.Equal("升级失败，零件不足！", UI.confirmDialog.contentLabel.text);
+    }
+
+    [Fact]
+    public void OneKeyMaxLevelOnlyWhenPaid()
+    {
+        ToMain();
+        var dialog = Enhance("1100301");
+        GameRun.Do("click WeaponUpDialog.goLevelMaxBtn", "tick 5");
+        Assert.Equal(1, dialog.WeaponArchive.Level);
+        Android.AtomAppDevice.AnswerPaid = true;
+        try
+        {
+            GameRun.Do("click WeaponUpDialog.goLevelMaxBtn", "tick 5");
+        }
+        finally
+        {
+            Android.AtomAppDevice.AnswerPaid = false;
+        }
+        Assert.Equal(10, dialog.WeaponArchive.Level);
+    }
+
+    [Fact]
+    public void WeaponStarUpWithMaterialGunThenDiamonds()
+    {
+        ToMain();
+        Archive.GetWeaponArchive(Archive.WeaponSeqID1).Level = 10;
+        var material = Archive.AddWeapon("1100301", 1);
+        Archive.AddCoin(5000);
+        var dialog = Enhance("1100301");
+        GameRun.Do("click WaitAdd/WeaponStarUpItem.goAddBtn1", "click " + material + "/WeaponStarMaterialItem.goChooseBtn", "click WeaponUpDialog.goStarUpCoinBtn");
+        Assert.Equal("1100302", dialog.WeaponArchive.WeaponID);
+        Assert.Null(Archive.GetWeaponArchive(material));
+        Assert.True(dialog.starUpSucDailog.gameObject.activeSelf);
+        dialog.WeaponArchive.Level = 20;
+        dialog.RefreshDialog();
+        Archive.AddDiamond(1000);
+        int diamonds = Archive.Diamond;
+        GameRun.Do("click WeaponUpDialog.goStarUpDiamondBtn");
+        Assert.Equal("1100303", dialog.WeaponArchive.WeaponID);
+        Assert.Equal(diamonds - 100, Archive.Diamond);
+    }
+
+    [Fact]
+    public void PartDropLevelLeadsToLevelSelect()
+    {
+        ToMain();
+        Enhance("1100301");
+        GameRun.Do("click WeaponUpDialog.partItem1", "tick 2");
+        var partDialog = UI.panelGunStatus.goDialogPartGoLevel.GetComponent<WeaponPartLevelDialog>();
+        Assert.True(partDialog.gameObject.activeInHierarchy);
+        var level = DC.GetPropData("64101").ProduceLevels.Values.First();
+        GameRun.Do("click " + level.ID + "/WeaponPartLevelItem.goLevelBtn", "tick 2");
+        Assert.True(UI.goPanelLevelSelect.activeSelf);
+        Assert.Equal(level.HardLevel, Archive.RoleData.LevelHardNormal);
+    }
 }
