@@ -130,7 +130,7 @@ public static class Scenes
         Root("SmartPosterRoot", typeof(SmartPosterRoot));
     }
 
-    /// <summary>The magic-crystal tab's buy items (one per diamond or coin pay ID); the hand dialog sits at the UI root, so "equip now" shows it from the shop.</summary>
+    /// <summary>Shop, warehouse and team content: the magic-crystal tab's buy items (one per pay ID), the hand dialog at the UI root (so "equip now" shows it from the shop), the team's select buttons.</summary>
     static void ShopAndWarehouse(GameObject ui)
     {
         var container = ui.GetComponent<PanelShop>().MagicGroup.goGontainerBuyItems;
@@ -141,6 +141,21 @@ public static class Scenes
             item.AddComponent<BuyDiamondItem>().payID = payID;
         }
         ui.GetComponent<PanelWareHouse>().WeaponGroup.handDialog.transform.parent = ui.transform;
+        // The equipment buttons of the team screen and of the upgrade dialog, one per category of bin_equip.
+        var equips = ui.GetComponent<PanelCharInfo>().EquipsPanel;
+        for (int i = 0; i < 5; i++)
+        {
+            equips.equipsBtns[i].GetComponent<EquipUpCategoryBtn>().equipCategoryID = "5000" + (i + 1);
+            equips.equipUpDialog.categoryBtns[i].GetComponent<EquipUpCategoryBtn>().equipCategoryID = "5000" + (i + 1);
+        }
+        // The team screen's select buttons: the player first, then the merc slots.
+        var team = ui.GetComponent<PanelCharInfo>().roleSelectBtns;
+        for (int i = 0; i < team.Count; i++)
+        {
+            var button = team[i].gameObject;
+            Object.DestroyImmediate(team[i]);
+            team[i] = i == 0 ? button.AddComponent<CharSelectItemPlayer>() : button.AddComponent<CharSelectItemMerc>();
+        }
     }
 
     static void BuildBattle(string name)

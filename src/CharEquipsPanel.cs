@@ -19,13 +19,10 @@ public class CharEquipsPanel : MonoBehaviour
 
 	public List<GameObject> equipsBtns = new List<GameObject>();
 
-	void Awake()
-	{
-		equipUpDialog.EntryRoot = EntryRoot;
-    }
-
 	void Start ()
 	{
+		// EntryRoot is set by PanelCharInfo.Awake, which can run after this object's Awake; Start follows every Awake.
+		equipUpDialog.EntryRoot = EntryRoot;
 		for (int i = 0; i < equipsBtns.Count; ++i) 
 		{
 			UIEventListener.Get(equipsBtns[i]).onClick += OnEquipsBtnClick;

@@ -262,4 +262,96 @@ public class ShopWarehouseTests
         Assert.True(UI.goPanelLevelSelect.activeSelf);
         Assert.Equal(level.HardLevel, Archive.RoleData.LevelHardNormal);
     }
+
+    /// <summary>From Main to the team screen with merc 1 (the starting merc, seq 5) in slot 1, at role level 10.</summary>
+    static MercDataArchive TeamWithMerc()
+    {
+        ToMain();
+        Archive.RoleData.RoleLevel = 10;
+        GameRun.Do("click PanelMain.charInfoBtn", "tick 2", "click PanelCharInfo.roleSelectBtns1", "tick 2",
+            "click 71001/GridItemMerc.goSelectBtn", "click PanelMercSelect.goBattleBtn", "tick 2");
+        return Archive.GetMercArchive("5");
+    }
+
+    [Fact]
+    public void TeamScreenShowsPlayerAndSlots()
+    {
+        ToMain();
+        GameRun.Do("click PanelMain.charInfoBtn", "tick 2");
+        Assert.True(UI.goPanelCharInfo.activeSelf);
+        Assert.Same(UI.panelCharInfo.PlayerGroup, UI.panelCharInfo.CurrentChar);
+        Assert.Equal("" + Archive.RoleData.RoleLevel, UI.panelCharInfo.PlayerGroup.playerLevel.text);
+        Assert.True(UI.panelCharInfo.roleSelectBtns[3].IsLocked);
+    }
+
+    [Fact]
+    public void AssignAndRemoveMerc()
+    {
+        var merc = TeamWithMerc();
+        Assert.Equal("5", Archive.MercSeqID1);
+        Assert.True(merc.Equip);
+        Assert.True(UI.goPanelCharInfo.activeSelf);
+        Assert.Same(UI.panelCharInfo.MercGroup, UI.panelCharInfo.CurrentChar);
+        GameRun.Do("click CharInfoMerc.goMercClearBtn");
+        Assert.Equal("", Archive.MercSeqID1);
+        Assert.False(merc.Equip);
+    }
+
+    [Fact]
+    public void EquipmentUpgradeSingleAndMaxCappedAtRoleLevel()
+    {
+        ToMain();
+        Archive.RoleData.RoleLevel = 4;
+        Archive.AddCoin(100000);
+        foreach (var m in new[] { "65101", "65102", "65103", "65104", "65105" }) Give(m, 100);
+        GameRun.Do("click PanelMain.charInfoBtn", "tick 2", "click CharEquipsPanel.equipsBtns0", "tick 2");
+        var id = UI.panelCharInfo.EquipsPanel.equipsBtns[0].GetComponent<EquipUpCategoryBtn>().equipCategoryID;
+        int coins = Archive.Coin;
+        GameRun.Do("click EquipUpDialog.equipUpBtn");
+        Assert.Equal(2, Archive.RoleData.GetEquipLevel(id));
+        Assert.Equal(coins - EquipData.QueryEquipUpCoin(1), Archive.Coin);
+        GameRun.Do("click EquipUpDialog.equipUpMaxBtn");
+        Assert.Equal(4, Archive.RoleData.GetEquipLevel(id));
+        GameRun.Do("click EquipUpDialog.equipUpBtn");
+        Assert.Equal(4, Archive.RoleData.GetEquipLevel(id));
+        Assert.Equal("升级失败，装备等级不能大于人物等级！", UI.confirmDialog.contentLabel.text);
+    }
+
+    [Fact]
+    public void MercWeaponEquipOrShopOnRightTab()
+    {
+        var merc = TeamWithMerc();
+        GameRun.Do("click CharInfoMerc.goNoGunEquipBtn", "click ConfirmDialog.goOkBtn", "tick 2");
+        Assert.True(UI.goPanelShop.activeSelf);
+        Assert.True(Active("ShopWeapon.goActiveItems0"));
+        var gun = Archive.AddWeapon("1100101", 1);
+        UI.BackPrevPanel();
+        GameRun.Do("tick 2", "click CharInfoMerc.goNoGunEquipBtn", "tick 2", "click 1100101/WeaponGridItem.goEquipBtn");
+        Assert.Equal(gun, merc.WeaponSeqID);
+        Assert.True(Archive.GetWeaponArchive(gun).Equip);
+    }
+
+    [Fact]
+    public void MercLevelUpWithExpCards()
+    {
+        var merc = TeamWithMerc();
+        Give("66101", 1);
+        int coins = Archive.Coin;
+        GameRun.Do("click CharInfoMerc.goMercLevelUpBtn", "tick 2", "click PanelMercUp.goLevelUpBtn");
+        Assert.Equal(2, merc.Level);
+        Assert.Equal(0, Archive.GetPropAmount("66101"));
+        Assert.Equal(coins - WeaponQuality.QueryLevelUpCoin(1), Archive.Coin);
+    }
+
+    [Fact]
+    public void MercStarUpConsumesDuplicate()
+    {
+        var merc = TeamWithMerc();
+        merc.Level = 10;
+        var dup = Archive.AddMerc("71001", 1, 1);
+        GameRun.Do("click CharInfoMerc.goMercLevelUpBtn", "tick 2", "click PanelMercUp.goStarUpAddBtn1", "tick 2",
+            "click MercStarUpSelectPanel.itemGroup/71001/GridItemMerc.goSelectBtn", "click MercStarUpSelectPanel.goOkBtn", "click PanelMercUp.goStarUpBtn");
+        Assert.Equal(2, merc.Star);
+        Assert.Null(Archive.GetMercArchive(dup, true));
+    }
 }

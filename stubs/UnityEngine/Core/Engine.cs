@@ -177,6 +177,13 @@ namespace UnityEngine
             }
             if (mb.en && Alive(mb)) Enable(mb);
         }
+        internal static void AwakeOnly(MonoBehaviour mb)
+        {
+            if (mb.awoken) return;
+            if (mb.wirePending) Wire(mb, true);
+            mb.awoken = true;
+            Call(mb, "Awake");
+        }
         internal static void Enable(MonoBehaviour mb)
         {
             if (mb.onEnabled) return;

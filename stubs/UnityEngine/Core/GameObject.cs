@@ -12,6 +12,7 @@ namespace UnityEngine
         internal bool isAsset;      // a prefab blank from Resources: never in the scene
         internal bool keepOnLoad;   // DontDestroyOnLoad
         internal bool autoFill;     // scene placeholder / prefab blank: lookups add what is missing
+        internal bool live;         // a prefab clone made active: what a lookup adds was awake from Instantiate, as in Unity
         internal int layerValue;
         string tagValue = "Untagged";
 
@@ -98,7 +99,10 @@ namespace UnityEngine
             if (ReferenceEquals(c, null) && autoFill && !ReferenceEquals(tr.par, null))
                 c = tr.par.go.GetComponentInParent(type);
             if (ReferenceEquals(c, null) && autoFill && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
+            {
                 c = AddComponent(type);
+                if (live && !activeInHierarchy && c is MonoBehaviour) Engine.AwakeOnly((MonoBehaviour)c);
+            }
             return c;
         }
 

@@ -116,6 +116,7 @@ namespace UnityEngine
             for (int i = 0; i < pairs.Count; i += 2) CopyFields(pairs[i], pairs[i + 1], map);
             if (!ReferenceEquals(parent, null)) root.tr.SetParentSilent(parent);
             if (root.activeInHierarchy) Engine.Activate(root);
+            foreach (Object o in map.Values) if (o is GameObject) ((GameObject)o).live = root.activeInHierarchy;
             return map[original];
         }
 

@@ -34,7 +34,8 @@ namespace UnityEngine
 
         // path "a/b" reads <AppContext.BaseDirectory>/Resources/a/b(.json|.txt|.bytes) as a TextAsset (null if absent).
         // Other types: a blank asset per path; for GameObject (and untyped loads with no file) a prefab blank that
-        // answers GetComponent/Find by adding; an untyped path whose last part names an animation gives a blank
+        // answers GetComponent/Find by adding; an untyped path whose last part names an animation (or a weapon's
+        // Male_N/Female_N animation set) gives a blank
         // RuntimeAnimatorController.
         public static Object Load(string path, Type type)
         {
@@ -59,7 +60,8 @@ namespace UnityEngine
                     if (File.Exists(file)) return new TextAsset(File.ReadAllBytes(file)) { name = leaf };
                 }
                 if (type == typeof(TextAsset)) return null;
-                if (leaf.IndexOf("anim", StringComparison.OrdinalIgnoreCase) >= 0 || leaf.IndexOf("controller", StringComparison.OrdinalIgnoreCase) >= 0)
+                if (leaf.IndexOf("anim", StringComparison.OrdinalIgnoreCase) >= 0 || leaf.IndexOf("controller", StringComparison.OrdinalIgnoreCase) >= 0
+                    || leaf.StartsWith("Male_") || leaf.StartsWith("Female_"))
                     type = typeof(Object).Assembly.GetType("UnityEngine.RuntimeAnimatorController");
             }
             if (type == null || type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
