@@ -354,4 +354,37 @@ public class ShopWarehouseTests
         Assert.Equal(2, merc.Star);
         Assert.Null(Archive.GetMercArchive(dup, true));
     }
+
+    [Fact]
+    public void MercLevelUpRules_CardSplitAndRoleLevelCap()
+    {
+        var merc = TeamWithMerc();
+        merc.Level = 5;
+        merc.Exp = 0;
+        int need = DC.GetMercData(merc).NextExp(5);
+        Give("66102", 9); Give("66101", 9);
+        var cost = PanelMercUp.QueryLevelUpCost(merc);
+        Assert.Equal((need / 500, (need % 500 + 99) / 100), (cost.CostAmount2, cost.CostAmount1));
+        Assert.True(cost.CostTotalExp >= need);
+        Archive.RoleData.RoleLevel = 5;
+        GameRun.Do("click CharInfoMerc.goMercLevelUpBtn", "tick 2", "click PanelMercUp.goLevelUpBtn");
+        Assert.Equal(5, merc.Level);
+        Assert.Equal("升级失败，佣兵等级不能大于人物等级！", UI.confirmDialog.contentLabel.text);
+    }
+
+    [Fact]
+    public void WeaponStarUpRules_MaterialsAndRefusal()
+    {
+        ToMain();
+        Assert.Equal("1100103", WeaponQuality.QueryMaterialWeaponID("1100104"));
+        Assert.Equal("1100106", WeaponQuality.QueryMaterialWeaponID("1100107"));
+        Assert.Equal(2, WeaponQuality.QueryStarUpMaterials(4));
+        Archive.GetWeaponArchive(Archive.WeaponSeqID1).Level = 10;
+        int coins = Archive.Coin;
+        var dialog = Enhance("1100301");
+        GameRun.Do("click WeaponUpDialog.goStarUpCoinBtn");
+        Assert.Equal("1100301", dialog.WeaponArchive.WeaponID);
+        Assert.Equal(coins, Archive.Coin);
+        Assert.Equal("进阶失败，枪支材料不足！", UI.confirmDialog.contentLabel.text);
+    }
 }
