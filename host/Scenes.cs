@@ -114,6 +114,7 @@ public static class Scenes
             quality.itemGunNameColors = colours;
             quality.itemBannerColors = colours;
             quality.itemBgColors = colours;
+            global.GetComponent<GlobalPosterUtils>().goADPrefab = PosterPrefab(global.transform);
             global.SetActive(true);
         }
         Root("DataLoader", typeof(DataLoader)).GetComponent<DataLoader>().exitDialog.gameObject.SetActive(false);
@@ -126,6 +127,45 @@ public static class Scenes
             typeof(PanelDaily), typeof(PanelRedeem), typeof(PanelDungeonReward), typeof(PanelEntryLevelUp),
             typeof(SoftTutorailUtil), typeof(EntryUIController));
         Root("SmartPosterRoot", typeof(SmartPosterRoot));
+        // PanelMain's pay buttons each sit in a cell of btnListGrid, which the code shows or hides.
+        var main = Object.FindObjectOfType<PanelMain>();
+        foreach (var button in new[] { main.goNewbiePosterBtn, main.goPayPTBtn, main.goPayDeluxeBtn, main.goPaySeniorBtn })
+        {
+            var cell = new GameObject(button.name + "Cell");
+            cell.transform.parent = main.btnListGrid.transform;
+            button.transform.parent = cell.transform;
+        }
+    }
+
+    /// <summary>
+    /// The poster prefab (GlobalPosterUtils.goADPrefab): one hidden SmartPosterItem per pay poster, each
+    /// skin's OK and close buttons and finger under that skin's root.
+    /// </summary>
+    static GameObject PosterPrefab(Transform owner)
+    {
+        var prefab = new GameObject("SmartPosters");
+        prefab.SetActive(false);
+        prefab.transform.parent = owner;
+        foreach (SmartPosterItemIDs id in System.Enum.GetValues(typeof(SmartPosterItemIDs)))
+        {
+            if (id == SmartPosterItemIDs.PayIDNone_Invalid || id == SmartPosterItemIDs.PayIDNone_Free)
+            {
+                continue;
+            }
+            var go = new GameObject(id.ToString());
+            go.SetActive(false);
+            go.transform.parent = prefab.transform;
+            var item = go.AddComponent<SmartPosterItem>();
+            item.PosterID = id;
+            foreach (var skin in new[] { "Normal", "Commercial", "Mislead" })
+            {
+                foreach (var part in new[] { "goOk", "goClose", "goFinger" })
+                {
+                    Field(item, part + skin).transform.parent = Field(item, "goItemSkin" + skin).transform;
+                }
+            }
+        }
+        return prefab;
     }
 
     static void BuildBattle(string name)
