@@ -114,7 +114,9 @@ public static class Scenes
             quality.itemGunNameColors = colours;
             quality.itemBannerColors = colours;
             quality.itemBgColors = colours;
-            global.GetComponent<GlobalPosterUtils>().goADPrefab = PosterPrefab(global.transform);
+            var posterUtils = global.GetComponent<GlobalPosterUtils>();
+            Object.DestroyImmediate(posterUtils.goADPrefab);
+            posterUtils.goADPrefab = PosterPrefab(global.transform);
             global.SetActive(true);
         }
         Root("DataLoader", typeof(DataLoader)).GetComponent<DataLoader>().exitDialog.gameObject.SetActive(false);

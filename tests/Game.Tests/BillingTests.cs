@@ -48,6 +48,7 @@ public class BillingTests
         int diamond = Archive.Diamond, coin = Archive.Coin;
 
         GameRun.Do("click " + SuperPack, "tick 3");
+        Assert.False(DataCenter.DemoMode);
         Assert.False(AtomAppUtil.Instance.IsPaying);
         Assert.Equal(diamond, Archive.Diamond);
         Assert.Equal(0, Archive.RoleVipData.Recharge);
