@@ -22,6 +22,8 @@ public static class Scenes
         Engine.ListCounts["OpenStoryDialog.goStoryItems"] = 3;
         Engine.ListCounts["PanelDailogue.goDailogues"] = 2;
         Engine.ListCounts["PanelCharInfo.roleSelectBtns"] = 5;
+        Engine.ListCounts["PanelPreBattle.propItems"] = 3;
+        Engine.ListCounts["PanelLoading.loadingItems"] = 2;
         SceneManager.RegisterScene(Entry, BuildEntry);
         SceneManager.RegisterDefaultScene(BuildBattle);
     }
@@ -126,6 +128,41 @@ public static class Scenes
             typeof(PanelDaily), typeof(PanelRedeem), typeof(PanelDungeonReward), typeof(PanelEntryLevelUp),
             typeof(SoftTutorailUtil), typeof(EntryUIController));
         Root("SmartPosterRoot", typeof(SmartPosterRoot));
+        LevelMap();
+    }
+
+    /// <summary>
+    /// The level map's chapters as the scene holds them: five level buttons each, one per level of bin_levels;
+    /// the pre-battle props on sale: grenade for coins, RPG and first-aid kit for diamonds; the second dungeon's button.
+    /// </summary>
+    static void LevelMap()
+    {
+        Object.FindObjectOfType<PanelDungeonSelect>().dungeonBtn2.GetComponent<DungeonSelectBtn>().levelID = "89201";
+        var props = Object.FindObjectOfType<PanelPreBattle>().propItems;
+        string[,] sale = { { "63002", "300", "61001" }, { "63003", "10", "61002" }, { "63003", "10", "62001" } };
+        for (int i = 0; i < props.Count; i++)
+        {
+            props[i].priceSpriteID = sale[i, 0];
+            props[i].price = int.Parse(sale[i, 1]);
+            props[i].gainSpriteID = sale[i, 2];
+        }
+        var chapters = Object.FindObjectOfType<PanelLevelSelect>().goChapters;
+        for (int c = 0; c < chapters.Count; c++)
+        {
+            chapters[c].GetComponent<LevelChapter>().chapterNum = c + 1;
+            for (int n = 1; n <= 5; n++)
+            {
+                var go = new GameObject("LevelBtn" + (c * 5 + n));
+                go.transform.parent = chapters[c].transform;
+                go.AddComponent<UISprite>();
+                go.AddComponent<BoxCollider>();
+                var btn = go.AddComponent<LevelBtn>();
+                var id = (c + 1) * 100 + c * 5 + n;
+                btn.levelIDNormal = "81" + id;
+                btn.levelIDHard = "82" + id;
+                btn.levelIDHell = "83" + id;
+            }
+        }
     }
 
     static void BuildBattle(string name)

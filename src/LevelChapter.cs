@@ -30,9 +30,9 @@ public class LevelChapter : MonoBehaviour {
     public List<LevelBtn> LoadLevelBtns()
     {
         // Cleared and rebuilt from the child LevelBtn components, so calling it again does not add
-        // duplicates.
+        // duplicates. Inactive ones count too: PanelLevelSelect.Start loads them while the map is hidden.
         this.levelBtns.Clear();
-        LevelBtn[] array_lb = this.GetComponentsInChildren<LevelBtn>();
+        LevelBtn[] array_lb = this.GetComponentsInChildren<LevelBtn>(true);
         this.levelBtns.AddRange(array_lb);
         return this.levelBtns;
     }

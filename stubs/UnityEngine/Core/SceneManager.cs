@@ -19,6 +19,7 @@ namespace UnityEngine.SceneManagement
         static Action<string> fallback;
         static string active;
         static string pending;
+        static int due;
         static readonly List<AsyncOperation> waiting = new List<AsyncOperation>();
 
         /// <summary>Host hook: the builder that makes scene <paramref name="name"/>'s objects.</summary>
@@ -29,13 +30,16 @@ namespace UnityEngine.SceneManagement
         // Outside a frame the load is done at once; inside one, at the start of the next frame (as Unity does).
         public static void LoadScene(string sceneName)
         {
+            due = 0;
             if (Engine.inFrame) pending = sceneName; else Load(sceneName);
         }
         public static void LoadScene(string sceneName, LoadSceneMode mode) { LoadScene(sceneName); }
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
+            // Loading takes a frame: a coroutine's "yield return null" from the caller's frame still runs in the old scene.
             AsyncOperation op = new AsyncOperation();
             pending = sceneName;
+            due = Engine.frame + 2;
             waiting.Add(op);
             return op;
         }
@@ -44,7 +48,7 @@ namespace UnityEngine.SceneManagement
 
         internal static void RunPending()
         {
-            if (pending == null) return;
+            if (pending == null || Engine.frame < due) return;
             string name = pending;
             pending = null;
             try { Load(name); } catch (Exception e) { Engine.LogException(e); }
@@ -66,6 +70,6 @@ namespace UnityEngine.SceneManagement
             else Debug.LogError("Scene '" + name + "' couldn't be loaded: no builder registered");
         }
 
-        internal static void Clear() { active = null; pending = null; waiting.Clear(); }
+        internal static void Clear() { active = null; pending = null; due = 0; waiting.Clear(); }
     }
 }
