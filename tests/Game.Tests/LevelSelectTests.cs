@@ -62,4 +62,243 @@ public class LevelSelectTests
         Assert.False(Archive.GetLevelArchive("82101").UnLock);
         Assert.Contains("通关", Label("LevelBtn1/LevelBtn.goUnlockCond/LevelBtn.goUnlockDspTemp(Clone)/LevelUnlockDscItem.dscLabel"));
     }
+
+    [Fact]
+    public void Job48_SweepThreeStarLevel_ChargesTicketsAndEnergyAndGrantsRewards()
+    {
+        ToMain(passStars: 3);
+        Click("PanelMain.battleBtn", "PanelLevelSelect.rakeBtn");
+        Assert.Equal("10/10", Label("LevelRakeDialog.rakeLeftLabel"));
+        Assert.Equal("5", Label("LevelRakeDialog.ticketAmountLabel"));
+        int coin = Archive.Coin;
+
+        Click("LevelRakeDialog.rakeBtn1");
+        Assert.Equal(4, Archive.GetPropAmount("62003"));
+        Assert.Equal(54, Archive.Energy);
+        Assert.Equal(1, Archive.GetLevelArchive("81101").RakeCount);
+        Assert.Equal("9/10", Label("LevelRakeDialog.rakeLeftLabel"));
+        GameRun.Do("tick 50");
+        Assert.True(Shown("LevelRakeDialog.panelRakeFinish"));
+        Assert.Equal(coin + 180, Archive.Coin);
+        Assert.Equal("x180", Label("LevelRakeDialog.totalCoinAmountLabel"));
+        Assert.Equal(5, Archive.GetPropAmount("62003"));   // the level drops a ticket
+
+        // High-rate: three tickets, twice the rewards.
+        coin = Archive.Coin;
+        Click("LevelRakeDialog.rakeBtn3");
+        Assert.Equal(2, Archive.GetPropAmount("62003"));
+        GameRun.Do("tick 50");
+        Assert.Equal(4, Archive.GetPropAmount("62003"));
+        Assert.Equal(coin + 360, Archive.Coin);
+
+        // The VIP options: a new player is refused; VIP 5 sweeps N times and finishes at once.
+        Click("LevelRakeDialog.rakeBtn2");
+        Assert.Contains("VIP4", Label("ConfirmDialog.contentLabel"));
+        Archive.RoleVipData.Level = 5;
+        Data.AddGoods("62003", 20, GoodsReasons.GateRewardRake);
+        coin = Archive.Coin;
+        Click("LevelRakeDialog.rakeBtn2");
+        Assert.Equal(10, Archive.GetLevelArchive("81101").RakeCount);
+        Assert.Equal(24 - 8, Archive.GetPropAmount("62003"));
+        Assert.Equal(0, Archive.Energy);
+        Click("LevelRakeDialog.finishBtn");
+        Assert.Equal(24, Archive.GetPropAmount("62003"));
+        Assert.Equal(coin + 8 * (180 + 180 * 25 / 100), Archive.Coin);
+        GameRun.Do("tick 400");
+        Assert.Equal(coin + 8 * 225, Archive.Coin);
+    }
+
+    [Fact]
+    public void Job49_PreBattle_BuyPropAndStart_SpendsEnergySavesBackupLoadsBattle()
+    {
+        var save = ToMain();
+        Archive.GetDailogueArchive("81101").IsDone = true;
+        Click("PanelMain.battleBtn", "PanelLevelSelect.startBtn");
+        Assert.Equal("200", Label("PanelPreBattle.recommandPowerLabel"));
+
+        Click("PanelPreBattle.propItems0/PropBuyItem.goBuyBtn");
+        Assert.Equal(4700, Archive.Coin);
+        Assert.Equal(4, Archive.Grenade);
+        Assert.Equal("4", Label("PanelPreBattle.propItems0/PropBuyItem.currentAmountLabel"));
+        Assert.Contains("成功", Label("ConfirmDialog.contentLabel"));
+
+        Click("PanelPreBattle.startBtn");
+        GameRun.Do("tick 5");
+        Assert.Equal(54, Archive.Energy);
+        Assert.Equal(PanelStack.InBattle, DataCenter.prevMainPanelStack);
+        Assert.True(File.Exists(Path.Combine(save, "bin_local_bk")));
+        Assert.Equal("Scene_Chapter1", SceneManager.GetActiveScene().name);
+        Assert.NotNull(Object.FindObjectOfType<BattleUIController>());
+    }
+
+    [Fact]
+    public void PreBattle_EnergyShortOpensBuyEnergy_PowerLackAsksBeforeSpending()
+    {
+        ToMain(passStars: 1);
+        Click("PanelMain.battleBtn", "LevelBtn2", "PanelLevelSelect.startBtn");
+        Data.CostGoods("63001", 55, GoodsCostReasons.StartBattle);
+        Click("PanelPreBattle.startBtn");
+        Assert.True(Ui.panelStatus.energyDialog.gameObject.activeSelf);
+        Assert.Equal(5, Archive.Energy);
+
+        // Team power 305 under the recommended 400 on a level not passed: the dialog, nothing spent.
+        Data.AddGoods("63001", 55, GoodsReasons.GateRewardRake);
+        Click("PanelPreBattle.startBtn");
+        Assert.True(Shown("PowerLackDialog.goForceStartBtn"));
+        Click("PowerLackDialog.goCloseBtn");
+        Assert.False(Shown("PowerLackDialog.goForceStartBtn"));
+        Assert.Equal(60, Archive.Energy);
+
+        // A passed level starts under the recommended power without asking; its dialogue comes first.
+        Archive.GetLevelArchive("81102").Pass = true;
+        Click("PanelPreBattle.startBtn");
+        Assert.False(Shown("PowerLackDialog.goForceStartBtn"));
+        Assert.Equal(54, Archive.Energy);
+        Assert.True(Ui.goPanelDailogue.activeSelf);
+    }
+
+    [Fact]
+    public void Job50_StoryDialogueBeforeLevel_PlaysOnceThenStartsLevel()
+    {
+        ToMain();
+        Click("PanelMain.battleBtn", "PanelLevelSelect.startBtn", "PanelPreBattle.startBtn");
+        Assert.Equal("艾薇儿", Label("PanelDailogue.goDailogues0/DailogueItem.nameLabel"));
+        Assert.Equal("杰克，前方哨所发现敌军。", Label("PanelDailogue.goDailogues0/DailogueItem.contentLabel"));
+        Assert.True(Archive.GetDailogueArchive("81101").IsDone);
+        Click("DailogueItem.nextDailogueBtn");
+        Assert.Equal("收到，马上出发。", Label("PanelDailogue.goDailogues1/DailogueItem.contentLabel"));
+        Assert.False(Shown("PanelDailogue.goDailogues0"));
+        Click("DailogueItem.nextDailogueBtn");
+        Assert.Equal("小心狙击手，保持掩护。", Label("PanelDailogue.goDailogues0/DailogueItem.contentLabel"));
+        Click("DailogueItem.nextDailogueBtn");
+        GameRun.Do("tick 5");
+        Assert.Equal("Scene_Chapter1", SceneManager.GetActiveScene().name);
+        Assert.Equal(54, Archive.Energy);
+    }
+
+    [Fact]
+    public void Job51_Dungeon_NewRunContinueAndRewardPreview()
+    {
+        ToMain();
+        Click("PanelMain.dungeonBtn");
+        Assert.Contains("20级", Label("ConfirmDialog.contentLabel"));
+        Click("ConfirmDialog.goOkBtn");
+        Archive.RoleData.RoleLevel = 20;
+        Click("PanelMain.dungeonBtn");
+        Assert.True(Ui.goPanelDungeonSelect.activeSelf);
+        Assert.Equal("x10", Label("PanelDungeonSelect.continueCostLabel"));
+
+        Click("PanelDungeonSelect.dungeonBtn2", "PanelDungeonSelect.goRewardBtn");
+        Assert.Equal("89201", Archive.RoleData.dungeonKey.ID);
+        Assert.Equal(5, Object.FindObjectsOfType<DungeonRewardItem>().Length);
+        Click("PanelDungeonReward.goCloseBtn");
+
+        // Continue: not free, so 10 diamonds; it resumes at the last round.
+        Archive.GetDungeonArchive().LastRound = 3;
+        Click("PanelDungeonSelect.goContinueBtn");
+        Assert.Equal(190, Archive.Diamond);
+        Assert.Equal(3, Archive.RoleData.dungeonKey.Round);
+        Assert.Equal(BattleGameModes.Dungeon, Data.GameMode);
+        Assert.Equal("85203", Data.GetDefaultLevelData().ID);
+
+        // Pre-battle in dungeon mode: power 305 is short of 3900, forced start; the continued run keeps round 3.
+        Click("PanelPreBattle.startBtn", "PowerLackDialog.goForceStartBtn");
+        GameRun.Do("tick 5");
+        Assert.Equal(50, Archive.Energy);
+        Assert.Equal(0, Archive.GetDungeonArchive().FreeCount);
+        Assert.Equal(3, DataCenter.dungeronStartRound);
+        Assert.Equal("Scene_Dungeon2", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void Job52_Uncharted_FreeRunsPlusVipBonus()
+    {
+        var save = ToMain();
+        Click("PanelMain.goUnchartedBtn");
+        Assert.Contains("10级", Label("ConfirmDialog.contentLabel"));
+        Click("ConfirmDialog.goOkBtn");
+        Archive.RoleData.RoleLevel = 10;
+        Archive.RoleVipData.Level = 2;
+        Click("PanelMain.goUnchartedBtn");
+        Assert.Equal("4", Label("PanelUncharted.leftLabel"));
+        Assert.Equal(BattleGameModes.Uncharted, Data.GameMode);
+
+        Click("PanelUncharted.goStartBtn");
+        GameRun.Do("tick 5");
+        Assert.Equal(1, Archive.RoleData.UnchartedTimes);
+        Assert.True(File.Exists(Path.Combine(save, "bin_local_bk")));
+        Assert.Equal("Scene_Uncharted", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void TryUnlockLevel_PreviousPassedAndEveryCondition()
+    {
+        ToMain();
+        var level = (System.Func<string, LevelData>)Data.GetLevelData;
+        Assert.False(Data.TryUnlockLevel(level("81102")));
+        Archive.GetLevelArchive("81101").Pass = true;
+        Assert.True(Data.TryUnlockLevel(level("81102")));
+        Archive.GetLevelArchive("81101").Pass = false;
+        Assert.True(Data.TryUnlockLevel(level("81102")));   // the stored flag stays
+
+        // Role level (81206 needs level 3), after the previous level is passed.
+        Data.ForceUnlock("81105");
+        Archive.GetLevelArchive("81105").Pass = true;
+        Assert.False(Data.TryUnlockLevel(level("81206")));
+        Archive.RoleData.RoleLevel = 3;
+        Assert.True(Data.TryUnlockLevel(level("81206")));
+
+        // A level 1 of a harder difficulty needs only its conditions: normal level 5 passed.
+        Assert.True(Data.TryUnlockLevel(level("82101")));
+        Assert.False(Data.TryUnlockLevel(level("83101")));
+
+        // Stars gathered, and another level unlocked.
+        var hell2 = level("83102");
+        Archive.GetLevelArchive("83101").UnLock = true;
+        Archive.GetLevelArchive("83101").Pass = true;
+        hell2.UnlockCondition1 = 1;
+        hell2.UnlockCondition1Ar = 4;
+        hell2.UnlockCondition3 = 3;
+        hell2.UnlockCondition3Ar = 81103;
+        Archive.GetLevelArchive("81101").MaxStar = 3;
+        Archive.UpdateTotalStar();
+        Assert.False(Data.TryUnlockLevel(hell2));
+        Archive.GetLevelArchive("81102").MaxStar = 1;
+        Archive.UpdateTotalStar();
+        Assert.False(Data.TryUnlockLevel(hell2));
+        Data.ForceUnlock("81103");
+        Assert.True(Data.TryUnlockLevel(hell2));
+    }
+
+    [Fact]
+    public void Sweep_DailyLimitTicketsAndEnergyRefuseWithoutCharging()
+    {
+        ToMain(passStars: 3);
+        var archive = Archive.GetLevelArchive("81101");
+        archive.RakeCount = 9;
+        Click("PanelMain.battleBtn", "PanelLevelSelect.rakeBtn");
+        Assert.Equal("1/10", Label("LevelRakeDialog.rakeLeftLabel"));
+        Assert.Equal("普通扫荡1次", Label("LevelRakeDialog.rakeTitleLabel2"));
+        Assert.Equal("x3", Label("LevelRakeDialog.ticketCostLabel4"));
+        Click("LevelRakeDialog.closeBtn");
+
+        foreach (var (rakeCount, tickets, energy, message) in new[] {
+            (10, 5, 60, "今日挑战次数已用完！"), (12, 5, 60, "今日挑战次数已用完！"),
+            (0, 0, 60, "扫荡券不足！"), (0, 5, 5, "体力不足！") })
+        {
+            archive.RakeCount = rakeCount;
+            Data.CostGoods("62003", Archive.GetPropAmount("62003") - tickets, GoodsCostReasons.RakeLevel);
+            Data.CostGoods("63001", Archive.Energy - energy, GoodsCostReasons.RakeLevel);
+            Click("PanelLevelSelect.rakeBtn", "LevelRakeDialog.rakeBtn1");
+            Assert.Equal(message, Label("ConfirmDialog.contentLabel"));
+            Assert.Equal((rakeCount, tickets, energy), (archive.RakeCount, Archive.GetPropAmount("62003"), Archive.Energy));
+            Assert.True(Shown("LevelRakeDialog.panelRakePrepare"));
+            Click("ConfirmDialog.goOkBtn", "LevelRakeDialog.closeBtn");
+        }
+
+        // A new day gives every level its sweeps back.
+        archive.RakeCount = 10;
+        Data.ChangeDay();
+        Assert.Equal(0, archive.RakeCount);
+    }
 }
