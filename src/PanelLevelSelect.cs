@@ -396,7 +396,7 @@ public class PanelLevelSelect : MonoBehaviour {
         this.dropGoods3Amount.text = "x" + level.MustDropSum3;
 
         this.dropGoods4Quality.color = WeaponQuality.GetBannerColor(level.RandomDropStar1);
-        this.dropGoods5Quality.color = WeaponQuality.GetBannerColor(level.RandomDropStar1);
+        this.dropGoods5Quality.color = WeaponQuality.GetBannerColor(level.RandomDropStar2);
 
         int teamPower = DataCenter.instance.PlayerArchive.RoleData.TotalData.TeamPower;
         // Team power shows red when it is below the recommended power and green when it is equal

@@ -44,6 +44,9 @@ public class LevelSelectTests
         Assert.Equal("200", Label("PanelLevelSelect.recommandPower"));
         Assert.Equal("[13FF00]305[-]", Label("PanelLevelSelect.rolePower"));
         Assert.Equal("x2", Label("PanelLevelSelect.dropGoods1Amount"));
+        var select = Object.FindObjectOfType<PanelLevelSelect>();
+        Assert.Equal(WeaponQuality.GetBannerColor(3), select.dropGoods4Quality.color);   // random drops 1, 3 stars
+        Assert.Equal(WeaponQuality.GetBannerColor(1), select.dropGoods5Quality.color);   // random drops 2, 1 star
         Assert.Equal("2/3", Label("PanelLevelSelect.starTotal"));
         // Entering the map unlocked level 2 (level 1 passed); a 2-star level cannot be swept.
         Assert.True(Archive.GetLevelArchive("81102").UnLock);
