@@ -34,6 +34,12 @@ public static class Commands
                     output.Add("no active object " + arg);
                     return output;
                 }
+                if (target.GetComponents<Collider>().Any(c => !c.enabled))
+                {
+                    // A button whose collider is off (a locked level) gets no touch.
+                    output.Add("not clickable " + arg);
+                    return output;
+                }
                 UIEventListener.Get(target).onClick?.Invoke(target);
                 break;
             case "show":

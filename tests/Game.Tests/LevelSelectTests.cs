@@ -35,6 +35,18 @@ public class LevelSelectTests
         return save;
     }
 
+    /// <summary>The player gains the exp up to this role level, as battles would give it.</summary>
+    static void RaiseLevel(int level)
+    {
+        int exp = 0;
+        for (int l = Archive.RoleData.RoleLevel; l < level; l++)
+        {
+            exp += Data.GetRoleData(l).NextExp;
+        }
+        Data.AddGoods("63004", exp - Archive.Exp, GoodsReasons.GateRewardRake);
+        Assert.Equal(level, Archive.RoleData.RoleLevel);
+    }
+
     [Fact]
     public void Job47_ChooseLevel_DetailsUnlockAndSecondClickOpensPreBattle()
     {
@@ -52,6 +64,7 @@ public class LevelSelectTests
         Assert.True(Archive.GetLevelArchive("81102").UnLock);
         Assert.False(Shown("PanelLevelSelect.rakeBtn"));
 
+        Assert.Equal(new[] { "not clickable LevelBtn3" }, GameRun.Do("click LevelBtn3"));
         Click("LevelBtn2");
         Assert.Equal("81102", Archive.RoleData.GetSelectLevelID());
         Assert.Equal("[FF0000]305[-]", Label("PanelLevelSelect.rolePower"));
@@ -183,10 +196,9 @@ public class LevelSelectTests
     public void Job51_Dungeon_NewRunContinueAndRewardPreview()
     {
         ToMain();
-        Click("PanelMain.dungeonBtn");
-        Assert.Contains("20级", Label("ConfirmDialog.contentLabel"));
-        Click("ConfirmDialog.goOkBtn");
-        Archive.RoleData.RoleLevel = 20;
+        Assert.Equal(new[] { "not clickable PanelMain.dungeonBtn" }, GameRun.Do("click PanelMain.dungeonBtn"));
+        RaiseLevel(20);
+        int energy = Archive.Energy;
         Click("PanelMain.dungeonBtn");
         Assert.True(Ui.goPanelDungeonSelect.activeSelf);
         Assert.Equal("x10", Label("PanelDungeonSelect.continueCostLabel"));
@@ -196,8 +208,14 @@ public class LevelSelectTests
         Assert.Equal(5, Object.FindObjectsOfType<DungeonRewardItem>().Length);
         Click("PanelDungeonReward.goCloseBtn");
 
-        // Continue: not free, so 10 diamonds; it resumes at the last round.
+        // New run: round 1 of the chosen dungeon, in dungeon mode's pre-battle.
         Archive.GetDungeonArchive().LastRound = 3;
+        Click("PanelDungeonSelect.goNewBtn");
+        Assert.Equal(1, Archive.RoleData.dungeonKey.Round);
+        Assert.Equal("3300", Label("PanelPreBattle.recommandPowerLabel"));
+        Click("PanelPreBattle.backBtn");
+
+        // Continue: not free, so 10 diamonds; it resumes at the last round.
         Click("PanelDungeonSelect.goContinueBtn");
         Assert.Equal(190, Archive.Diamond);
         Assert.Equal(3, Archive.RoleData.dungeonKey.Round);
@@ -207,7 +225,7 @@ public class LevelSelectTests
         // Pre-battle in dungeon mode: power 305 is short of 3900, forced start; the continued run keeps round 3.
         Click("PanelPreBattle.startBtn", "PowerLackDialog.goForceStartBtn");
         GameRun.Do("tick 5");
-        Assert.Equal(50, Archive.Energy);
+        Assert.Equal(energy - 10, Archive.Energy);
         Assert.Equal(0, Archive.GetDungeonArchive().FreeCount);
         Assert.Equal(3, DataCenter.dungeronStartRound);
         Assert.Equal("Scene_Dungeon2", SceneManager.GetActiveScene().name);
@@ -217,10 +235,8 @@ public class LevelSelectTests
     public void Job52_Uncharted_FreeRunsPlusVipBonus()
     {
         var save = ToMain();
-        Click("PanelMain.goUnchartedBtn");
-        Assert.Contains("10级", Label("ConfirmDialog.contentLabel"));
-        Click("ConfirmDialog.goOkBtn");
-        Archive.RoleData.RoleLevel = 10;
+        Assert.Equal(new[] { "not clickable PanelMain.goUnchartedBtn" }, GameRun.Do("click PanelMain.goUnchartedBtn"));
+        RaiseLevel(10);
         Archive.RoleVipData.Level = 2;
         Click("PanelMain.goUnchartedBtn");
         Assert.Equal("4", Label("PanelUncharted.leftLabel"));
