@@ -19,6 +19,7 @@ namespace UnityEngine.SceneManagement
         static Action<string> fallback;
         static string active;
         static string pending;
+        static int pendingFrame;
         static readonly List<AsyncOperation> waiting = new List<AsyncOperation>();
 
         /// <summary>Host hook: the builder that makes scene <paramref name="name"/>'s objects.</summary>
@@ -29,6 +30,7 @@ namespace UnityEngine.SceneManagement
         // Outside a frame the load is done at once; inside one, at the start of the next frame (as Unity does).
         public static void LoadScene(string sceneName)
         {
+            pendingFrame = 0;
             if (Engine.inFrame) pending = sceneName; else Load(sceneName);
         }
         public static void LoadScene(string sceneName, LoadSceneMode mode) { LoadScene(sceneName); }
@@ -36,6 +38,8 @@ namespace UnityEngine.SceneManagement
         {
             AsyncOperation op = new AsyncOperation();
             pending = sceneName;
+            // An async load takes a whole frame, so the old scene still runs the next frame's coroutines.
+            pendingFrame = Engine.frame + 1;
             waiting.Add(op);
             return op;
         }
@@ -44,7 +48,7 @@ namespace UnityEngine.SceneManagement
 
         internal static void RunPending()
         {
-            if (pending == null) return;
+            if (pending == null || Engine.frame <= pendingFrame) return;
             string name = pending;
             pending = null;
             try { Load(name); } catch (Exception e) { Engine.LogException(e); }
