@@ -115,8 +115,15 @@ public static class Scenes
             quality.itemBannerColors = colours;
             quality.itemBgColors = colours;
             global.SetActive(true);
+            // The tutorial prefab: the portrait hint holds its sprite and labels.
+            var tutorial = ((GameObject)Resources.Load("UI/UI_Prefab_Panel_Tutorial")).GetComponent<PlayTutorial>();
+            foreach (Component part in new Component[] { tutorial.portaitSprite, tutorial.portaitNameLabel, tutorial.contentLabel })
+            {
+                part.transform.parent = tutorial.goPortait.transform;
+            }
         }
         Root("DataLoader", typeof(DataLoader)).GetComponent<DataLoader>().exitDialog.gameObject.SetActive(false);
+        // The soft hints close once the sixth normal level (81206) unlocks, as the scene sets SoftTutorailUtil.levelID.
         Root("UI Root",
             typeof(PanelOpenStory), typeof(PanelLogin), typeof(PanelMain), typeof(PanelStatus), typeof(PanelLoading),
             typeof(PanelLottery), typeof(PanelVip), typeof(PanelCharInfo), typeof(PanelMercSelect), typeof(PanelMercUp),
@@ -124,7 +131,7 @@ public static class Scenes
             typeof(PanelTask), typeof(PanelLevelSelect), typeof(PanelDungeonSelect), typeof(PanelPreBattle),
             typeof(PanelDailogue), typeof(PanelUncharted), typeof(PanelFreeDiamond), typeof(PanelGunStatus),
             typeof(PanelDaily), typeof(PanelRedeem), typeof(PanelDungeonReward), typeof(PanelEntryLevelUp),
-            typeof(SoftTutorailUtil), typeof(EntryUIController));
+            typeof(SoftTutorailUtil), typeof(EntryUIController)).GetComponent<SoftTutorailUtil>().levelID = "81206";
         Root("SmartPosterRoot", typeof(SmartPosterRoot));
     }
 
