@@ -51,6 +51,8 @@ public class PanelOption : MonoBehaviour
 	{
 		entryController.goPanelOption.SetActive (true);
 		this.RefreshDeviceInfo ();
+		// The account ID is announced once at boot; a panel rebuilt after a battle reads it here.
+		this.OnAnalyseChanged ();
 	}
 
 	private void RefreshDeviceInfo ()

@@ -247,6 +247,22 @@ public class StartUpTests
     }
 
     [Fact]
+    public void ReEntryFromBattleSkipsTheReadAndShowsDefaultEntryAndAccount()
+    {
+        GameRun.Start();
+        GameRun.ToMain();
+        PA.AddCoin(10);
+        // As a battle's exit does: the entry scene again, with Main as the default entry.
+        UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(Scenes.Entry);
+        GameRun.Do("tick 10");
+        Assert.Equal(5010, PA.Coin);
+        Assert.True(UI.goPanelMain.activeSelf);
+        GameRun.Do("click PanelMain.optionBtn");
+        Assert.Equal(DCAccount.AccountId, UI.GetComponent<PanelOption>().accountLabel.text);
+        Assert.Equal("100-SP001", UI.GetComponent<PanelOption>().versionLabel.text);
+    }
+
+    [Fact]
     public void CorruptOrEmptyArchiveFallsBackToBackupThenDefaults()
     {
         var dir = GameRun.Start();
