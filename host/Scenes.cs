@@ -121,6 +121,12 @@ public static class Scenes
             Object.DestroyImmediate(posterUtils.goADPrefab);
             posterUtils.goADPrefab = PosterPrefab(global.transform);
             global.SetActive(true);
+            // The tutorial prefab: the portrait hint holds its sprite and labels.
+            var tutorial = ((GameObject)Resources.Load("UI/UI_Prefab_Panel_Tutorial")).GetComponent<PlayTutorial>();
+            foreach (Component part in new Component[] { tutorial.portaitSprite, tutorial.portaitNameLabel, tutorial.contentLabel })
+            {
+                part.transform.parent = tutorial.goPortait.transform;
+            }
         }
         Root("DataLoader", typeof(DataLoader)).GetComponent<DataLoader>().exitDialog.gameObject.SetActive(false);
         var ui = Root("UI Root",
@@ -131,6 +137,8 @@ public static class Scenes
             typeof(PanelDailogue), typeof(PanelUncharted), typeof(PanelFreeDiamond), typeof(PanelGunStatus),
             typeof(PanelDaily), typeof(PanelRedeem), typeof(PanelDungeonReward), typeof(PanelEntryLevelUp),
             typeof(SoftTutorailUtil), typeof(EntryUIController));
+        // The soft hints close once the sixth normal level (81206) unlocks, as the scene sets SoftTutorailUtil.levelID.
+        ui.GetComponent<SoftTutorailUtil>().levelID = "81206";
         ShopAndWarehouse(ui);
         Root("SmartPosterRoot", typeof(SmartPosterRoot));
         LevelMap();
