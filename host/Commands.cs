@@ -46,6 +46,16 @@ public static class Commands
                     output.Add("button " + PathOf(listener.transform));
                 }
                 return output;
+            case "type":
+                // "type NAME TEXT": the text typed into the input field NAME.
+                var field = Find(arg.Split(' ')[0]);
+                if (field == null)
+                {
+                    output.Add("no active object " + arg);
+                    return output;
+                }
+                field.GetComponent<UIInput>().value = arg.Contains(" ") ? arg.Substring(arg.IndexOf(' ') + 1) : "";
+                break;
             case "key":
                 if (arg == "escape")
                 {
@@ -61,7 +71,7 @@ public static class Commands
             case "quit":
                 return null;
             default:
-                output.Add("commands: tick N, click NAME, show, key escape, pause, resume, quit");
+                output.Add("commands: tick N, click NAME, type NAME TEXT, show, key escape, pause, resume, quit");
                 return output;
         }
         Engine.Step();

@@ -114,10 +114,11 @@ public static class Scenes
             quality.itemGunNameColors = colours;
             quality.itemBannerColors = colours;
             quality.itemBgColors = colours;
+            global.GetComponent<GlobalPosterUtils>().goADPrefab = PosterPrefab(global.transform);
             global.SetActive(true);
         }
         Root("DataLoader", typeof(DataLoader)).GetComponent<DataLoader>().exitDialog.gameObject.SetActive(false);
-        Root("UI Root",
+        var ui = Root("UI Root",
             typeof(PanelOpenStory), typeof(PanelLogin), typeof(PanelMain), typeof(PanelStatus), typeof(PanelLoading),
             typeof(PanelLottery), typeof(PanelVip), typeof(PanelCharInfo), typeof(PanelMercSelect), typeof(PanelMercUp),
             typeof(PanelWareHouse), typeof(PanelOption), typeof(PanelContact), typeof(PanelShop), typeof(PanelBuyDiamond),
@@ -125,7 +126,49 @@ public static class Scenes
             typeof(PanelDailogue), typeof(PanelUncharted), typeof(PanelFreeDiamond), typeof(PanelGunStatus),
             typeof(PanelDaily), typeof(PanelRedeem), typeof(PanelDungeonReward), typeof(PanelEntryLevelUp),
             typeof(SoftTutorailUtil), typeof(EntryUIController));
+        // The reward dialog that the redeem panel shows after hiding its own dialog sits at the UI root.
+        ui.GetComponent<PanelRedeem>().rewardDialog.transform.parent = ui.transform;
+        // The top-up panel's items: the month card, then the diamond and coin packs in its grid.
+        var buyDiamond = ui.GetComponent<PanelBuyDiamond>();
+        buyDiamond.goMonthCardBuyItem.AddComponent<BuyDiamondItem>().payID = "2007";
+        foreach (var payID in new[] { "2001", "2002", "2003", "2004", "2005", "2006" })
+        {
+            var item = new GameObject("BuyDiamondItem" + payID);
+            item.transform.parent = buyDiamond.goGridBuyItems.transform;
+            item.AddComponent<BuyDiamondItem>().payID = payID;
+        }
         Root("SmartPosterRoot", typeof(SmartPosterRoot));
+    }
+
+    /// <summary>
+    /// The poster prefab (GlobalPosterUtils.goADPrefab): one hidden SmartPosterItem per pay poster, each
+    /// skin's OK and close buttons and finger under that skin's root.
+    /// </summary>
+    static GameObject PosterPrefab(Transform owner)
+    {
+        var prefab = new GameObject("SmartPosters");
+        prefab.SetActive(false);
+        prefab.transform.parent = owner;
+        foreach (SmartPosterItemIDs id in System.Enum.GetValues(typeof(SmartPosterItemIDs)))
+        {
+            if (id == SmartPosterItemIDs.PayIDNone_Invalid || id == SmartPosterItemIDs.PayIDNone_Free)
+            {
+                continue;
+            }
+            var go = new GameObject(id.ToString());
+            go.SetActive(false);
+            go.transform.parent = prefab.transform;
+            var item = go.AddComponent<SmartPosterItem>();
+            item.PosterID = id;
+            foreach (var skin in new[] { "Normal", "Commercial", "Mislead" })
+            {
+                foreach (var part in new[] { "goOk", "goClose", "goFinger" })
+                {
+                    Field(item, part + skin).transform.parent = Field(item, "goItemSkin" + skin).transform;
+                }
+            }
+        }
+        return prefab;
     }
 
     static void BuildBattle(string name)

@@ -1,0 +1,277 @@
+// Main-menu screens (jobs 10-24): each job from a new start through the host's clicks, then the rules beneath.
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class MainMenuTests
+{
+    static PlayerArchive Ar { get { return DataCenter.instance.PlayerArchive; } }
+
+    static void ToMain()
+    {
+        GameRun.Start();
+        GameRun.ToMain();
+    }
+
+    /// <summary>The text of the active label with this name (or path end).</summary>
+    static string Label(string name)
+    {
+        var go = Commands.Find(name);
+        return go == null ? null : go.GetComponent<UILabel>().text;
+    }
+
+    static bool Shown(string name)
+    {
+        return Commands.Find(name) != null;
+    }
+
+    static void Click(params string[] names)
+    {
+        GameRun.Do(names.Select(n => "click " + n).Append("tick 2").ToArray());
+    }
+
+    [Fact]
+    public void MainHubShowsPowerLocksAndOpensPanels()
+    {
+        ToMain();
+        Assert.Equal(Ar.RoleData.TotalData.TeamPower.ToString(), Label("PanelMain.teamPowerLabel"));
+        Assert.True(Shown("PanelMain.goDungeonLock"));
+        Assert.True(Shown("PanelMain.goUnchartedLock"));
+        Click("PanelMain.dungeonBtn");
+        Assert.Equal("无尽模式需要人物到达" + DataCenter.endlessUnlockLevel + "级后解锁！", Label("EntryUIController.confirmDialog/ConfirmDialog.contentLabel"));
+        Click("ConfirmDialog.goOkBtn", "PanelMain.shopBtn");
+        Assert.True(Shown("EntryUIController.goPanelShop"));
+    }
+
+    [Fact]
+    public void EnergyRegeneratesToTheCap()
+    {
+        ToMain();
+        Ar.AddEnergy(-30);
+        Ar.RoleData.EnergyLastTime = DataCenter.SecondsSince() - Ar.RoleData.EnergyIntervalTime * 10 - 5;
+        DataCenter.instance.ChangeStatus();
+        GameRun.Do("tick 930");
+        Assert.Equal(40, Ar.Energy);
+        Assert.Equal("40/60", Label("PanelStatus.energyLabel"));
+    }
+
+    [Fact]
+    public void BuyEnergyForDiamonds()
+    {
+        ToMain();
+        Ar.AddDiamond(800);
+        Click("PanelStatus.goEnergy", "PanelStatus.energyDialog/ConfirmDialog.goOkBtn");
+        Assert.Equal(500, Ar.Diamond);
+        Assert.Equal(180, Ar.Energy);
+        Assert.Equal("恭喜！获取成功！", Label("EntryUIController.confirmDialog/ConfirmDialog.contentLabel"));
+    }
+
+    [Fact]
+    public void BuyDiamondsEndsUnpaidAndPaidGrants()
+    {
+        ToMain();
+        Click("PanelStatus.goDiamond");
+        Assert.True(Shown("EntryUIController.goPanelBuyDiamond"));
+        Click("PanelBuyDiamond.goMonthCardBuyItem/BuyDiamondItem.goBuyBtn");
+        Assert.Equal(200, Ar.Diamond);
+        Assert.Equal(0, Ar.RoleMonthCardData.MonthDayLeft());
+        try
+        {
+            Android.AtomAppDevice.AnswerPaid = true;
+            Click("PanelBuyDiamond.goMonthCardBuyItem/BuyDiamondItem.goBuyBtn");
+        }
+        finally
+        {
+            Android.AtomAppDevice.AnswerPaid = false;
+        }
+        Assert.True(Ar.RoleMonthCardData.MonthDayLeft() > 0);
+        Assert.Equal(3000, Ar.RoleVipData.Recharge);
+        Assert.StartsWith("恭喜！月卡获取成功！", Label("EntryUIController.confirmDialog/ConfirmDialog.contentLabel"));
+    }
+
+    [Fact]
+    public void VipShowsPrivilegesAndGrantsTheTierGiftOnce()
+    {
+        ToMain();
+        DataCenter.instance.AddRecharge(600);
+        Click("PanelMain.goVipBtn");
+        Assert.Equal("1", Label("PanelVip.currentLevelLabel"));
+        Assert.Contains(UnityEngine.Object.FindObjectsOfType<UILabel>(), l => l.text.Contains("每日可购买体力"));
+        Click("PanelVip.goDrawBtnEnable");
+        Assert.Equal(300, Ar.Diamond);
+        Assert.True(Ar.RoleVipData.IsRewardDrawDone(1));
+        Assert.True(Shown("PanelVip.rewardDialog"));
+        Assert.False(Shown("PanelVip.goDrawBtnEnable"));
+    }
+
+    [Fact]
+    public void DailySignInGrantsTodaysReward()
+    {
+        ToMain();
+        Click("PanelMain.goDailyBtn", "DailyGiftDialog.goOkBtn");
+        Assert.Equal(6000, Ar.Coin);
+        Assert.Equal(1, Ar.RoleData.LoginDays);
+        Assert.False(Shown("DailyGiftDialog.goOkBtn"));
+    }
+
+    [Fact]
+    public void TaskRewardClaimedAfterSpendingDiamonds()
+    {
+        ToMain();
+        Ar.AddDiamond(300);
+        Click("PanelStatus.goEnergy", "PanelStatus.energyDialog/ConfirmDialog.goOkBtn", "ConfirmDialog.goOkBtn", "PanelMain.taskBtn");
+        Assert.True(Ar.GetTaskArchive("91004").IsCompeleted);
+        Click("91004/TaskGridItem.goDrawBtn");
+        Assert.Equal(200, Ar.Energy);
+        Assert.True(Ar.GetTaskArchive("91004").IsDraw);
+        Assert.Equal("恭喜！奖励领取成功！", Label("EntryUIController.confirmDialog/ConfirmDialog.contentLabel"));
+    }
+
+    [Fact]
+    public void SingleDrawFreeThenForDiamonds()
+    {
+        ToMain();
+        Click("PanelMain.goLotteryBtn");
+        Assert.Equal("免费", Label("PanelLottery.singlePriceLabel"));
+        Click("PanelLottery.goSingleBtn");
+        Assert.Equal(1, Ar.RoleLotteryData.SingleCount);
+        Assert.Equal(200, Ar.Diamond);
+        Assert.True(Shown("PanelLottery.rewardDialog"));
+        Click("RewardDialog.goOkBtn", "PanelLottery.goSingleBtn");
+        Assert.Equal(2, Ar.RoleLotteryData.SingleCount);
+        Assert.Equal(170, Ar.Diamond);
+    }
+
+    [Fact]
+    public void TenDrawSpendsDiamondsAndOpensTenBoxes()
+    {
+        ToMain();
+        Ar.AddDiamond(100);
+        Click("PanelMain.goLotteryBtn", "PanelLottery.goAdvBtn");
+        Assert.Equal(280, Ar.GetTaskArchive("91004").Amount);
+        Assert.Equal(1, Ar.RoleLotteryData.AdvCount);
+        Assert.Equal(1, Ar.RoleLotteryData.AdvCountPotS);
+        Assert.True(Shown("PanelLottery.rewardDialog"));
+    }
+
+    static EntryUIController Entry { get { return UnityEngine.Object.FindObjectOfType<EntryUIController>(); } }
+
+    static void Redeem(string code)
+    {
+        GameRun.Do("type RedeemDialog.inputLabel " + code, "click RedeemDialog.goOkBtn");
+        Engine.RunUntil(() => !Entry.panelRedeem.IsExchanging, 300);
+        GameRun.Do("tick 2");
+    }
+
+    [Fact]
+    public void RedeemCodeThroughTheServerThenRefusedWhenUsed()
+    {
+        ToMain();
+        Click("PanelMain.contactBtn", "PanelContact.goRedeemBtn");
+        Redeem("MENU8REDEEM");
+        Assert.Equal(300, Ar.Diamond);
+        Assert.Equal(600, Ar.RoleVipData.Recharge);
+        Assert.Equal(1, Ar.RoleVipData.Level);
+        Assert.True(Shown("PanelRedeem.rewardDialog"));
+        Assert.Equal("恭喜！奖励领取成功！", Label("EntryUIController.confirmDialog/ConfirmDialog.contentLabel"));
+        Click("RewardDialog.goOkBtn", "ConfirmDialog.goOkBtn", "PanelContact.goRedeemBtn");
+        Redeem("MENU8REDEEM");
+        Assert.Equal("兑换失败，兑换码已被使用！", Label("RedeemDialog.tipLabel"));
+        Assert.Equal(300, Ar.Diamond);
+    }
+
+    [Fact]
+    public void CloudRedeemAnswersAsFarAsItsListReaches()
+    {
+        ToMain();
+        Assert.False(Shown("PanelMain.freeDiamondBtn"));
+        Entry.panelFreeDiamond.EnterShow();
+        GameRun.Do("type PanelFreeDiamond.inputLabel egame12348", "click PanelFreeDiamond.goRedeemBtn");
+        Assert.Equal("兑换码无效！", Label("PanelFreeDiamond.tipLabel"));
+        Assert.Equal(200, Ar.Diamond);
+    }
+
+    [Fact]
+    public void ContactShowsAboutAndPhoneAndTheHiddenKeySwitchesPay()
+    {
+        ToMain();
+        Click("PanelMain.contactBtn");
+        Assert.Equal(Android.Phone.VersionName, Label("PanelContact.egameVersionLabel"));
+        Assert.True(Shown("PanelContact.goPoneInfo"));
+        Assert.False(Shown("PanelContact.goQQQunInfo"));
+        Click("PanelContact.goBtnA", "PanelContact.goBtnB", "PanelContact.goBtnA", "PanelContact.goBtnB", "PanelContact.goBtnA", "PanelContact.goBtnB");
+        Assert.Equal((int)SwitchPayTypes.Other, Android.AtomAppDevice.SwitchPayType);
+    }
+
+    [Fact]
+    public void HeroWeaponBoughtTwiceThenClaimedOnce()
+    {
+        ToMain();
+        Click("PanelMain.goHeroWeaponBtn", "HeroWeaponDialog.goBuyBtn1");
+        Assert.False(Ar.RoleData.IsHeroWeaponBuy1);
+        try
+        {
+            Android.AtomAppDevice.AnswerPaid = true;
+            Click("HeroWeaponDialog.goBuyBtn1");
+            Click("HeroWeaponDialog.goBuyBtn2");
+        }
+        finally
+        {
+            Android.AtomAppDevice.AnswerPaid = false;
+        }
+        Assert.True(Ar.RoleData.IsHeroWeaponBuy1 && Ar.RoleData.IsHeroWeaponBuy2);
+        Click("HeroWeaponDialog.goDrawBtn");
+        Assert.True(Ar.RoleData.IsHeroWeaponDraw);
+        Assert.Contains(Ar.WeaponDatas.Values, w => w.WeaponID == "15001");
+        Assert.False(Shown("HeroWeaponDialog.goDrawBtn"));
+        Assert.True(Shown("HeroWeaponDialog.goDrawDoneBtn"));
+    }
+
+    /// <summary>A player past the opening tutorial (posters wait until it is done).</summary>
+    static void PastTutorial()
+    {
+        foreach (var t in Ar.TutorialDatas.Values)
+        {
+            t.IsCompleted = true;
+        }
+        Ar.IsTutorialHandling = false;
+    }
+
+    [Fact]
+    public void NewbiePosterEndsUnpaidThenPaidGrantsAndHidesTheButton()
+    {
+        ToMain();
+        PastTutorial();
+        Click("PanelMain.goNewbiePosterBtn");
+        Assert.True(Shown("PayID10_Newbie"));
+        Click("SmartPosterItem.goOkNormal");
+        Assert.Equal(200, Ar.Diamond);
+        try
+        {
+            Android.AtomAppDevice.AnswerPaid = true;
+            Click("PanelMain.goNewbiePosterBtn", "SmartPosterItem.goOkNormal");
+        }
+        finally
+        {
+            Android.AtomAppDevice.AnswerPaid = false;
+        }
+        Assert.Equal(400, Ar.Diamond);
+        Assert.True(SmartPosterItem.HasBuyHistory("2010"));
+        Assert.False(Shown("PanelMain.goNewbiePosterBtn"));
+    }
+
+    [Fact]
+    public void LevelUpPopsFromToAndTopsUpEnergy()
+    {
+        ToMain();
+        Ar.AddEnergy(-20);
+        Ar.AddExp(100);
+        GameRun.Do("tick 2");
+        Assert.Equal("Lv.1", Label("PanelLevelUp.levelFrom"));
+        Assert.Equal("Lv.2", Label("PanelLevelUp.levelTo"));
+        Assert.Equal(61, Ar.Energy);
+        Click("PanelLevelUp.goOkBtn");
+        Assert.False(Shown("PanelLevelUp.levelTo"));
+    }
+}
