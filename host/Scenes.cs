@@ -134,8 +134,8 @@ public static class Scenes
         foreach (var payID in new[] { "2001", "2002", "2003", "2004", "2005", "2006" })
         {
             var item = new GameObject("BuyDiamondItem" + payID);
-            item.transform.parent = buyDiamond.goGridBuyItems.transform;
             item.AddComponent<BuyDiamondItem>().payID = payID;
+            item.transform.parent = buyDiamond.goGridBuyItems.transform;
         }
         Root("SmartPosterRoot", typeof(SmartPosterRoot));
     }

@@ -74,7 +74,8 @@ public class PanelBuyDiamond:MonoBehaviour
 
     private BuyDiamondItem[] QueryDiamondItems()
     {
-        return goGridBuyItems.GetComponentsInChildren<BuyDiamondItem>();
+        // Inactive items too: Start and the data events run while the panel is still hidden.
+        return goGridBuyItems.GetComponentsInChildren<BuyDiamondItem>(true);
     }
 
     void OnBackClick(GameObject go)

@@ -73,21 +73,25 @@ public class MainMenuTests
         ToMain();
         Click("PanelStatus.goDiamond");
         Assert.True(Shown("EntryUIController.goPanelBuyDiamond"));
-        Click("PanelBuyDiamond.goMonthCardBuyItem/BuyDiamondItem.goBuyBtn");
+        Assert.Equal("5元购买", Label("BuyDiamondItem2001/BuyDiamondItem.priceLabel"));
+        Click("PanelBuyDiamond.goMonthCardBuyItem/BuyDiamondItem.goBuyBtn", "BuyDiamondItem2001/BuyDiamondItem.goBuyBtn");
         Assert.Equal(200, Ar.Diamond);
         Assert.Equal(0, Ar.RoleMonthCardData.MonthDayLeft());
         try
         {
             Android.AtomAppDevice.AnswerPaid = true;
             Click("PanelBuyDiamond.goMonthCardBuyItem/BuyDiamondItem.goBuyBtn");
+            Assert.StartsWith("恭喜！月卡获取成功！", Label("EntryUIController.confirmDialog/ConfirmDialog.contentLabel"));
+            Click("ConfirmDialog.goOkBtn", "BuyDiamondItem2001/BuyDiamondItem.goBuyBtn");
         }
         finally
         {
             Android.AtomAppDevice.AnswerPaid = false;
         }
         Assert.True(Ar.RoleMonthCardData.MonthDayLeft() > 0);
-        Assert.Equal(3000, Ar.RoleVipData.Recharge);
-        Assert.StartsWith("恭喜！月卡获取成功！", Label("EntryUIController.confirmDialog/ConfirmDialog.contentLabel"));
+        Assert.Equal(3500, Ar.RoleVipData.Recharge);
+        Assert.Equal(200 + 300 + 500, Ar.Diamond);
+        Assert.True(SmartPosterItem.HasBuyHistory("2001"));
     }
 
     [Fact]
