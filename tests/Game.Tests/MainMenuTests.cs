@@ -270,12 +270,155 @@ public class MainMenuTests
     {
         ToMain();
         Ar.AddEnergy(-20);
-        Ar.AddExp(100);
-        GameRun.Do("tick 2");
+        Click("PanelMain.contactBtn", "PanelContact.goRedeemBtn");
+        Redeem("MENU8EXP");
+        Assert.Equal(50, Ar.Exp);
         Assert.Equal("Lv.1", Label("PanelLevelUp.levelFrom"));
         Assert.Equal("Lv.2", Label("PanelLevelUp.levelTo"));
         Assert.Equal(61, Ar.Energy);
         Click("PanelLevelUp.goOkBtn");
         Assert.False(Shown("PanelLevelUp.levelTo"));
+    }
+
+    // ---- the rules beneath ----
+
+    static string Confirm { get { return Label("EntryUIController.confirmDialog/ConfirmDialog.contentLabel"); } }
+
+    [Fact]
+    public void BadgesFollowDailyLotteryAndTasks()
+    {
+        ToMain();
+        Assert.True(Shown("PanelMain.goDailyBtn/NotifyNewFlag.goNew"));
+        Assert.True(Shown("PanelMain.goLotteryBtn/NotifyNewFlag.goNew"));
+        Assert.False(Shown("PanelMain.taskBtn/NotifyNewFlag.goNew"));
+        Click("PanelMain.goDailyBtn", "DailyGiftDialog.goOkBtn", "DailyGiftDialog.goCloseBtn");
+        Ar.CostDiamond(100);
+        DataCenter.instance.ChangeTask();
+        GameRun.Do("tick 2");
+        Assert.False(Shown("PanelMain.goDailyBtn/NotifyNewFlag.goNew"));
+        Assert.True(Shown("PanelMain.taskBtn/NotifyNewFlag.goNew"));
+        Click("PanelMain.goLotteryBtn", "PanelLottery.goSingleBtn");
+        GameRun.Do("tick 35");
+        Assert.EndsWith("后免费", Label("PanelLottery.coolDownLabel"));
+        Assert.False(Entry.panelLottery.IsFreeLottery());
+    }
+
+    [Fact]
+    public void CostsRefusedWhenShortAndEnergyQuotaPerVip()
+    {
+        ToMain();
+        Click("PanelStatus.goEnergy", "PanelStatus.energyDialog/ConfirmDialog.goOkBtn");
+        Assert.Equal("获取失败，钻石不足！", Confirm);
+        Assert.Equal(0, Ar.RoleVipData.TodayBuyEnergy);
+        Ar.RoleLotteryData.SingleTime = DataCenter.SecondsSince();
+        Ar.AddDiamond(-180);
+        Click("ConfirmDialog.goOkBtn", "PanelMain.goLotteryBtn", "PanelLottery.goSingleBtn", "PanelLottery.goAdvBtn");
+        Assert.Equal(20, Ar.Diamond);
+        Assert.Equal(0, Ar.RoleLotteryData.SingleCount + Ar.RoleLotteryData.AdvCount);
+        // VIP 0 buys energy twice a day; the third is refused though the diamonds are there.
+        Ar.AddDiamond(1480);
+        for (int i = 0; i < 3; i++)
+        {
+            Click("PanelStatus.goEnergy", "PanelStatus.energyDialog/ConfirmDialog.goOkBtn");
+        }
+        Assert.Equal("今日体力购买次数已经用完！可升级VIP增加购买次数！", Confirm);
+        Assert.Equal(500, Ar.Diamond);
+        DataCenter.instance.AddRecharge(600);
+        Click("ConfirmDialog.goOkBtn", "PanelStatus.goEnergy", "PanelStatus.energyDialog/ConfirmDialog.goOkBtn");
+        Assert.Equal(0, Ar.Diamond);
+        Assert.Equal(3, Ar.RoleVipData.TodayBuyEnergy);
+    }
+
+    [Fact]
+    public void TenDrawPityRankFollowsTheWindow()
+    {
+        ToMain();
+        Ar.AddDiamond(1000);
+        Ar.RoleLotteryData.AdvCount = 5;
+        Ar.RoleLotteryData.AdvCountPotS = 1;
+        Click("PanelMain.goLotteryBtn", "PanelLottery.goAdvBtn");
+        Assert.Equal(1, Ar.RoleLotteryData.AdvCountPotS);
+        Ar.RoleLotteryData.AdvCount = 20;
+        Click("RewardDialog.goOkBtn", "PanelLottery.goAdvBtn");
+        Assert.Equal(2, Ar.RoleLotteryData.AdvCountPotS);
+        Assert.Equal(21, Ar.RoleLotteryData.AdvCount);
+    }
+
+    [Fact]
+    public void DailyRewardDoubledFromItsVipLevel()
+    {
+        ToMain();
+        var yesterday = DataCenter.instance.PhoneCachedNetTime.AddDays(-1).ToString("yyyy-MM-dd");
+        var day1 = Ar.GetDailyArchive(new DailyKey { Week = 1, Day = 1 });
+        day1.IsDrawDone = true;
+        day1.DrawTime = yesterday;
+        Click("PanelMain.goDailyBtn", "DailyGiftDialog.goOkBtn");
+        Assert.Equal(2 + 2, Ar.GetPropAmount("62001"));
+        var day2 = Ar.GetDailyArchive(new DailyKey { Week = 1, Day = 2 });
+        day2.DrawTime = yesterday;
+        DataCenter.instance.AddRecharge(600);
+        Ar.GetDailyArchive(new DailyKey { Week = 1, Day = 3 }).IsDrawDone = true;
+        day2.IsDrawDone = false;
+        DataCenter.instance.ChangeDaily();
+        Click("PanelMain.goDailyBtn", "DailyGiftDialog.goOkBtn");
+        Assert.Equal(2 + 2 + 4, Ar.GetPropAmount("62001"));
+    }
+
+    [Fact]
+    public void VipRakeCardAndMonthCardTasksGrantTheirDailyGifts()
+    {
+        ToMain();
+        DataCenter.instance.AddRecharge(600);
+        try
+        {
+            Android.AtomAppDevice.AnswerPaid = true;
+            Click("PanelStatus.goDiamond", "PanelBuyDiamond.goMonthCardBuyItem/BuyDiamondItem.goBuyBtn", "ConfirmDialog.goOkBtn");
+        }
+        finally
+        {
+            Android.AtomAppDevice.AnswerPaid = false;
+        }
+        Click("PanelBuyDiamond.backBtn", "PanelMain.taskBtn", "92023/TaskGridItem.goDrawBtn", "ConfirmDialog.goOkBtn");
+        Assert.Equal(2, Ar.RoleVipData.Level);
+        Assert.Equal(5 + 10, Ar.GetPropAmount("62003"));
+        Assert.Equal(0, VipCenter.instance.QueryLeftAmount(VipCheckTypes.DailyRakeCard));
+        int diamonds = Ar.Diamond;
+        Click("92022/TaskGridItem.goDrawBtn");
+        Assert.Equal(diamonds + 100, Ar.Diamond);
+        Assert.Equal(1, Ar.RoleMonthCardData.TodayDrawCount);
+        Assert.False(Ar.RoleMonthCardData.HasMonthReward());
+    }
+
+    [Fact]
+    public void CloudRedeemChecksAccountSingleUseAndResetsTime()
+    {
+        ToMain();
+        CloudUtil.instance.SaveRedeem(CloudUtil.redeemTest);
+        CloudRedeemData data;
+        System.Collections.Generic.List<RedeemData> rewards;
+        string msg;
+        Assert.True(CloudUtil.instance.DrawRedeem("someone", "egame12348", out data, out rewards, out msg));
+        Assert.Equal(4, rewards.Count);
+        Assert.False(CloudUtil.instance.DrawRedeem("someone", "egame12348", out data, out rewards, out msg));
+        Assert.Equal("兑换码已被使用！", msg);
+        Assert.False(CloudUtil.instance.DrawRedeem("someone", "2222222222", out data, out rewards, out msg));
+        Assert.Equal("兑换码无效！", msg);
+        var netTime = DataCenter.instance.PhoneCachedNetTime;
+        Assert.True(CloudUtil.instance.DrawRedeem(CloudUtil.uidTest, "test444444", out data, out rewards, out msg));
+        Assert.Equal(netTime.AddDays(-1).Date, DataCenter.instance.PhoneCachedNetTime.Date);
+    }
+
+    [Fact]
+    public void RedeemedPayPointReplaysThePurchaseAndUnknownCodeFails()
+    {
+        ToMain();
+        Click("PanelMain.contactBtn", "PanelContact.goRedeemBtn");
+        Redeem("MENU8PAYPT");
+        Assert.Equal(20, Ar.RoleVipData.Recharge);
+        Assert.Equal(200 + 2 * 200, Ar.Diamond);
+        Assert.True(SmartPosterItem.HasBuyHistory("2010"));
+        Click("ConfirmDialog.goOkBtn", "PanelContact.goRedeemBtn");
+        Redeem("NOSUCHCODE8");
+        Assert.StartsWith("兑换失败，未知错误！", Label("RedeemDialog.tipLabel"));
     }
 }
