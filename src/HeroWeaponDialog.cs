@@ -43,6 +43,7 @@ public class HeroWeaponDialog : MonoBehaviour
 	void Start()
 	{
 		UIEventListener.Get(goCloseBtn).onClick += OnCloseBtnClicked;
+		UIEventListener.Get(goOkBtn).onClick += OnOkBtnClicked;
 		UIEventListener.Get(goDrawBtn).onClick += OnDrawBtnClicked;
 		
 		UIEventListener.Get(goBuyBtn1).onClick += OnBuyBtn1Clicked;

@@ -214,6 +214,9 @@ public class MainMenuTests
         ToMain();
         Click("PanelMain.goHeroWeaponBtn", "HeroWeaponDialog.goBuyBtn1");
         Assert.False(Ar.RoleData.IsHeroWeaponBuy1);
+        Click("HeroWeaponDialog.goOkBtn");
+        Assert.False(Shown("HeroWeaponDialog.goBuyBtn1"));
+        Click("PanelMain.goHeroWeaponBtn");
         try
         {
             Android.AtomAppDevice.AnswerPaid = true;
@@ -399,6 +402,7 @@ public class MainMenuTests
         string msg;
         Assert.True(CloudUtil.instance.DrawRedeem("someone", "egame12348", out data, out rewards, out msg));
         Assert.Equal(4, rewards.Count);
+        Assert.Equal(200 + 30, Ar.Diamond);
         Assert.False(CloudUtil.instance.DrawRedeem("someone", "egame12348", out data, out rewards, out msg));
         Assert.Equal("兑换码已被使用！", msg);
         Assert.False(CloudUtil.instance.DrawRedeem("someone", "2222222222", out data, out rewards, out msg));
