@@ -140,6 +140,17 @@ public static class Scenes
         // The soft hints close once the sixth normal level (81206) unlocks, as the scene sets SoftTutorailUtil.levelID.
         ui.GetComponent<SoftTutorailUtil>().levelID = "81206";
         ShopAndWarehouse(ui);
+        // The reward dialog that the redeem panel shows after hiding its own dialog sits at the UI root.
+        ui.GetComponent<PanelRedeem>().rewardDialog.transform.parent = ui.transform;
+        // The top-up panel's items: the month card, then the diamond and coin packs in its grid.
+        var buyDiamond = ui.GetComponent<PanelBuyDiamond>();
+        buyDiamond.goMonthCardBuyItem.AddComponent<BuyDiamondItem>().payID = "2007";
+        foreach (var payID in new[] { "2001", "2002", "2003", "2004", "2005", "2006" })
+        {
+            var item = new GameObject("BuyDiamondItem" + payID);
+            item.AddComponent<BuyDiamondItem>().payID = payID;
+            item.transform.parent = buyDiamond.goGridBuyItems.transform;
+        }
         Root("SmartPosterRoot", typeof(SmartPosterRoot));
         LevelMap();
         // PanelMain's pay buttons each sit in a cell of btnListGrid, which the code shows or hides.
