@@ -22,8 +22,36 @@ public static class Scenes
         Engine.ListCounts["OpenStoryDialog.goStoryItems"] = 3;
         Engine.ListCounts["PanelDailogue.goDailogues"] = 2;
         Engine.ListCounts["PanelCharInfo.roleSelectBtns"] = 5;
+        Engine.ListCounts["PanelChooseCard.cardItems"] = 8;
         SceneManager.RegisterScene(Entry, BuildEntry);
         SceneManager.RegisterDefaultScene(BuildBattle);
+        Animator.StateForTrigger = RoleAnimatorStates;
+    }
+
+    /// <summary>
+    /// The roles' animator controllers (engine content): the state a trigger enters where it is not the
+    /// trigger's own name. The player's aim enters AttackIdle1-4 by attackType, its weapon change the
+    /// crouched or standing clip; a merc idles crouched.
+    /// </summary>
+    static string RoleAnimatorStates(Animator animator, string trigger)
+    {
+        if (animator.GetComponentInParent<RolePlayer>() != null)
+        {
+            switch (trigger)
+            {
+                case "crouch": return "CrouchIdle";
+                case "standIdle": return "StandIdle";
+                case "aim": return "AttackIdle" + animator.GetInteger("attackType");
+                case "changeMag": return "CrouchChangeMag";
+                case "changeWeapon":
+                    return animator.GetCurrentAnimatorStateInfo(0).IsName("CrouchIdle") ? "CrouchChangeWeapon" : "StandChangeWeapon";
+            }
+        }
+        else if (trigger == "idle" && animator.GetComponentInParent<RoleMerc>() != null)
+        {
+            return "CrouchIdle";
+        }
+        return Animator.DefaultStateForTrigger(animator, trigger);
     }
 
     /// <summary>Builds an object inactive, adds its components in order, then activates it, as a scene load does.</summary>
@@ -138,11 +166,20 @@ public static class Scenes
         camera.AddComponent<BattleCamera>();
         camera.SetActive(true);
         Root("CameraManager", typeof(CameraManager));
-        Root("UI Root",
+        var ui = Root("UI Root",
             typeof(PanelBattleControl), typeof(PanelBattleHp), typeof(PanelBattleFail), typeof(PanelBattleWin),
             typeof(PanelBattleDungeonOver), typeof(PanelBattleUnchartedOver), typeof(PanelBattlePause),
             typeof(PanelBattleRevive), typeof(PanelBattleLoading), typeof(PanelBattleLevelUp), typeof(LevelLoader),
             typeof(BattleUIController));
+        // The battle opens on the HUD (state Normal) over the hp layer; the level-up notice waits hidden.
+        ui.GetComponent<PanelBattleControl>().goPanelBattleControl.SetActive(true);
+        ui.GetComponent<PanelBattleHp>().goPanelBattleHp.SetActive(true);
+        ui.GetComponent<PanelBattleLevelUp>().panelLevelUp.gameObject.SetActive(false);
+        // The card flip is its own layer beside the win panel, hidden; its last card is the VIP card.
+        var chooseCard = ui.GetComponent<PanelBattleWin>().chooseCard;
+        chooseCard.transform.parent = ui.transform;
+        chooseCard.cardItems[chooseCard.cardItems.Count - 1].IsVip = true;
+        chooseCard.gameObject.SetActive(false);
         Root("SmartPosterRoot", typeof(SmartPosterRoot));
     }
 }

@@ -1,0 +1,164 @@
+// Battle jobs (jobs.md §E, 53-65): each test builds the small level it needs, as a level prefab holds it,
+// and runs the battle through the game's own classes, frames stepped by the host's loop.
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class BattleTests
+{
+    /// <summary>The level prefab's paths: the player's and the mercs' points, and one enemy path per role ID.</summary>
+    static void BuildLevel(string levelPrefab, params string[] enemyIDs)
+    {
+        var level = (GameObject)Resources.Load("Levels/" + levelPrefab);
+        BuildRoles(enemyIDs);
+        Path<BattlePathPlayer>(level, "PlayerBattlePaths", new Vector3(0, 0, 0), new Vector3(3, 0, 0));
+        Path<BattlePathMerc>(level, "MercBattlePaths", new Vector3(-2, 0, 0));
+        level.transform.Find("EnemyPatrolPaths");
+        for (int i = 0; i < enemyIDs.Length; i++)
+        {
+            Path<BattlePathEnemy>(level, "EnemyBattlePaths", new Vector3(i * 2, 0, 20), new Vector3(i * 2, 0, 15)).roleID = enemyIDs[i];
+        }
+    }
+
+    /// <summary>The role prefabs' content the battle reads: the roles' layers, the enemies' body boxes and head colliders.</summary>
+    static void BuildRoles(params string[] enemyIDs)
+    {
+        var player = (GameObject)Resources.Load("Roles/" + DataCenter.instance.GetDefaultPlayerSkinData().Prefab);
+        player.layer = LayerMask.NameToLayer("Player");
+        foreach (var id in enemyIDs.Distinct())
+        {
+            var prefab = (GameObject)Resources.Load("Roles/" + DataCenter.instance.GetEnemySkinData(id).Prefab);
+            prefab.layer = LayerMask.NameToLayer("Enemy");
+            var enemy = prefab.AddComponent<RoleEnemy>();
+            enemy.standCenter = enemy.crouchCenter = new Vector3(0, 0.8f, 0);
+            enemy.standSize = enemy.crouchSize = new Vector3(1, 1.6f, 1);
+            var head = new GameObject("Head");
+            head.transform.parent = prefab.transform;
+            head.layer = prefab.layer;
+            head.tag = "RoleHead";
+            head.AddComponent<BoxCollider>().center = new Vector3(0, 1.8f, 0);
+        }
+    }
+
+    static T Path<T>(GameObject level, string root, params Vector3[] points) where T : NavPathBase
+    {
+        var go = new GameObject(typeof(T).Name);
+        go.transform.parent = level.transform.Find(root);
+        var path = go.AddComponent<T>();
+        foreach (var p in points)
+        {
+            var point = new GameObject("Point");
+            point.transform.parent = go.transform;
+            point.transform.position = p;
+            point.AddComponent<BattlePoint>();
+        }
+        return path;
+    }
+
+    /// <summary>From Main through level select and the pre-battle panel (and the level's dialogue) into the battle.</summary>
+    static void EnterBattle()
+    {
+        GameRun.Do("click PanelMain.battleBtn", "tick 5", "click PanelLevelSelect.startBtn", "tick 5", "click PanelPreBattle.startBtn", "tick 5");
+        for (int i = 0; i < 20 && Commands.Find("DailogueItem.nextDailogueBtn") != null; i++)
+        {
+            GameRun.Do("click DailogueItem.nextDailogueBtn", "tick 3");
+        }
+        GameRun.Do("tick 10");
+    }
+
+    [Fact]
+    public void BootPlacesPlayerMercsAndEnemies()
+    {
+        GameRun.Start();
+        GameRun.ToMain();
+        BuildLevel("Level_81101", "75001");
+        EnterBattle();
+        GameRun.Do("tick 60");
+        var ui = BattleUIController.instance;
+        var player = ui.GetRolePlayer();
+        var enemy = ui.GetPathController().GetBattlePathSet(PathSetType.AllEnemy).Paths[0].RoleInPath;
+        System.Console.WriteLine($"player {player.transform.position} state {player.currentState} hp {player.RoleHp.hp} enemy {enemy.gameObject.activeInHierarchy} {enemy.transform.position} hp {enemy.RoleHp.hp} mercs {ui.GetRoleMercs().Count} alarm {ui.GetRoundController().IsPatrolAlarm} time {ui.panelBattleControl.timeLabel.text}");
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    static BattleUIController StartBattle(params string[] enemyIDs)
+    {
+        GameRun.Start();
+        GameRun.ToMain();
+        BuildLevel("Level_81101", enemyIDs);
+        EnterBattle();
+        return BattleUIController.instance;
+    }
+
+    static RoleBase Enemy(int index = 0)
+    {
+        return BattleUIController.instance.GetPathController().GetBattlePathSet(PathSetType.AllExcludePlayer).Paths[index].RoleInPath;
+    }
+
+    [Fact]
+    public void PauseResumesOrQuitsToEntry()
+    {
+        var ui = StartBattle("75001");
+        GameRun.Do("click PanelBattleControl.pauseBtn");
+        Assert.Equal(BattleGameStates.Pause, ui.GameState);
+        Assert.Equal(0f, Time.timeScale);
+        GameRun.Do("click PanelBattlePause.goOkBtn");
+        Assert.Equal(BattleGameStates.Normal, ui.GameState);
+        Assert.Equal(1f, Time.timeScale);
+        GameRun.Do("click PanelBattleControl.pauseBtn", "click PanelBattlePause.goBackBtn", "tick 10");
+        Assert.Equal(Scenes.Entry, SceneManager.GetActiveScene().name);
+        Assert.False(DataCenter.instance.PlayerArchive.GetLevelArchive("81101", false).Pass);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void WinningGivesStarsDropsAndTheNextLevel()
+    {
+        var ui = StartBattle("75001");
+        var pa = DataCenter.instance.PlayerArchive;
+        int coin = pa.Coin;
+        Enemy().RoleHp.TakeDamage(new DamageInfo { TotalAttack = 100000 });
+        GameRun.Do("tick 90");
+        Assert.Equal(BattleGameStates.Win, ui.GameState);
+        Assert.True(pa.GetLevelArchive("81101", false).Pass);
+        GameRun.Do("click PanelChooseCard.goCloseNormal", "tick 2");
+        Assert.True(ui.panelBattleWin.goPanelBattleWin.activeSelf);
+        Assert.True(ui.panelBattleWin.goStar1.activeSelf);
+        Assert.True(pa.Coin > coin);
+        GameRun.Do("click PanelBattleWin.goWinOkBtn", "tick 10");
+        Assert.Equal(Scenes.Entry, SceneManager.GetActiveScene().name);
+        Assert.Equal("81102", DataCenter.instance.GetDefaultLevelData().ID);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    /// <summary>Past the player's birth invincibility, a deadly hit.</summary>
+    static void KillPlayer()
+    {
+        GameRun.Do("tick 160");
+        BattleUIController.instance.GetRolePlayer().RoleHp.TakeDamage(new DamageInfo { TotalAttack = 1000000 });
+        GameRun.Do("tick 2");
+    }
+
+    [Fact]
+    public void DeathOffersReviveByTokenThenUnpaidBuyFails()
+    {
+        var ui = StartBattle("75001");
+        var pa = DataCenter.instance.PlayerArchive;
+        Assert.Equal(1, pa.Revive);
+        KillPlayer();
+        Assert.Equal(BattleGameStates.Revive, ui.GameState);
+        GameRun.Do("click PanelBattleRevive.goOkBtnFree", "tick 2");
+        Assert.Equal(0, pa.Revive);
+        Assert.Equal(BattleGameStates.Normal, ui.GameState);
+        Assert.False(ui.GetRolePlayer().RoleHp.IsDeath);
+        KillPlayer();
+        Assert.True(ui.panelBattleRevive.goChargeReviveBtnPanel.activeSelf);
+        GameRun.Do("click PanelBattleRevive.goOkBtnCharge", "tick 2", "click ConfirmDialog.goOkBtn", "tick 5");
+        Assert.Equal(BattleGameStates.Fail, ui.GameState);
+        Assert.True(ui.panelBattleFail.goPanelBattleFail.activeSelf);
+        GameRun.Do("click PanelBattleFail.goFailOkBtn", "tick 10");
+        Assert.Equal(Scenes.Entry, SceneManager.GetActiveScene().name);
+        Assert.Empty(Engine.Exceptions);
+    }
+}
