@@ -23,6 +23,7 @@ public static class Scenes
         Engine.ListCounts["PanelDailogue.goDailogues"] = 2;
         Engine.ListCounts["PanelCharInfo.roleSelectBtns"] = 5;
         Engine.ListCounts["PanelChooseCard.cardItems"] = 8;
+        Engine.ListCounts["WeaponBulletBulletTime.goCameras"] = 3;
         SceneManager.RegisterScene(Entry, BuildEntry);
         SceneManager.RegisterDefaultScene(BuildBattle);
         Animator.StateForTrigger = RoleAnimatorStates;
@@ -165,7 +166,9 @@ public static class Scenes
         camera.AddComponent<Camera>();
         camera.AddComponent<BattleCamera>();
         camera.SetActive(true);
-        Root("CameraManager", typeof(CameraManager));
+        // The bullet-time camera's three shots (far, mid, close), one per camera point of its bullet prefab.
+        Root("CameraManager", typeof(CameraManager)).GetComponent<CameraManager>().bulletTimeCamera.bulletTimeSteps
+            .AddRange(new[] { new BulletTimeData(), new BulletTimeData(), new BulletTimeData() });
         var ui = Root("UI Root",
             typeof(PanelBattleControl), typeof(PanelBattleHp), typeof(PanelBattleFail), typeof(PanelBattleWin),
             typeof(PanelBattleDungeonOver), typeof(PanelBattleUnchartedOver), typeof(PanelBattlePause),

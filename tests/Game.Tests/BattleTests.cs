@@ -17,15 +17,16 @@ public class BattleTests
         level.transform.Find("EnemyPatrolPaths");
         for (int i = 0; i < enemyIDs.Length; i++)
         {
-            Path<BattlePathEnemy>(level, "EnemyBattlePaths", new Vector3(i * 2, 0, 20), new Vector3(i * 2, 0, 15)).roleID = enemyIDs[i];
+            Path<BattlePathEnemy>(level, "EnemyBattlePaths", new Vector3(0.5f, 0, 20 + i * 5), new Vector3(0.5f, 0, 15 + i * 5)).roleID = enemyIDs[i];
         }
     }
 
-    /// <summary>The role prefabs' content the battle reads: the roles' layers, the enemies' body boxes and head colliders.</summary>
+    /// <summary>The role prefabs' content the battle reads: the roles' layers, the player's capsule, the enemies' body boxes and head colliders.</summary>
     static void BuildRoles(params string[] enemyIDs)
     {
         var player = (GameObject)Resources.Load("Roles/" + DataCenter.instance.GetDefaultPlayerSkinData().Prefab);
         player.layer = LayerMask.NameToLayer("Player");
+        player.AddComponent<CharacterController>().radius = 0.3f;
         foreach (var id in enemyIDs.Distinct())
         {
             var prefab = (GameObject)Resources.Load("Roles/" + DataCenter.instance.GetEnemySkinData(id).Prefab);
@@ -159,6 +160,55 @@ public class BattleTests
         Assert.True(ui.panelBattleFail.goPanelBattleFail.activeSelf);
         GameRun.Do("click PanelBattleFail.goFailOkBtn", "tick 10");
         Assert.Equal(Scenes.Entry, SceneManager.GetActiveScene().name);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    static void Press(string name, bool pressed)
+    {
+        var go = Commands.Find(name);
+        UIEventListener.Get(go).onPress(go, pressed);
+    }
+
+    [Fact]
+    public void ControlsDriveThePlayer()
+    {
+        var ui = StartBattle("75001", "75001", "75001");
+        var player = ui.GetRolePlayer();
+        var weapons = player.GetComponent<WeaponControlPlayer>();
+        var label = ui.panelBattleControl.timeLabel.text;
+        GameRun.Do("tick 30");
+        Assert.NotEqual(label, ui.panelBattleControl.timeLabel.text);
+        GameRun.Do("click PanelBattleControl.goFireBtn", "tick 3");
+        Assert.Equal(PlayerStates.AttackIdle1, player.currentState);
+        Assert.True(ui.panelBattleControl.goCrossHairAim.activeSelf);
+        int enemyHp = Enemy().RoleHp.hp;
+        Press("PanelBattleControl.goFireBtn", true);
+        GameRun.Do("tick 10");
+        Press("PanelBattleControl.goFireBtn", false);
+        GameRun.Do("tick 3");
+        Assert.Equal(PlayerStates.AttackIdle1, player.currentState);
+        Assert.True(weapons.CurrentWeapon.BulletsLeft < weapons.CurrentWeapon.WeaponData.EquipP4Mag);
+        Assert.Equal(weapons.CurrentWeapon.BulletsLeft + "/" + weapons.CurrentWeapon.WeaponData.EquipP4Mag, ui.panelBattleControl.bulletsGunLabel.text);
+        Assert.True(Enemy().RoleHp.hp < enemyHp);
+        GameRun.Do("click PanelBattleControl.goCrouchBtn", "tick 3", "click PanelBattleControl.goChangeMagBtn", "tick 120");
+        Assert.Equal(PlayerStates.CrouchIdle, player.currentState);
+        Assert.Equal(weapons.CurrentWeapon.WeaponData.EquipP4Mag, weapons.CurrentWeapon.BulletsLeft);
+        GameRun.Do("click PanelBattleControl.goChangeGunBtn", "tick 60");
+        Assert.Equal(WeaponTypes.Snipe, weapons.CurrentWeapon.WeaponData.WeaponType);
+        GameRun.Do("click PanelBattleControl.goPowerBtn", "tick 2");
+        Assert.True(ui.panelBattleControl.panelSkillWeapon.goEquipToUseTip.activeSelf);
+        // Once the first enemy's body is gone (2 s), the power shot lands on the one behind it.
+        GameRun.Do("tick 70", "click PanelBattleControl.goTutorialGunBtn", "tick 2", "click PanelBattleControl.goPowerBtn", "tick 30");
+        Assert.True(weapons.IsUsingTutorialWeapon());
+        Assert.Equal(1, weapons.CurrentWeapon.PowerHitCount);
+        Assert.True(Enemy(1).RoleHp.hp < Enemy(1).RoleHp.hpTotal);
+        var look = Commands.Find("PanelBattleControl.lookTouchPad");
+        UIEventListener.Get(look).onDrag(look, new Vector2(100, 0));
+        GameRun.Do("tick 30");
+        Assert.True(Camera.main.transform.forward.x > 0.1f);
+        GameRun.Do("click PanelBattleControl.goRightBtn", "tick 60");
+        Assert.Equal(PlayerStates.CrouchIdle, player.currentState);
+        Assert.Equal(3f, player.transform.position.x, 2);
         Assert.Empty(Engine.Exceptions);
     }
 }
