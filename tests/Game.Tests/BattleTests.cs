@@ -211,4 +211,31 @@ public class BattleTests
         Assert.Equal(3f, player.transform.position.x, 2);
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void GrenadeRpgAndFirstAidSpendTheirGoods()
+    {
+        var ui = StartBattle("75001", "75001", "75001");
+        var pa = DataCenter.instance.PlayerArchive;
+        var player = ui.GetRolePlayer();
+        var pass = ui.GetPassController();
+        GameRun.Do("click PanelBattleControl.goAidBtn", "tick 1");
+        Assert.Equal(2, pa.Aid);
+        GameRun.Do("click PanelBattleControl.goGrenadeBtn", "tick 3");
+        Assert.Equal(PlayerStates.AttackIdle3, player.currentState);
+        GameRun.Do("tick 240");
+        Assert.Equal(2, pa.Grenade);
+        Assert.Equal("2", ui.panelBattleControl.bulletsGrenadeLabel.text);
+        Assert.Equal(PlayerStates.CrouchIdle, player.currentState);
+        GameRun.Do("click PanelBattleControl.goRpgBtn", "tick 240");
+        Assert.Equal(1, pa.Rpg);
+        Assert.Equal(1, pass.PropUseDetail["61002"]);
+        player.RoleHp.TakeDamage(new DamageInfo { TotalAttack = 500 });
+        int hurt = player.RoleHp.hp;
+        GameRun.Do("click PanelBattleControl.goAidBtn", "tick 1");
+        Assert.Equal(1, pa.Aid);
+        Assert.Equal(System.Math.Min(hurt + DataCenter.aidHpPlus, player.RoleHp.hpTotal), player.RoleHp.hp);
+        Assert.Equal(player.RoleHp.hp + "/" + player.RoleHp.hpTotal, ui.panelBattleControl.hpLabel.text);
+        Assert.Empty(Engine.Exceptions);
+    }
 }
