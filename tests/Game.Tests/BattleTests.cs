@@ -68,25 +68,12 @@ public class BattleTests
         GameRun.Do("tick 10");
     }
 
-    [Fact]
-    public void BootPlacesPlayerMercsAndEnemies()
-    {
-        GameRun.Start();
-        GameRun.ToMain();
-        BuildLevel("Level_81101", "75001");
-        EnterBattle();
-        GameRun.Do("tick 60");
-        var ui = BattleUIController.instance;
-        var player = ui.GetRolePlayer();
-        var enemy = ui.GetPathController().GetBattlePathSet(PathSetType.AllEnemy).Paths[0].RoleInPath;
-        System.Console.WriteLine($"player {player.transform.position} state {player.currentState} hp {player.RoleHp.hp} enemy {enemy.gameObject.activeInHierarchy} {enemy.transform.position} hp {enemy.RoleHp.hp} mercs {ui.GetRoleMercs().Count} alarm {ui.GetRoundController().IsPatrolAlarm} time {ui.panelBattleControl.timeLabel.text}");
-        Assert.Empty(Engine.Exceptions);
-    }
-
     static BattleUIController StartBattle(params string[] enemyIDs)
     {
         GameRun.Start();
         GameRun.ToMain();
+        // The starting merc (archive seq 5) joins the team, as PanelMercSelect's battle button does.
+        DataCenter.instance.PlayerArchive.MercSeqID1 = "5";
         BuildLevel("Level_81101", enemyIDs);
         EnterBattle();
         return BattleUIController.instance;
@@ -236,6 +223,48 @@ public class BattleTests
         Assert.Equal(1, pa.Aid);
         Assert.Equal(System.Math.Min(hurt + DataCenter.aidHpPlus, player.RoleHp.hpTotal), player.RoleHp.hp);
         Assert.Equal(player.RoleHp.hp + "/" + player.RoleHp.hpTotal, ui.panelBattleControl.hpLabel.text);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void MercsFireUseSkillsAndConverge()
+    {
+        var ui = StartBattle("75001", "75001", "75001");
+        var merc = Assert.Single(ui.GetRoleMercs());
+        Assert.Equal(new Vector3(-2, 0, 0), merc.transform.position);
+        GameRun.Do("click PanelBattleControl.goConvergeFireBtn", "tick 2");
+        Assert.True(DataCenter.instance.IsConvergeFire);
+        Assert.Same(Enemy(0), ui.GetPathController().ConvergeFireTarget.QueryTarget());
+        Assert.Same(Enemy(0), merc.ShotReceiverPath.RoleInPath);
+        GameRun.Do("tick 300");
+        Assert.True(ui.GetPassController().AtkStatisticDatas[1].Atk > 0);
+        var skill = ui.panelBattleControl.panelSkillMerc.skillItems[0].BattleSkill;
+        Assert.True(skill.IsCoolDown);
+        GameRun.Do("click BattleItemSkillMerc0", "tick 2");
+        Assert.Equal(1, skill.SkillFireCount);
+        Assert.False(skill.IsCoolDown);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void BootPlacesPlayerMercsAndEnemies()
+    {
+        var ui = StartBattle("75001");
+        var loader = ui.GetLevelLoader();
+        Assert.Equal(CondPassType.KillAllEnemy, loader.PassController.condPass.condPassType);
+        Assert.Equal(2, loader.PassController.condStars.Count);
+        Assert.True(loader.RoundController.IsPatrolAlarm);
+        var player = ui.GetRolePlayer();
+        Assert.Equal(Vector3.zero, player.transform.position);
+        Assert.Equal(PlayerStates.CrouchIdle, player.currentState);
+        Assert.Equal(DataCenter.instance.PlayerArchive.RoleData.TotalData.Hp, player.RoleHp.hp);
+        Assert.Equal(new Vector3(-2, 0, 0), Assert.Single(ui.GetRoleMercs()).transform.position);
+        var enemy = Enemy();
+        GameRun.Do("tick 60");
+        Assert.True(enemy.gameObject.activeInHierarchy);
+        Assert.Equal(new Vector3(0.5f, 0, 15), enemy.transform.position);
+        Assert.Equal(enemy.RoleHp.hpTotal, enemy.RoleHp.hp);
+        Assert.True(ui.panelBattleControl.goPanelBattleControl.activeInHierarchy);
         Assert.Empty(Engine.Exceptions);
     }
 }
