@@ -166,9 +166,14 @@ public static class Scenes
         camera.AddComponent<Camera>();
         camera.AddComponent<BattleCamera>();
         camera.SetActive(true);
+        var cameras = new GameObject("CameraManager");
+        cameras.SetActive(false);
+        var cameraManager = cameras.AddComponent<CameraManager>();
+        // The manager drives the main camera's battle view.
+        cameraManager.battleCamera = camera.GetComponent<BattleCamera>();
+        cameras.SetActive(true);
         // The bullet-time camera's three shots (far, mid, close), one per camera point of its bullet prefab.
-        Root("CameraManager", typeof(CameraManager)).GetComponent<CameraManager>().bulletTimeCamera.bulletTimeSteps
-            .AddRange(new[] { new BulletTimeData(), new BulletTimeData(), new BulletTimeData() });
+        cameraManager.bulletTimeCamera.bulletTimeSteps.AddRange(new[] { new BulletTimeData(), new BulletTimeData(), new BulletTimeData() });
         var ui = Root("UI Root",
             typeof(PanelBattleControl), typeof(PanelBattleHp), typeof(PanelBattleFail), typeof(PanelBattleWin),
             typeof(PanelBattleDungeonOver), typeof(PanelBattleUnchartedOver), typeof(PanelBattlePause),
@@ -183,6 +188,9 @@ public static class Scenes
         chooseCard.transform.parent = ui.transform;
         chooseCard.cardItems[chooseCard.cardItems.Count - 1].IsVip = true;
         chooseCard.gameObject.SetActive(false);
+        // As in the entry scene, DataLoader.Start re-broadcasts the loaded data to the battle's listeners
+        // (HUD fortune and prop labels, converge-fire button, revive labels, the level's oil drums).
+        Root("DataLoader", typeof(DataLoader)).GetComponent<DataLoader>().exitDialog.gameObject.SetActive(false);
         Root("SmartPosterRoot", typeof(SmartPosterRoot));
     }
 }

@@ -29,7 +29,14 @@ public class BattleTests
         player.AddComponent<CharacterController>().radius = 0.3f;
         foreach (var id in enemyIDs.Distinct())
         {
-            var prefab = (GameObject)Resources.Load("Roles/" + DataCenter.instance.GetEnemySkinData(id).Prefab);
+            var skin = DataCenter.instance.GetEnemySkinData(id);
+            var prefab = (GameObject)Resources.Load("Roles/" + skin.Prefab);
+            if (skin.RoleType == RoundRoleType.Hostage)
+            {
+                prefab.layer = LayerMask.NameToLayer("Hostage");
+                prefab.AddComponent<RoleHostage>();
+                continue;
+            }
             prefab.layer = LayerMask.NameToLayer("Enemy");
             var enemy = prefab.AddComponent<RoleEnemy>();
             enemy.standCenter = enemy.crouchCenter = new Vector3(0, 0.8f, 0);
@@ -265,6 +272,36 @@ public class BattleTests
         Assert.Equal(new Vector3(0.5f, 0, 15), enemy.transform.position);
         Assert.Equal(enemy.RoleHp.hpTotal, enemy.RoleHp.hp);
         Assert.True(ui.panelBattleControl.goPanelBattleControl.activeInHierarchy);
+        Assert.Equal("3", ui.panelBattleControl.bulletsGrenadeLabel.text);
+        Assert.True(ui.panelBattleControl.goConvergeFireBtn.activeSelf);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void BossWarnsOilDrumExplodesHostageKillFails()
+    {
+        GameRun.Start();
+        GameRun.ToMain();
+        BuildLevel("Level_81101", "75006", "75001", "75009");
+        var drum = new GameObject("OilDrum");
+        drum.transform.parent = ((GameObject)Resources.Load("Levels/Level_81101")).transform;
+        drum.transform.position = new Vector3(0.5f, 0, 20);
+        drum.AddComponent<HpDamage>();
+        drum.AddComponent<FixedOilDrum>();
+        EnterBattle();
+        var ui = BattleUIController.instance;
+        Assert.True(ui.panelBattleControl.bossWarningTimer.gameObject.activeSelf);
+        Assert.Equal(DataCenter.instance.GetEnemySkinData("75006").Name, ui.panelBattleControl.panelBattleEnterBoss.BossSkinData.Name);
+        var oilDrum = Object.FindObjectOfType<FixedOilDrum>();
+        Assert.Equal(DataCenter.instance.GetDefaultLevelData().HpOilDrum, oilDrum.RoleHp.hpTotal);
+        GameRun.Do("tick 60");
+        oilDrum.RoleHp.TakeDamage(new DamageInfo { TotalAttack = 100000 });
+        GameRun.Do("tick 5");
+        Assert.True(Enemy(1).RoleHp.hp < Enemy(1).RoleHp.hpTotal);
+        Enemy(2).RoleHp.TakeDamage(new DamageInfo { TotalAttack = 100000 });
+        GameRun.Do("tick 90");
+        Assert.Equal(BattleGameStates.Revive, ui.GameState);
+        Assert.Equal(BattleFailTypes.KillHostage, ui.panelBattleFail.currentFailType);
         Assert.Empty(Engine.Exceptions);
     }
 }
