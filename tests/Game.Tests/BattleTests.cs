@@ -304,4 +304,31 @@ public class BattleTests
         Assert.Equal(BattleFailTypes.KillHostage, ui.panelBattleFail.currentFailType);
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void KillsPayCoinsComboAndEndInBulletTime()
+    {
+        var ui = StartBattle("75001", "75001");
+        var pa = DataCenter.instance.PlayerArchive;
+        int coin = pa.Coin;
+        // The first kill's body (and head box) stays 2 s in the line of fire; then the second is shot.
+        for (int i = 0; i < 3 && ui.GameState == BattleGameStates.Normal; i++)
+        {
+            GameRun.Do("click PanelBattleControl.goCrouchBtn", "tick 3", "click PanelBattleControl.goFireBtn", "tick 3");
+            Press("PanelBattleControl.goFireBtn", true);
+            Engine.RunUntil(() => ui.GameState != BattleGameStates.Normal, 90);
+        }
+        var pass = ui.GetPassController();
+        Assert.Equal(2, pass.TotalNormalKill);
+        Assert.Equal(2, pass.TotalHeadKill);
+        Assert.Equal(2, pass.TotalComboKill);
+        Assert.Equal(coin + 2 * DataCenter.instance.GetEnemySkinData("75001").DropCoin, pa.Coin);
+        Assert.Equal(BattleGameStates.BulletTime, ui.GameState);
+        Assert.Equal(CameraSwitchTypes.BulletTimeCamera, CameraManager.instance.CurrentCamera);
+        Assert.True(Time.timeScale < 1f);
+        Engine.RunUntil(() => ui.GameState == BattleGameStates.Win, 1200);
+        Assert.Equal(BattleGameStates.Win, ui.GameState);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Empty(Engine.Exceptions);
+    }
 }
