@@ -188,6 +188,11 @@ public static class Scenes
         chooseCard.transform.parent = ui.transform;
         chooseCard.cardItems[chooseCard.cardItems.Count - 1].IsVip = true;
         chooseCard.gameObject.SetActive(false);
+        // The battle's confirm dialog (the card flip's and revive's purchase notices), hidden.
+        var confirm = new GameObject("BattleUIController.confirmDialog");
+        confirm.transform.parent = ui.transform;
+        ui.GetComponent<BattleUIController>().confirmDialog = confirm.AddComponent<ConfirmDialog>();
+        confirm.SetActive(false);
         // As in the entry scene, DataLoader.Start re-broadcasts the loaded data to the battle's listeners
         // (HUD fortune and prop labels, converge-fire button, revive labels, the level's oil drums).
         Root("DataLoader", typeof(DataLoader)).GetComponent<DataLoader>().exitDialog.gameObject.SetActive(false);

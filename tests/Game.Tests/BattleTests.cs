@@ -331,4 +331,40 @@ public class BattleTests
         Assert.Equal(1f, Time.timeScale);
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void FlippingACardGrantsOneRewardAndOpenAllNeedsPay()
+    {
+        var ui = StartBattle("75001");
+        var pa = DataCenter.instance.PlayerArchive;
+        Enemy().RoleHp.TakeDamage(new DamageInfo { TotalAttack = 100000 });
+        GameRun.Do("tick 90");
+        var cards = ui.panelBattleWin.chooseCard;
+        Assert.True(cards.gameObject.activeInHierarchy);
+        GameRun.Do("click PanelChooseCard.cardItems7", "tick 2");
+        Assert.True(cards.goChooseErrorTip.activeSelf);
+        Assert.Null(cards.cardItems[7].CardData);
+        int coin = pa.Coin;
+        GameRun.Do("click PanelChooseCard.cardItems0", "tick 40");
+        var reward = cards.cardItems[0].CardData;
+        Assert.NotNull(reward);
+        Assert.True(cards.cardItems[0].goAwardDraw.activeSelf);
+        Assert.All(cards.cardItems.Skip(1), c => Assert.NotNull(c.CardData));
+        // Open-all (pay 2008) opens every card and grants its coins only when paid; a test's own paid answer reaches the grant.
+        int afterPick = pa.Coin;
+        try
+        {
+            Android.AtomAppDevice.AnswerPaid = true;
+            GameRun.Do("click PanelChooseCard.goOkNormal", "tick 5");
+        }
+        finally
+        {
+            Android.AtomAppDevice.AnswerPaid = false;
+        }
+        Assert.True(pa.Coin >= afterPick + DataCenter.instance.GetPayData("2008").Amount1);
+        Assert.All(cards.cardItems.Take(7), c => Assert.True(c.goAwardDraw.activeSelf));
+        Assert.True(ui.confirmDialog.gameObject.activeSelf);
+        Assert.True(ui.panelBattleWin.goPanelBattleWin.activeSelf);
+        Assert.Empty(Engine.Exceptions);
+    }
 }
