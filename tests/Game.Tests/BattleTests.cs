@@ -25,12 +25,19 @@ public class BattleTests
     static void BuildRoles(params string[] enemyIDs)
     {
         var player = (GameObject)Resources.Load("Roles/" + DataCenter.instance.GetDefaultPlayerSkinData().Prefab);
-        player.layer = LayerMask.NameToLayer("Player");
-        player.AddComponent<CharacterController>().radius = 0.3f;
+        if (player.layer == 0)
+        {
+            player.layer = LayerMask.NameToLayer("Player");
+            player.AddComponent<CharacterController>().radius = 0.3f;
+        }
         foreach (var id in enemyIDs.Distinct())
         {
             var skin = DataCenter.instance.GetEnemySkinData(id);
             var prefab = (GameObject)Resources.Load("Roles/" + skin.Prefab);
+            if (prefab.layer != 0)
+            {
+                continue;
+            }
             if (skin.RoleType == RoundRoleType.Hostage)
             {
                 prefab.layer = LayerMask.NameToLayer("Hostage");
@@ -365,6 +372,42 @@ public class BattleTests
         Assert.All(cards.cardItems.Take(7), c => Assert.True(c.goAwardDraw.activeSelf));
         Assert.True(ui.confirmDialog.gameObject.activeSelf);
         Assert.True(ui.panelBattleWin.goPanelBattleWin.activeSelf);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void DungeonRoundsAdvanceInPlaceAndPayTheClearedRounds()
+    {
+        GameRun.Start();
+        GameRun.ToMain();
+        var pa = DataCenter.instance.PlayerArchive;
+        pa.RoleData.RoleLevel = DataCenter.endlessUnlockLevel;
+        BuildLevel("Level_85101", "75001");
+        BuildLevel("Level_85102", "75001");
+        GameRun.Do("click PanelMain.dungeonBtn", "tick 3", "click PanelDungeonSelect.goNewBtn", "tick 3", "click PanelPreBattle.startBtn", "tick 2",
+            "click PowerLackDialog.goForceStartBtn", "tick 10");
+        var ui = BattleUIController.instance;
+        Assert.Equal(BattleGameModes.Dungeon, DataCenter.instance.GameMode);
+        Assert.Equal("85101", ui.GetRoundController().levelData.ID);
+        var player = ui.GetRolePlayer();
+        Enemy().RoleHp.TakeDamage(new DamageInfo { TotalAttack = 100000 });
+        GameRun.Do("tick 2");
+        var dungeon = pa.GetDungeonArchive();
+        Assert.Equal(2, dungeon.LastRound);
+        Assert.Equal(2, dungeon.BestRound);
+        Assert.True(ui.panelBattleControl.roundWarningTimer.gameObject.activeSelf);
+        Engine.RunUntil(() => ui.GetRoundController().levelData.ID == "85102", 300);
+        Assert.Equal("85102", ui.GetRoundController().levelData.ID);
+        Assert.Same(player, ui.GetRolePlayer());
+        GameRun.Do("tick 10");
+        Assert.True(Enemy().gameObject.activeInHierarchy);
+        int diamond = pa.Diamond;
+        KillPlayer();
+        GameRun.Do("click PanelBattleRevive.goCloseBtn", "tick 2");
+        Assert.True(ui.panelBattleDungeonOver.goPanelBattleDungeonOver.activeSelf);
+        Assert.Equal(diamond + DataCenter.instance.GetDungeonRewardList(dungeon.ID).ItemDatas[0].AItem1Amount, pa.Diamond);
+        GameRun.Do("click PanelBattleDungeonOver.goOkBtn", "tick 10");
+        Assert.Equal(Scenes.Entry, SceneManager.GetActiveScene().name);
         Assert.Empty(Engine.Exceptions);
     }
 }
