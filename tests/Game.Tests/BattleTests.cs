@@ -410,4 +410,30 @@ public class BattleTests
         Assert.Equal(Scenes.Entry, SceneManager.GetActiveScene().name);
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void UnchartedEndsOnTimeAndPaysTheBoxScore()
+    {
+        GameRun.Start();
+        GameRun.ToMain();
+        var pa = DataCenter.instance.PlayerArchive;
+        pa.RoleData.RoleLevel = DataCenter.unchartedUnlockLevel;
+        BuildLevel("Level_84201", "75010", "75013");
+        GameRun.Do("click PanelMain.goUnchartedBtn", "tick 3", "click PanelUncharted.goStartBtn", "tick 10");
+        var ui = BattleUIController.instance;
+        Assert.Equal(BattleGameModes.Uncharted, DataCenter.instance.GameMode);
+        Assert.False(ui.panelBattleControl.goGrenadeBtn.activeSelf);
+        Assert.False(ui.panelBattleControl.goAidBtn.activeSelf);
+        Assert.True(ui.GetRolePlayer().GetComponent<WeaponControlPlayer>().IsUsingTutorialWeapon());
+        int coin = pa.Coin, diamond = pa.Diamond;
+        Enemy(0).RoleHp.TakeDamage(new DamageInfo { TotalAttack = 100000 });
+        Enemy(1).RoleHp.TakeDamage(new DamageInfo { TotalAttack = 100000 });
+        Assert.True(Engine.RunUntil(() => ui.GameState == BattleGameStates.Fail, 6000));
+        Assert.True(ui.panelBattleUnchartedOver.goPanelBattleUnchartedOver.activeSelf);
+        Assert.Equal(coin + 100 / 5, pa.Coin);
+        Assert.Equal(diamond + 100 / 40, pa.Diamond);
+        GameRun.Do("click PanelBattleUnchartedOver.goOkBtn", "tick 10");
+        Assert.Equal(Scenes.Entry, SceneManager.GetActiveScene().name);
+        Assert.Empty(Engine.Exceptions);
+    }
 }
