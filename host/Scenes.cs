@@ -179,8 +179,10 @@ public static class Scenes
             typeof(PanelBattleDungeonOver), typeof(PanelBattleUnchartedOver), typeof(PanelBattlePause),
             typeof(PanelBattleRevive), typeof(PanelBattleLoading), typeof(PanelBattleLevelUp), typeof(LevelLoader),
             typeof(BattleUIController));
-        // The battle opens on the HUD (state Normal) over the hp layer; the level-up notice waits hidden.
+        // The battle opens on the HUD (state Normal) over the hp layer; the level-up notice and the
+        // gold-weapon offer (shown after the tutorial weapon) wait hidden.
         ui.GetComponent<PanelBattleControl>().goPanelBattleControl.SetActive(true);
+        ui.GetComponent<PanelBattleControl>().goGoldWeaponBuyBtn.SetActive(false);
         ui.GetComponent<PanelBattleHp>().goPanelBattleHp.SetActive(true);
         ui.GetComponent<PanelBattleLevelUp>().panelLevelUp.gameObject.SetActive(false);
         // The card flip is its own layer beside the win panel, hidden; its last card is the VIP card.

@@ -436,4 +436,20 @@ public class BattleTests
         Assert.Equal(Scenes.Entry, SceneManager.GetActiveScene().name);
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void GoldWeaponPosterEndsUnpaid()
+    {
+        var ui = StartBattle("75001");
+        var pa = DataCenter.instance.PlayerArchive;
+        Assert.False(ui.panelBattleControl.goGoldWeaponBuyBtn.activeSelf);
+        GameRun.Do("click PanelBattleControl.goTutorialGunBtn", "tick 2");
+        Assert.True(ui.panelBattleControl.goGoldWeaponBuyBtn.activeSelf);
+        int diamond = pa.Diamond;
+        GameRun.Do("click PanelBattleControl.goGoldWeaponBuyBtn", "tick 3");
+        Assert.NotNull(Commands.Find("SmartPosterItem.goOkNormal"));
+        GameRun.Do("click SmartPosterItem.goOkNormal", "tick 5");
+        Assert.Equal(diamond, pa.Diamond);
+        Assert.Empty(Engine.Exceptions);
+    }
 }
