@@ -124,6 +124,9 @@ public class BattleTests
         GameRun.Do("tick 90");
         Assert.Equal(BattleGameStates.Win, ui.GameState);
         Assert.True(pa.GetLevelArchive("81101", false).Pass);
+        // Level 81101: star 2 needs a 3-kill combo (none), star 3 keeps hp at 50% or more (full).
+        Assert.Equal(2, ui.GetPassController().PassStar);
+        Assert.Equal(2, pa.GetLevelArchive("81101", false).MaxStar);
         GameRun.Do("click PanelChooseCard.goCloseNormal", "tick 2");
         Assert.True(ui.panelBattleWin.goPanelBattleWin.activeSelf);
         Assert.True(ui.panelBattleWin.goStar1.activeSelf);
@@ -449,6 +452,131 @@ public class BattleTests
         GameRun.Do("click PanelBattleControl.goGoldWeaponBuyBtn", "tick 3");
         Assert.NotNull(Commands.Find("SmartPosterItem.goOkNormal"));
         GameRun.Do("click SmartPosterItem.goOkNormal", "tick 5");
+        Assert.Equal(diamond, pa.Diamond);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void HitPartAndDamageTypeScaleTheDamage()
+    {
+        var ui = StartBattle("75001");
+        GameRun.Do("tick 60");
+        var enemy = (RoleEnemy)Enemy();
+        var weapon = ui.GetRolePlayer().GetComponent<WeaponControlPlayer>().CurrentWeapon;
+        RaycastHit hit;
+        Assert.True(Physics.Raycast(new Ray(new Vector3(0.5f, 1.9f, 0), Vector3.forward), out hit, 100f, weapon.GetShotIgnore()));
+        Assert.Equal(DamageTypes.DamageHead, weapon.HitDamage(hit).DamageType);
+        Assert.True(Physics.Raycast(new Ray(new Vector3(0.5f, 0.5f, 0), Vector3.forward), out hit, 100f, weapon.GetShotIgnore()));
+        Assert.Contains(weapon.HitDamage(hit).DamageType, new[] { DamageTypes.DamageBody, DamageTypes.DamageCritical });
+        // Without a weapon no armour applies: a head hit counts 5 times, a critical twice, body and blast once.
+        foreach (var (type, real) in new[] { (DamageTypes.DamageHead, 50), (DamageTypes.DamageCritical, 20), (DamageTypes.DamageBody, 10), (DamageTypes.DamageExplode, 10) })
+        {
+            var damage = new DamageInfo { TotalAttack = 10, DamageType = type };
+            enemy.RoleHp.TakeDamage(damage);
+            Assert.Equal(real, damage.RealDamage);
+        }
+        // The player loses at least 1 hp a hit, and none while invincible after a birth.
+        GameRun.Do("tick 160");
+        var player = ui.GetRolePlayer();
+        int hp = player.RoleHp.hp;
+        player.RoleHp.TakeDamage(new DamageInfo { TotalAttack = 0 });
+        Assert.Equal(hp - 1, player.RoleHp.hp);
+        player.RoleHp.EnterInvincible(1f);
+        player.RoleHp.TakeDamage(new DamageInfo { TotalAttack = 500 });
+        Assert.Equal(hp - 1, player.RoleHp.hp);
+    }
+
+    [Fact]
+    public void PassAndStarConditionsFromLevelData()
+    {
+        GameRun.Start();
+        GameRun.Do("tick 30");
+        var level = DataCenter.instance.GetLevelData("81103");
+        var pass = level.ParseCondPass();
+        Assert.Equal(CondPassType.KillAllEnemy, pass.condPassType);
+        Assert.False(pass.DetermineCond());
+        pass.IsCompleted = true;
+        Assert.True(pass.DetermineCond());
+        var combo = level.ParseCondStar2();
+        Assert.Equal(CondStarType.ComboKill, combo.condStarType);
+        combo.KilledCount = combo.killCount - 1;
+        Assert.False(combo.DetermineCond());
+        combo.KilledCount = combo.killCount;
+        Assert.True(combo.DetermineCond());
+        var timer = level.ParseCondStar3();
+        Assert.Equal(CondStarType.Timer, timer.condStarType);
+        timer.TimedCount = timer.timeCount;
+        Assert.True(timer.DetermineCond());
+        timer.TimedCount = timer.timeCount + 0.1f;
+        Assert.False(timer.DetermineCond());
+        var kills = new CondPass { condPassType = CondPassType.KillNSpecailEnemy, killCount = 3 };
+        kills.KillRole(RoundRoleType.EnemyRifle, 2);
+        Assert.False(kills.DetermineCond());
+        kills.KillRole(RoundRoleType.EnemyRifle, 3);
+        Assert.True(kills.DetermineCond());
+        kills.IsKillSpecial = true;
+        kills.killType = RoundRoleType.EnemyBoss;
+        kills.Reset();
+        kills.KillRole(RoundRoleType.EnemyRifle, 5);
+        Assert.False(kills.DetermineCond());
+    }
+
+    [Fact]
+    public void ReviveTokensCostOneThreeFiveSevenThenNine()
+    {
+        var ui = StartBattle("75001");
+        var pa = DataCenter.instance.PlayerArchive;
+        DataCenter.instance.AddGoods("62002", 33, GoodsReasons.CostCashRevive);
+        foreach (int cost in new[] { 1, 3, 5, 7, 9, 9 })
+        {
+            int tokens = pa.Revive;
+            KillPlayer();
+            Assert.Equal(cost.ToString(), ui.panelBattleRevive.reviveCostLabel.text);
+            GameRun.Do("click PanelBattleRevive.goOkBtnFree", "tick 2");
+            Assert.Equal(tokens - cost, pa.Revive);
+            Assert.Equal(BattleGameStates.Normal, ui.GameState);
+        }
+        Assert.Equal(0, pa.Revive);
+        // Unanswered, the offer runs out after five seconds and the fail panel follows.
+        KillPlayer();
+        GameRun.Do("tick 160");
+        Assert.Equal(BattleGameStates.Fail, ui.GameState);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void DungeonFullClearPaysAndRestartsButAStartRoundFailPaysNothing()
+    {
+        GameRun.Start();
+        GameRun.ToMain();
+        var pa = DataCenter.instance.PlayerArchive;
+        pa.RoleData.RoleLevel = DataCenter.endlessUnlockLevel;
+        var dungeon = pa.GetDungeonArchive();
+        dungeon.LastRound = dungeon.BestRound = 5;
+        BuildLevel("Level_85105", "75001");
+        BuildLevel("Level_85101", "75001");
+        int diamond = pa.Diamond;
+        GameRun.Do("click PanelMain.dungeonBtn", "tick 3", "click PanelDungeonSelect.goContinueBtn", "tick 3", "click PanelPreBattle.startBtn", "tick 2",
+            "click PowerLackDialog.goForceStartBtn", "tick 10");
+        var ui = BattleUIController.instance;
+        Assert.Equal("85105", ui.GetRoundController().levelData.ID);
+        Assert.Equal(diamond - 10, pa.Diamond);
+        Enemy().RoleHp.TakeDamage(new DamageInfo { TotalAttack = 100000 });
+        Assert.True(DataCenter.dungeronPassed);
+        Assert.True(Engine.RunUntil(() => ui.panelBattleDungeonOver.goPanelBattleDungeonOver.activeSelf, 120));
+        var last = DataCenter.instance.GetDungeonRewardList(dungeon.ID).ItemDatas.Last();
+        Assert.Equal(diamond - 10 + last.AItem1Amount, pa.Diamond);
+        Assert.Equal(1, dungeon.PassedTimes);
+        Assert.Equal(5, dungeon.DrawMaxRound);
+        Assert.Equal(1, DataCenter.instance.GetDefaultDungeonData().dataKey.Round);
+        GameRun.Do("click PanelBattleDungeonOver.goOkBtn", "tick 10", "click PanelDungeonSelect.goNewBtn", "tick 3", "click PanelPreBattle.startBtn", "tick 2",
+            "click PowerLackDialog.goForceStartBtn", "tick 10");
+        ui = BattleUIController.instance;
+        Assert.Equal("85101", ui.GetRoundController().levelData.ID);
+        diamond = pa.Diamond;
+        KillPlayer();
+        GameRun.Do("click PanelBattleRevive.goCloseBtn", "tick 2");
+        Assert.True(ui.panelBattleDungeonOver.goPanelBattleDungeonOver.activeSelf);
         Assert.Equal(diamond, pa.Diamond);
         Assert.Empty(Engine.Exceptions);
     }
