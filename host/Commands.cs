@@ -34,7 +34,16 @@ public static class Commands
                     output.Add("no active object " + arg);
                     return output;
                 }
-                UIEventListener.Get(target).onClick?.Invoke(target);
+                try
+                {
+                    UIEventListener.Get(target).onClick?.Invoke(target);
+                }
+                catch (System.Exception e)
+                {
+                    // As Unity does for an event handler: logged, and the player loop goes on.
+                    Engine.Exceptions.Add(e);
+                    output.Add("Exception: " + e);
+                }
                 break;
             case "show":
                 foreach (var label in Object.FindObjectsOfType<UILabel>())
