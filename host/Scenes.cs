@@ -25,8 +25,37 @@ public static class Scenes
         foreach (var shopTab in new[] { "ShopHotSell", "ShopPack", "ShopWeapon", "ShopSkin", "ShopMerc", "ShopMagic" }) Engine.ListCounts[shopTab + ".goActiveItems"] = 1;
         Engine.ListCounts["PanelPreBattle.propItems"] = 3;
         Engine.ListCounts["PanelLoading.loadingItems"] = 2;
+        Engine.ListCounts["PanelChooseCard.cardItems"] = 8;
+        Engine.ListCounts["WeaponBulletBulletTime.goCameras"] = 3;
         SceneManager.RegisterScene(Entry, BuildEntry);
         SceneManager.RegisterDefaultScene(BuildBattle);
+        Animator.StateForTrigger = RoleAnimatorStates;
+    }
+
+    /// <summary>
+    /// The roles' animator controllers (engine content): the state a trigger enters where it is not the
+    /// trigger's own name. The player's aim enters AttackIdle1-4 by attackType, its weapon change the
+    /// crouched or standing clip; a merc idles crouched.
+    /// </summary>
+    static string RoleAnimatorStates(Animator animator, string trigger)
+    {
+        if (animator.GetComponentInParent<RolePlayer>() != null)
+        {
+            switch (trigger)
+            {
+                case "crouch": return "CrouchIdle";
+                case "standIdle": return "StandIdle";
+                case "aim": return "AttackIdle" + animator.GetInteger("attackType");
+                case "changeMag": return "CrouchChangeMag";
+                case "changeWeapon":
+                    return animator.GetCurrentAnimatorStateInfo(0).IsName("CrouchIdle") ? "CrouchChangeWeapon" : "StandChangeWeapon";
+            }
+        }
+        else if (trigger == "idle" && animator.GetComponentInParent<RoleMerc>() != null)
+        {
+            return "CrouchIdle";
+        }
+        return Animator.DefaultStateForTrigger(animator, trigger);
     }
 
     /// <summary>Builds an object inactive, adds its components in order, then activates it, as a scene load does.</summary>
@@ -265,12 +294,38 @@ public static class Scenes
         camera.AddComponent<Camera>();
         camera.AddComponent<BattleCamera>();
         camera.SetActive(true);
-        Root("CameraManager", typeof(CameraManager));
-        Root("UI Root",
+        var cameras = new GameObject("CameraManager");
+        cameras.SetActive(false);
+        var cameraManager = cameras.AddComponent<CameraManager>();
+        // The manager drives the main camera's battle view.
+        cameraManager.battleCamera = camera.GetComponent<BattleCamera>();
+        cameras.SetActive(true);
+        // The bullet-time camera's three shots (far, mid, close), one per camera point of its bullet prefab.
+        cameraManager.bulletTimeCamera.bulletTimeSteps.AddRange(new[] { new BulletTimeData(), new BulletTimeData(), new BulletTimeData() });
+        var ui = Root("UI Root",
             typeof(PanelBattleControl), typeof(PanelBattleHp), typeof(PanelBattleFail), typeof(PanelBattleWin),
             typeof(PanelBattleDungeonOver), typeof(PanelBattleUnchartedOver), typeof(PanelBattlePause),
             typeof(PanelBattleRevive), typeof(PanelBattleLoading), typeof(PanelBattleLevelUp), typeof(LevelLoader),
             typeof(BattleUIController));
+        // The battle opens on the HUD (state Normal) over the hp layer; the level-up notice and the
+        // gold-weapon offer (shown after the tutorial weapon) wait hidden.
+        ui.GetComponent<PanelBattleControl>().goPanelBattleControl.SetActive(true);
+        ui.GetComponent<PanelBattleControl>().goGoldWeaponBuyBtn.SetActive(false);
+        ui.GetComponent<PanelBattleHp>().goPanelBattleHp.SetActive(true);
+        ui.GetComponent<PanelBattleLevelUp>().panelLevelUp.gameObject.SetActive(false);
+        // The card flip is its own layer beside the win panel, hidden; its last card is the VIP card.
+        var chooseCard = ui.GetComponent<PanelBattleWin>().chooseCard;
+        chooseCard.transform.parent = ui.transform;
+        chooseCard.cardItems[chooseCard.cardItems.Count - 1].IsVip = true;
+        chooseCard.gameObject.SetActive(false);
+        // The battle's confirm dialog (the card flip's and revive's purchase notices), hidden.
+        var confirm = new GameObject("BattleUIController.confirmDialog");
+        confirm.transform.parent = ui.transform;
+        ui.GetComponent<BattleUIController>().confirmDialog = confirm.AddComponent<ConfirmDialog>();
+        confirm.SetActive(false);
+        // As in the entry scene, DataLoader.Start re-broadcasts the loaded data to the battle's listeners
+        // (HUD fortune and prop labels, converge-fire button, revive labels, the level's oil drums).
+        Root("DataLoader", typeof(DataLoader)).GetComponent<DataLoader>().exitDialog.gameObject.SetActive(false);
         Root("SmartPosterRoot", typeof(SmartPosterRoot));
     }
 }

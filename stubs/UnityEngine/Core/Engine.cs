@@ -116,6 +116,7 @@ namespace UnityEngine
             foreach (GameObject g in objects.ToArray())
                 if (!g.destroyed && ReferenceEquals(g.tr.par, null)) DestroyNow(g);
             objects.Clear(); components.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear();
+            Random.InitState(12345);
             Action a;
             while (posted.TryDequeue(out a)) { }
             inFrame = inFixed = false;

@@ -1,0 +1,582 @@
+// Battle jobs (jobs.md §E, 53-65): each test builds the small level it needs, as a level prefab holds it,
+// and runs the battle through the game's own classes, frames stepped by the host's loop.
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class BattleTests
+{
+    /// <summary>The level prefab's paths: the player's and the mercs' points, and one enemy path per role ID.</summary>
+    static void BuildLevel(string levelPrefab, params string[] enemyIDs)
+    {
+        var level = (GameObject)Resources.Load("Levels/" + levelPrefab);
+        BuildRoles(enemyIDs);
+        Path<BattlePathPlayer>(level, "PlayerBattlePaths", new Vector3(0, 0, 0), new Vector3(3, 0, 0));
+        Path<BattlePathMerc>(level, "MercBattlePaths", new Vector3(-2, 0, 0));
+        level.transform.Find("EnemyPatrolPaths");
+        for (int i = 0; i < enemyIDs.Length; i++)
+        {
+            Path<BattlePathEnemy>(level, "EnemyBattlePaths", new Vector3(0.5f, 0, 20 + i * 5), new Vector3(0.5f, 0, 15 + i * 5)).roleID = enemyIDs[i];
+        }
+    }
+
+    /// <summary>The role prefabs' content the battle reads: the roles' layers, the player's capsule, the enemies' body boxes and head colliders.</summary>
+    static void BuildRoles(params string[] enemyIDs)
+    {
+        var player = (GameObject)Resources.Load("Roles/" + DataCenter.instance.GetDefaultPlayerSkinData().Prefab);
+        if (player.layer == 0)
+        {
+            player.layer = LayerMask.NameToLayer("Player");
+            player.AddComponent<CharacterController>().radius = 0.3f;
+        }
+        foreach (var id in enemyIDs.Distinct())
+        {
+            var skin = DataCenter.instance.GetEnemySkinData(id);
+            var prefab = (GameObject)Resources.Load("Roles/" + skin.Prefab);
+            if (prefab.layer != 0)
+            {
+                continue;
+            }
+            if (skin.RoleType == RoundRoleType.Hostage)
+            {
+                prefab.layer = LayerMask.NameToLayer("Hostage");
+                prefab.AddComponent<RoleHostage>();
+                continue;
+            }
+            prefab.layer = LayerMask.NameToLayer("Enemy");
+            var enemy = prefab.AddComponent<RoleEnemy>();
+            enemy.standCenter = enemy.crouchCenter = new Vector3(0, 0.8f, 0);
+            enemy.standSize = enemy.crouchSize = new Vector3(1, 1.6f, 1);
+            var head = new GameObject("Head");
+            head.transform.parent = prefab.transform;
+            head.layer = prefab.layer;
+            head.tag = "RoleHead";
+            head.AddComponent<BoxCollider>().center = new Vector3(0, 1.8f, 0);
+        }
+    }
+
+    static T Path<T>(GameObject level, string root, params Vector3[] points) where T : NavPathBase
+    {
+        var go = new GameObject(typeof(T).Name);
+        go.transform.parent = level.transform.Find(root);
+        var path = go.AddComponent<T>();
+        foreach (var p in points)
+        {
+            var point = new GameObject("Point");
+            point.transform.parent = go.transform;
+            point.transform.position = p;
+            point.AddComponent<BattlePoint>();
+        }
+        return path;
+    }
+
+    /// <summary>From Main through level select and the pre-battle panel (and the level's dialogue) into the battle.</summary>
+    static void EnterBattle()
+    {
+        GameRun.Do("click PanelMain.battleBtn", "tick 5", "click PanelLevelSelect.startBtn", "tick 5", "click PanelPreBattle.startBtn", "tick 5");
+        for (int i = 0; i < 20 && Commands.Find("DailogueItem.nextDailogueBtn") != null; i++)
+        {
+            GameRun.Do("click DailogueItem.nextDailogueBtn", "tick 3");
+        }
+        GameRun.Do("tick 10");
+    }
+
+    static BattleUIController StartBattle(params string[] enemyIDs) => StartBattle(true, enemyIDs);
+
+    static BattleUIController StartBattle(bool merc, params string[] enemyIDs)
+    {
+        GameRun.Start();
+        GameRun.ToMain();
+        // The starting merc (archive seq 5) joins the team, as PanelMercSelect's battle button does.
+        DataCenter.instance.PlayerArchive.MercSeqID1 = merc ? "5" : "";
+        BuildLevel("Level_81101", enemyIDs);
+        EnterBattle();
+        return BattleUIController.instance;
+    }
+
+    static RoleBase Enemy(int index = 0)
+    {
+        return BattleUIController.instance.GetPathController().GetBattlePathSet(PathSetType.AllExcludePlayer).Paths[index].RoleInPath;
+    }
+
+    static void Hit(RoleBase role, int attack = 100000)
+    {
+        role.RoleHp.TakeDamage(new DamageInfo { TotalAttack = attack });
+    }
+
+    [Fact]
+    public void PauseResumesOrQuitsToEntry()
+    {
+        var ui = StartBattle("75001");
+        GameRun.Do("click PanelBattleControl.pauseBtn");
+        Assert.Equal(BattleGameStates.Pause, ui.GameState);
+        Assert.Equal(0f, Time.timeScale);
+        GameRun.Do("click PanelBattlePause.goOkBtn");
+        Assert.Equal(BattleGameStates.Normal, ui.GameState);
+        Assert.Equal(1f, Time.timeScale);
+        GameRun.Do("click PanelBattleControl.pauseBtn", "click PanelBattlePause.goBackBtn", "tick 10");
+        Assert.Equal(Scenes.Entry, SceneManager.GetActiveScene().name);
+        Assert.False(DataCenter.instance.PlayerArchive.GetLevelArchive("81101", false).Pass);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void WinningGivesStarsDropsAndTheNextLevel()
+    {
+        var ui = StartBattle("75001");
+        var pa = DataCenter.instance.PlayerArchive;
+        int coin = pa.Coin;
+        Hit(Enemy());
+        GameRun.Do("tick 90");
+        Assert.Equal(BattleGameStates.Win, ui.GameState);
+        Assert.True(pa.GetLevelArchive("81101", false).Pass);
+        // Level 81101: star 2 needs a 3-kill combo (none), star 3 keeps hp at 50% or more (full).
+        Assert.Equal(2, ui.GetPassController().PassStar);
+        Assert.Equal(2, pa.GetLevelArchive("81101", false).MaxStar);
+        GameRun.Do("click PanelChooseCard.goCloseNormal", "tick 2");
+        Assert.True(ui.panelBattleWin.goPanelBattleWin.activeSelf);
+        Assert.True(ui.panelBattleWin.goStar1.activeSelf);
+        Assert.True(pa.Coin > coin);
+        GameRun.Do("click PanelBattleWin.goWinOkBtn", "tick 10");
+        Assert.Equal(Scenes.Entry, SceneManager.GetActiveScene().name);
+        Assert.Equal("81102", DataCenter.instance.GetDefaultLevelData().ID);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    /// <summary>Past the player's birth invincibility, a deadly hit.</summary>
+    static void KillPlayer()
+    {
+        GameRun.Do("tick 160");
+        Hit(BattleUIController.instance.GetRolePlayer(), 1000000);
+        GameRun.Do("tick 2");
+    }
+
+    static void Press(string name, bool pressed)
+    {
+        var go = Commands.Find(name);
+        UIEventListener.Get(go).onPress(go, pressed);
+    }
+
+    [Fact]
+    public void ControlsDriveThePlayer()
+    {
+        var ui = StartBattle("75001", "75001", "75001");
+        var hud = ui.panelBattleControl;
+        var player = ui.GetRolePlayer();
+        var weapons = player.GetComponent<WeaponControlPlayer>();
+        var label = hud.timeLabel.text;
+        GameRun.Do("tick 30");
+        Assert.NotEqual(label, hud.timeLabel.text);
+        GameRun.Do("click PanelBattleControl.goFireBtn", "tick 3");
+        Assert.Equal(PlayerStates.AttackIdle1, player.currentState);
+        Assert.True(hud.goCrossHairAim.activeSelf);
+        int enemyHp = Enemy().RoleHp.hp;
+        Press("PanelBattleControl.goFireBtn", true);
+        GameRun.Do("tick 10");
+        Press("PanelBattleControl.goFireBtn", false);
+        GameRun.Do("tick 3");
+        Assert.Equal(PlayerStates.AttackIdle1, player.currentState);
+        Assert.True(weapons.CurrentWeapon.BulletsLeft < weapons.CurrentWeapon.WeaponData.EquipP4Mag);
+        Assert.Equal(weapons.CurrentWeapon.BulletsLeft + "/" + weapons.CurrentWeapon.WeaponData.EquipP4Mag, hud.bulletsGunLabel.text);
+        Assert.True(Enemy().RoleHp.hp < enemyHp);
+        GameRun.Do("click PanelBattleControl.goCrouchBtn", "tick 3", "click PanelBattleControl.goChangeMagBtn", "tick 120");
+        Assert.Equal(PlayerStates.CrouchIdle, player.currentState);
+        Assert.Equal(weapons.CurrentWeapon.WeaponData.EquipP4Mag, weapons.CurrentWeapon.BulletsLeft);
+        GameRun.Do("click PanelBattleControl.goChangeGunBtn", "tick 60");
+        Assert.Equal(WeaponTypes.Snipe, weapons.CurrentWeapon.WeaponData.WeaponType);
+        GameRun.Do("click PanelBattleControl.goPowerBtn", "tick 2");
+        Assert.True(hud.panelSkillWeapon.goEquipToUseTip.activeSelf);
+        // Once the first enemy's body is gone (2 s), the power shot lands on the one behind it.
+        GameRun.Do("tick 70", "click PanelBattleControl.goTutorialGunBtn", "tick 2", "click PanelBattleControl.goPowerBtn", "tick 30");
+        Assert.True(weapons.IsUsingTutorialWeapon());
+        Assert.Equal(1, weapons.CurrentWeapon.PowerHitCount);
+        Assert.True(Enemy(1).RoleHp.hp < Enemy(1).RoleHp.hpTotal);
+        var look = Commands.Find("PanelBattleControl.lookTouchPad");
+        UIEventListener.Get(look).onDrag(look, new Vector2(100, 0));
+        GameRun.Do("tick 30");
+        Assert.True(Camera.main.transform.forward.x > 0.1f);
+        GameRun.Do("click PanelBattleControl.goRightBtn", "tick 60");
+        Assert.Equal(PlayerStates.CrouchIdle, player.currentState);
+        Assert.Equal(3f, player.transform.position.x, 2);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void GrenadeRpgAndFirstAidSpendTheirGoods()
+    {
+        var ui = StartBattle("75001", "75001", "75001");
+        var pa = DataCenter.instance.PlayerArchive;
+        var player = ui.GetRolePlayer();
+        var pass = ui.GetPassController();
+        GameRun.Do("click PanelBattleControl.goAidBtn", "tick 1");
+        Assert.Equal(2, pa.Aid);
+        GameRun.Do("click PanelBattleControl.goGrenadeBtn", "tick 3");
+        Assert.Equal(PlayerStates.AttackIdle3, player.currentState);
+        GameRun.Do("tick 240");
+        Assert.Equal(2, pa.Grenade);
+        Assert.Equal("2", ui.panelBattleControl.bulletsGrenadeLabel.text);
+        Assert.Equal(PlayerStates.CrouchIdle, player.currentState);
+        GameRun.Do("click PanelBattleControl.goRpgBtn", "tick 240");
+        Assert.Equal(1, pa.Rpg);
+        Assert.Equal(1, pass.PropUseDetail["61002"]);
+        Hit(player, 500);
+        int hurt = player.RoleHp.hp;
+        GameRun.Do("click PanelBattleControl.goAidBtn", "tick 1");
+        Assert.Equal(1, pa.Aid);
+        Assert.Equal(System.Math.Min(hurt + DataCenter.aidHpPlus, player.RoleHp.hpTotal), player.RoleHp.hp);
+        Assert.Equal(player.RoleHp.hp + "/" + player.RoleHp.hpTotal, ui.panelBattleControl.hpLabel.text);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void MercsFireUseSkillsAndConverge()
+    {
+        var ui = StartBattle("75001", "75001", "75001");
+        var merc = Assert.Single(ui.GetRoleMercs());
+        Assert.Equal(new Vector3(-2, 0, 0), merc.transform.position);
+        GameRun.Do("click PanelBattleControl.goConvergeFireBtn", "tick 2");
+        Assert.True(DataCenter.instance.IsConvergeFire);
+        Assert.Same(Enemy(0), ui.GetPathController().ConvergeFireTarget.QueryTarget());
+        Assert.Same(Enemy(0), merc.ShotReceiverPath.RoleInPath);
+        GameRun.Do("tick 300");
+        Assert.True(ui.GetPassController().AtkStatisticDatas[1].Atk > 0);
+        var skill = ui.panelBattleControl.panelSkillMerc.skillItems[0].BattleSkill;
+        Assert.True(skill.IsCoolDown);
+        GameRun.Do("click BattleItemSkillMerc0", "tick 2");
+        Assert.Equal(1, skill.SkillFireCount);
+        Assert.False(skill.IsCoolDown);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void BootPlacesPlayerMercsAndEnemies()
+    {
+        var ui = StartBattle("75001");
+        var hud = ui.panelBattleControl;
+        var loader = ui.GetLevelLoader();
+        Assert.Equal(CondPassType.KillAllEnemy, loader.PassController.condPass.condPassType);
+        Assert.Equal(2, loader.PassController.condStars.Count);
+        Assert.True(loader.RoundController.IsPatrolAlarm);
+        var player = ui.GetRolePlayer();
+        Assert.Equal(Vector3.zero, player.transform.position);
+        Assert.Equal(PlayerStates.CrouchIdle, player.currentState);
+        Assert.Equal(DataCenter.instance.PlayerArchive.RoleData.TotalData.Hp, player.RoleHp.hp);
+        Assert.Equal(new Vector3(-2, 0, 0), Assert.Single(ui.GetRoleMercs()).transform.position);
+        var enemy = Enemy();
+        GameRun.Do("tick 60");
+        Assert.True(enemy.gameObject.activeInHierarchy);
+        Assert.Equal(new Vector3(0.5f, 0, 15), enemy.transform.position);
+        Assert.Equal(enemy.RoleHp.hpTotal, enemy.RoleHp.hp);
+        Assert.True(hud.goPanelBattleControl.activeInHierarchy);
+        Assert.Equal("3", hud.bulletsGrenadeLabel.text);
+        Assert.True(hud.goConvergeFireBtn.activeSelf);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void BossWarnsOilDrumExplodesHostageKillFails()
+    {
+        GameRun.Start();
+        GameRun.ToMain();
+        BuildLevel("Level_81101", "75006", "75001", "75009");
+        var drum = new GameObject("OilDrum");
+        drum.transform.parent = ((GameObject)Resources.Load("Levels/Level_81101")).transform;
+        drum.transform.position = new Vector3(0.5f, 0, 20);
+        drum.AddComponent<HpDamage>();
+        drum.AddComponent<FixedOilDrum>();
+        EnterBattle();
+        var ui = BattleUIController.instance;
+        Assert.True(ui.panelBattleControl.bossWarningTimer.gameObject.activeSelf);
+        Assert.Equal(DataCenter.instance.GetEnemySkinData("75006").Name, ui.panelBattleControl.panelBattleEnterBoss.BossSkinData.Name);
+        var oilDrum = Object.FindObjectOfType<FixedOilDrum>();
+        Assert.Equal(DataCenter.instance.GetDefaultLevelData().HpOilDrum, oilDrum.RoleHp.hpTotal);
+        GameRun.Do("tick 60");
+        Hit(oilDrum);
+        GameRun.Do("tick 5");
+        Assert.True(Enemy(1).RoleHp.hp < Enemy(1).RoleHp.hpTotal);
+        Hit(Enemy(2));
+        GameRun.Do("tick 90");
+        Assert.Equal(BattleGameStates.Revive, ui.GameState);
+        Assert.Equal(BattleFailTypes.KillHostage, ui.panelBattleFail.currentFailType);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void KillsPayCoinsComboAndEndInBulletTime()
+    {
+        var ui = StartBattle(false, "75001", "75001");
+        var pa = DataCenter.instance.PlayerArchive;
+        int coin = pa.Coin;
+        // The first kill's body (and head box) stays 2 s in the line of fire; then the second is shot.
+        for (int i = 0; i < 8 && ui.GameState == BattleGameStates.Normal; i++)
+        {
+            GameRun.Do("click PanelBattleControl.goCrouchBtn", "tick 3", "click PanelBattleControl.goFireBtn", "tick 3");
+            if (ui.GameState != BattleGameStates.Normal)
+            {
+                break;
+            }
+            Press("PanelBattleControl.goFireBtn", true);
+            Engine.RunUntil(() => ui.GameState != BattleGameStates.Normal, 90);
+        }
+        var pass = ui.GetPassController();
+        Assert.Equal(2, pass.TotalNormalKill);
+        Assert.InRange(pass.TotalHeadKill, 1, 2); // the spread may drop a shot to the body
+        Assert.Equal(2, pass.TotalComboKill);
+        Assert.Equal(coin + 2 * DataCenter.instance.GetEnemySkinData("75001").DropCoin, pa.Coin);
+        Assert.Equal(BattleGameStates.BulletTime, ui.GameState);
+        Assert.Equal(CameraSwitchTypes.BulletTimeCamera, CameraManager.instance.CurrentCamera);
+        Assert.True(Time.timeScale < 1f);
+        Engine.RunUntil(() => ui.GameState == BattleGameStates.Win, 1200);
+        Assert.Equal(BattleGameStates.Win, ui.GameState);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void FlippingACardGrantsOneRewardAndOpenAllNeedsPay()
+    {
+        var ui = StartBattle("75001");
+        var pa = DataCenter.instance.PlayerArchive;
+        Hit(Enemy());
+        GameRun.Do("tick 90");
+        var cards = ui.panelBattleWin.chooseCard;
+        Assert.True(cards.gameObject.activeInHierarchy);
+        GameRun.Do("click PanelChooseCard.cardItems7", "tick 2");
+        Assert.True(cards.goChooseErrorTip.activeSelf);
+        Assert.Null(cards.cardItems[7].CardData);
+        int coin = pa.Coin;
+        GameRun.Do("click PanelChooseCard.cardItems0", "tick 40");
+        var reward = cards.cardItems[0].CardData;
+        Assert.NotNull(reward);
+        Assert.True(cards.cardItems[0].goAwardDraw.activeSelf);
+        Assert.All(cards.cardItems.Skip(1), c => Assert.NotNull(c.CardData));
+        // Open-all (pay 2008) opens every card and grants its coins only when paid; a test's own paid answer reaches the grant.
+        int afterPick = pa.Coin;
+        try
+        {
+            Android.AtomAppDevice.AnswerPaid = true;
+            GameRun.Do("click PanelChooseCard.goOkNormal", "tick 5");
+        }
+        finally
+        {
+            Android.AtomAppDevice.AnswerPaid = false;
+        }
+        Assert.True(pa.Coin >= afterPick + DataCenter.instance.GetPayData("2008").Amount1);
+        Assert.All(cards.cardItems.Take(7), c => Assert.True(c.goAwardDraw.activeSelf));
+        Assert.True(ui.confirmDialog.gameObject.activeSelf);
+        Assert.True(ui.panelBattleWin.goPanelBattleWin.activeSelf);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void DungeonRoundsAdvanceInPlaceAndPayTheClearedRounds()
+    {
+        GameRun.Start();
+        GameRun.ToMain();
+        var pa = DataCenter.instance.PlayerArchive;
+        pa.RoleData.RoleLevel = DataCenter.endlessUnlockLevel;
+        DataCenter.instance.ChangeMain();
+        BuildLevel("Level_85101", "75001");
+        BuildLevel("Level_85102", "75001");
+        GameRun.Do("click PanelMain.dungeonBtn", "tick 3", "click PanelDungeonSelect.goNewBtn", "tick 3", "click PanelPreBattle.startBtn", "tick 2",
+            "click PowerLackDialog.goForceStartBtn", "tick 10");
+        var ui = BattleUIController.instance;
+        Assert.Equal(BattleGameModes.Dungeon, DataCenter.instance.GameMode);
+        Assert.Equal("85101", ui.GetRoundController().levelData.ID);
+        var player = ui.GetRolePlayer();
+        Hit(Enemy());
+        GameRun.Do("tick 2");
+        var dungeon = pa.GetDungeonArchive();
+        Assert.Equal(2, dungeon.LastRound);
+        Assert.Equal(2, dungeon.BestRound);
+        Assert.True(ui.panelBattleControl.roundWarningTimer.gameObject.activeSelf);
+        Engine.RunUntil(() => ui.GetRoundController().levelData.ID == "85102", 300);
+        Assert.Equal("85102", ui.GetRoundController().levelData.ID);
+        Assert.Same(player, ui.GetRolePlayer());
+        GameRun.Do("tick 10");
+        Assert.True(Enemy().gameObject.activeInHierarchy);
+        int diamond = pa.Diamond;
+        KillPlayer();
+        GameRun.Do("click PanelBattleRevive.goCloseBtn", "tick 2");
+        Assert.True(ui.panelBattleDungeonOver.goPanelBattleDungeonOver.activeSelf);
+        Assert.Equal(diamond + DataCenter.instance.GetDungeonRewardList(dungeon.ID).ItemDatas[0].AItem1Amount, pa.Diamond);
+        GameRun.Do("click PanelBattleDungeonOver.goOkBtn", "tick 10");
+        Assert.Equal(Scenes.Entry, SceneManager.GetActiveScene().name);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void UnchartedEndsOnTimeAndPaysTheBoxScore()
+    {
+        GameRun.Start();
+        GameRun.ToMain();
+        var pa = DataCenter.instance.PlayerArchive;
+        pa.RoleData.RoleLevel = DataCenter.unchartedUnlockLevel;
+        DataCenter.instance.ChangeMain();
+        BuildLevel("Level_84201", "75010", "75013");
+        GameRun.Do("click PanelMain.goUnchartedBtn", "tick 3", "click PanelUncharted.goStartBtn", "tick 10");
+        var ui = BattleUIController.instance;
+        Assert.Equal(BattleGameModes.Uncharted, DataCenter.instance.GameMode);
+        Assert.False(ui.panelBattleControl.goGrenadeBtn.activeSelf);
+        Assert.False(ui.panelBattleControl.goAidBtn.activeSelf);
+        Assert.True(ui.GetRolePlayer().GetComponent<WeaponControlPlayer>().IsUsingTutorialWeapon());
+        int coin = pa.Coin, diamond = pa.Diamond;
+        Hit(Enemy(0));
+        Hit(Enemy(1));
+        Assert.True(Engine.RunUntil(() => ui.GameState == BattleGameStates.Fail, 6000));
+        Assert.True(ui.panelBattleUnchartedOver.goPanelBattleUnchartedOver.activeSelf);
+        Assert.Equal(coin + 100 / 5, pa.Coin);
+        Assert.Equal(diamond + 100 / 40, pa.Diamond);
+        GameRun.Do("click PanelBattleUnchartedOver.goOkBtn", "tick 10");
+        Assert.Equal(Scenes.Entry, SceneManager.GetActiveScene().name);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void GoldWeaponPosterEndsUnpaid()
+    {
+        var ui = StartBattle("75001");
+        var pa = DataCenter.instance.PlayerArchive;
+        Assert.False(ui.panelBattleControl.goGoldWeaponBuyBtn.activeSelf);
+        GameRun.Do("click PanelBattleControl.goTutorialGunBtn", "tick 2");
+        Assert.True(ui.panelBattleControl.goGoldWeaponBuyBtn.activeSelf);
+        int diamond = pa.Diamond;
+        GameRun.Do("click PanelBattleControl.goGoldWeaponBuyBtn", "tick 3");
+        Assert.NotNull(Commands.Find("SmartPosterItem.goOkNormal"));
+        GameRun.Do("click SmartPosterItem.goOkNormal", "tick 5");
+        Assert.Equal(diamond, pa.Diamond);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void HitPartAndDamageTypeScaleTheDamage()
+    {
+        // No merc: its fire would wear the enemy down between the hits measured here.
+        var ui = StartBattle(false, "75001");
+        GameRun.Do("tick 60");
+        var enemy = (RoleEnemy)Enemy();
+        var weapon = ui.GetRolePlayer().GetComponent<WeaponControlPlayer>().CurrentWeapon;
+        RaycastHit hit;
+        Assert.True(Physics.Raycast(new Ray(new Vector3(0.5f, 1.9f, 0), Vector3.forward), out hit, 100f, weapon.GetShotIgnore()));
+        Assert.Equal(DamageTypes.DamageHead, weapon.HitDamage(hit).DamageType);
+        Assert.True(Physics.Raycast(new Ray(new Vector3(0.5f, 0.5f, 0), Vector3.forward), out hit, 100f, weapon.GetShotIgnore()));
+        Assert.Contains(weapon.HitDamage(hit).DamageType, new[] { DamageTypes.DamageBody, DamageTypes.DamageCritical });
+        // Without a weapon no armour applies: a head hit counts 5 times, a critical twice, body and blast once.
+        foreach (var (type, real) in new[] { (DamageTypes.DamageHead, 50), (DamageTypes.DamageCritical, 20), (DamageTypes.DamageBody, 10), (DamageTypes.DamageExplode, 10) })
+        {
+            var damage = new DamageInfo { TotalAttack = 10, DamageType = type };
+            enemy.RoleHp.TakeDamage(damage);
+            Assert.Equal(real, damage.RealDamage);
+        }
+        // The player loses at least 1 hp a hit, and none while invincible after a birth.
+        GameRun.Do("tick 160");
+        var player = ui.GetRolePlayer();
+        int hp = player.RoleHp.hp;
+        player.RoleHp.TakeDamage(new DamageInfo { TotalAttack = 0 });
+        Assert.Equal(hp - 1, player.RoleHp.hp);
+        player.RoleHp.EnterInvincible(1f);
+        Hit(player, 500);
+        Assert.Equal(hp - 1, player.RoleHp.hp);
+    }
+
+    [Fact]
+    public void PassAndStarConditionsFromLevelData()
+    {
+        GameRun.Start();
+        GameRun.Do("tick 30");
+        var level = DataCenter.instance.GetLevelData("81103");
+        var pass = level.ParseCondPass();
+        Assert.Equal(CondPassType.KillAllEnemy, pass.condPassType);
+        Assert.False(pass.DetermineCond());
+        pass.IsCompleted = true;
+        Assert.True(pass.DetermineCond());
+        var combo = level.ParseCondStar2();
+        Assert.Equal(CondStarType.ComboKill, combo.condStarType);
+        combo.KilledCount = combo.killCount - 1;
+        Assert.False(combo.DetermineCond());
+        combo.KilledCount = combo.killCount;
+        Assert.True(combo.DetermineCond());
+        var timer = level.ParseCondStar3();
+        Assert.Equal(CondStarType.Timer, timer.condStarType);
+        timer.TimedCount = timer.timeCount;
+        Assert.True(timer.DetermineCond());
+        timer.TimedCount = timer.timeCount + 0.1f;
+        Assert.False(timer.DetermineCond());
+        var kills = new CondPass { condPassType = CondPassType.KillNSpecailEnemy, killCount = 3 };
+        kills.KillRole(RoundRoleType.EnemyRifle, 2);
+        Assert.False(kills.DetermineCond());
+        kills.KillRole(RoundRoleType.EnemyRifle, 3);
+        Assert.True(kills.DetermineCond());
+        kills.IsKillSpecial = true;
+        kills.killType = RoundRoleType.EnemyBoss;
+        kills.Reset();
+        kills.KillRole(RoundRoleType.EnemyRifle, 5);
+        Assert.False(kills.DetermineCond());
+    }
+
+    [Fact]
+    public void ReviveTokensCostOneThreeFiveSevenNineThenUnpaidBuyFails()
+    {
+        var ui = StartBattle("75001");
+        var pa = DataCenter.instance.PlayerArchive;
+        DataCenter.instance.AddGoods("62002", 33, GoodsReasons.CostCashRevive);
+        foreach (int cost in new[] { 1, 3, 5, 7, 9, 9 })
+        {
+            int tokens = pa.Revive;
+            KillPlayer();
+            Assert.Equal(cost.ToString(), ui.panelBattleRevive.reviveCostLabel.text);
+            GameRun.Do("click PanelBattleRevive.goOkBtnFree", "tick 2");
+            Assert.Equal(tokens - cost, pa.Revive);
+            Assert.Equal(BattleGameStates.Normal, ui.GameState);
+        }
+        Assert.Equal(0, pa.Revive);
+        // Without tokens the buy dialog (pay 2009) ends unpaid: the fail panel, then back to the entry scene.
+        KillPlayer();
+        Assert.True(ui.panelBattleRevive.goChargeReviveBtnPanel.activeSelf);
+        GameRun.Do("click PanelBattleRevive.goOkBtnCharge", "tick 2", "click ConfirmDialog.goOkBtn", "tick 5");
+        Assert.Equal(BattleGameStates.Fail, ui.GameState);
+        Assert.True(ui.panelBattleFail.goPanelBattleFail.activeSelf);
+        GameRun.Do("click PanelBattleFail.goFailOkBtn", "tick 10");
+        Assert.Equal(Scenes.Entry, SceneManager.GetActiveScene().name);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void DungeonFullClearPaysAndRestartsButAStartRoundFailPaysNothing()
+    {
+        GameRun.Start();
+        GameRun.ToMain();
+        var pa = DataCenter.instance.PlayerArchive;
+        pa.RoleData.RoleLevel = DataCenter.endlessUnlockLevel;
+        DataCenter.instance.ChangeMain();
+        var dungeon = pa.GetDungeonArchive();
+        dungeon.LastRound = dungeon.BestRound = 5;
+        BuildLevel("Level_85105", "75001");
+        BuildLevel("Level_85101", "75001");
+        int diamond = pa.Diamond;
+        GameRun.Do("click PanelMain.dungeonBtn", "tick 3", "click PanelDungeonSelect.goContinueBtn", "tick 3", "click PanelPreBattle.startBtn", "tick 2",
+            "click PowerLackDialog.goForceStartBtn", "tick 10");
+        var ui = BattleUIController.instance;
+        Assert.Equal("85105", ui.GetRoundController().levelData.ID);
+        Assert.Equal(diamond - 10, pa.Diamond);
+        Hit(Enemy());
+        Assert.True(DataCenter.dungeronPassed);
+        Assert.True(Engine.RunUntil(() => ui.panelBattleDungeonOver.goPanelBattleDungeonOver.activeSelf, 120));
+        var last = DataCenter.instance.GetDungeonRewardList(dungeon.ID).ItemDatas.Last();
+        Assert.Equal(diamond - 10 + last.AItem1Amount, pa.Diamond);
+        Assert.Equal(1, dungeon.PassedTimes);
+        Assert.Equal(5, dungeon.DrawMaxRound);
+        Assert.Equal(1, DataCenter.instance.GetDefaultDungeonData().dataKey.Round);
+        GameRun.Do("click PanelBattleDungeonOver.goOkBtn", "tick 10", "click PanelDungeonSelect.goNewBtn", "tick 3", "click PanelPreBattle.startBtn", "tick 2",
+            "click PowerLackDialog.goForceStartBtn", "tick 10");
+        ui = BattleUIController.instance;
+        Assert.Equal("85101", ui.GetRoundController().levelData.ID);
+        diamond = pa.Diamond;
+        KillPlayer();
+        GameRun.Do("click PanelBattleRevive.goCloseBtn", "tick 2");
+        Assert.True(ui.panelBattleDungeonOver.goPanelBattleDungeonOver.activeSelf);
+        Assert.Equal(diamond, pa.Diamond);
+        Assert.Empty(Engine.Exceptions);
+    }
+}
