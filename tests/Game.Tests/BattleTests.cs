@@ -246,6 +246,9 @@ public class BattleTests
         GameRun.Do("click BattleItemSkillMerc0", "tick 2");
         Assert.Equal(1, skill.SkillFireCount);
         Assert.False(skill.IsCoolDown);
+        // While it runs, the merc's "damage +20%" raises the friendly side's attack and not the enemy's.
+        Assert.Equal(1.2f, ui.panelBattleControl.panelSkillMerc.ApplySkillEffect(RoundRoleType.Merc, RoundRoleType.EnemyRifle), 3);
+        Assert.Equal(1f, ui.panelBattleControl.panelSkillMerc.ApplySkillEffect(RoundRoleType.EnemyRifle, RoundRoleType.Player), 3);
         Assert.Empty(Engine.Exceptions);
     }
 
