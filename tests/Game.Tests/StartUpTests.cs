@@ -54,6 +54,8 @@ public class StartUpTests
         Assert.Equal(5000, PA.Coin);
         Assert.Equal("1", PA.WeaponSeqID1);
         Assert.True(PA.GetLevelArchive("81101").UnLock);
+        // Every Awake and Start of the entry scene ran without an exception.
+        Assert.Empty(UnityEngine.Engine.Exceptions);
     }
 
     [Fact]
