@@ -95,6 +95,17 @@ public class BattleTests
         return BattleUIController.instance;
     }
 
+    /// <summary>A new player at the main menu, raised to the role level that unlocks a mode.</summary>
+    static PlayerArchive ToMainAtLevel(int level)
+    {
+        GameRun.Start();
+        GameRun.ToMain();
+        var pa = DataCenter.instance.PlayerArchive;
+        pa.RoleData.RoleLevel = level;
+        DataCenter.instance.ChangeMain();
+        return pa;
+    }
+
     static RoleBase Enemy(int index = 0)
     {
         return BattleUIController.instance.GetPathController().GetBattlePathSet(PathSetType.AllExcludePlayer).Paths[index].RoleInPath;
@@ -375,11 +386,7 @@ public class BattleTests
     [Fact]
     public void DungeonRoundsAdvanceInPlaceAndPayTheClearedRounds()
     {
-        GameRun.Start();
-        GameRun.ToMain();
-        var pa = DataCenter.instance.PlayerArchive;
-        pa.RoleData.RoleLevel = DataCenter.endlessUnlockLevel;
-        DataCenter.instance.ChangeMain();
+        var pa = ToMainAtLevel(DataCenter.endlessUnlockLevel);
         BuildLevel("Level_85101", "75001");
         BuildLevel("Level_85102", "75001");
         GameRun.Do("click PanelMain.dungeonBtn", "tick 3", "click PanelDungeonSelect.goNewBtn", "tick 3", "click PanelPreBattle.startBtn", "tick 2",
@@ -412,11 +419,7 @@ public class BattleTests
     [Fact]
     public void UnchartedEndsOnTimeAndPaysTheBoxScore()
     {
-        GameRun.Start();
-        GameRun.ToMain();
-        var pa = DataCenter.instance.PlayerArchive;
-        pa.RoleData.RoleLevel = DataCenter.unchartedUnlockLevel;
-        DataCenter.instance.ChangeMain();
+        var pa = ToMainAtLevel(DataCenter.unchartedUnlockLevel);
         BuildLevel("Level_84201", "75010", "75013");
         GameRun.Do("click PanelMain.goUnchartedBtn", "tick 3", "click PanelUncharted.goStartBtn", "tick 10");
         var ui = BattleUIController.instance;
@@ -548,11 +551,7 @@ public class BattleTests
     [Fact]
     public void DungeonFullClearPaysAndRestartsButAStartRoundFailPaysNothing()
     {
-        GameRun.Start();
-        GameRun.ToMain();
-        var pa = DataCenter.instance.PlayerArchive;
-        pa.RoleData.RoleLevel = DataCenter.endlessUnlockLevel;
-        DataCenter.instance.ChangeMain();
+        var pa = ToMainAtLevel(DataCenter.endlessUnlockLevel);
         var dungeon = pa.GetDungeonArchive();
         dungeon.LastRound = dungeon.BestRound = 5;
         BuildLevel("Level_85105", "75001");
