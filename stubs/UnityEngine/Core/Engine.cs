@@ -21,7 +21,7 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 
         internal static bool inFrame, inFixed;
-        internal static double time, utime, dt = 1.0 / 30, udt = 1.0 / 30, fixedTime, levelLoadTime;
+        internal static double time, dt = 1.0 / 30, udt = 1.0 / 30, fixedTime;
         internal static int frame, pendingRequests;
 
         /// <summary>Unscaled seconds one Step advances (default 1/30).</summary>
@@ -57,7 +57,6 @@ namespace UnityEngine
                 frame++;
                 udt = FrameTime;
                 dt = FrameTime * Time.scale;
-                utime += udt;
                 time += dt;
                 Input.BeginFrame();
                 Action a;
@@ -120,7 +119,7 @@ namespace UnityEngine
             Action a;
             while (posted.TryDequeue(out a)) { }
             inFrame = inFixed = false;
-            time = utime = fixedTime = levelLoadTime = 0;
+            time = fixedTime = 0;
             dt = udt = 1.0 / 30;
             frame = pendingRequests = 0;
             FrameTime = 1f / 30f;
@@ -416,11 +415,6 @@ namespace UnityEngine
         public static float deltaTime { get { return Engine.inFixed ? fixedDeltaTime : (float)Engine.dt; } }
         public static float unscaledDeltaTime { get { return (float)Engine.udt; } }
         public static float smoothDeltaTime { get { return (float)Engine.dt; } }
-        public static float time { get { return Engine.inFixed ? (float)Engine.fixedTime : (float)Engine.time; } }
-        public static float fixedTime { get { return (float)Engine.fixedTime; } }
-        public static float unscaledTime { get { return (float)Engine.utime; } }
-        public static float realtimeSinceStartup { get { return (float)Engine.utime; } }
-        public static float timeSinceLevelLoad { get { return (float)(Engine.time - Engine.levelLoadTime); } }
         public static int frameCount { get { return Engine.frame; } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get { return scale; } set { scale = Math.Max(0f, value); } }

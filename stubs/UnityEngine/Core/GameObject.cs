@@ -26,10 +26,6 @@ namespace UnityEngine
             Engine.objects.Add(this);
             Engine.components.Add(tr);
         }
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
 
         public Transform transform { get { return tr; } }
         public GameObject gameObject { get { return this; } }
@@ -128,8 +124,6 @@ namespace UnityEngine
         }
 
         public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T), false); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
-        public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
             List<Component> found = new List<Component>();
@@ -159,16 +153,14 @@ namespace UnityEngine
         }
 
         // ---- messages ----
-        public void SendMessage(string methodName) { Send(methodName, null, false); }
-        public void SendMessage(string methodName, object value) { Send(methodName, value, true); }
-        void Send(string methodName, object value, bool hasValue)
+        public void SendMessage(string methodName, object value)
         {
             if (!activeInHierarchy) return;
             foreach (Component c in comps.ToArray())
             {
                 MonoBehaviour mb = c as MonoBehaviour;
                 if (ReferenceEquals(mb, null) || mb.destroyed) continue;
-                if (hasValue && Engine.FindMethod(mb.GetType(), methodName, 1) != null) Engine.Call(mb, methodName, value);
+                if (Engine.FindMethod(mb.GetType(), methodName, 1) != null) Engine.Call(mb, methodName, value);
                 else if (Engine.FindMethod(mb.GetType(), methodName, 0) != null) Engine.Call(mb, methodName);
             }
         }

@@ -19,7 +19,6 @@ namespace UnityEngine
             set { Component c = this as Component; if (c != null && !ReferenceEquals(c.go, null)) c.go.nm = value; else nm = value; }
         }
 
-        public int GetInstanceID() { return id; }
         public override int GetHashCode() { return id; }
         public override bool Equals(object other)
         {
@@ -48,7 +47,6 @@ namespace UnityEngine
         }
         public static void DestroyImmediate(Object obj) { if (!Dead(obj)) Engine.DestroyNow(obj); }
         public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
-        public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -59,11 +57,6 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : Object
         {
             T[] all = FindObjectsOfType<T>();
-            return all.Length > 0 ? all[0] : null;
-        }
-        public static Object FindObjectOfType(Type type)
-        {
-            Object[] all = FindObjectsOfType(type);
             return all.Length > 0 ? all[0] : null;
         }
         public static T[] FindObjectsOfType<T>() where T : Object
@@ -87,7 +80,6 @@ namespace UnityEngine
 
         // ---- Instantiate: deep clone of the object tree with the components' field values ----
         public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null); }
-        public static Object Instantiate(Object original) { return Clone(original, null); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
             Object o = Clone(original, null);
@@ -98,10 +90,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             return (T)Instantiate((Object)original, position, rotation);
-        }
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return Clone(original, parent);
         }
 
         static Object Clone(Object original, Transform parent)

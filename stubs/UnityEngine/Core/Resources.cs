@@ -9,8 +9,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         readonly byte[] data;
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text ?? ""); }
         internal TextAsset(byte[] bytes) { data = bytes; }
         public string text
         {
@@ -20,7 +18,6 @@ namespace UnityEngine
                 return Encoding.UTF8.GetString(data, skip, data.Length - skip);
             }
         }
-        public byte[] bytes { get { return data; } }
         public override string ToString() { return text; }
     }
 
@@ -29,7 +26,6 @@ namespace UnityEngine
         static readonly string[] extensions = { ".json", ".txt", ".bytes", "" };
         static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
 
-        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
         public static Object Load(string path) { return Load(path, null); }
 
         // path "a/b" reads <AppContext.BaseDirectory>/Resources/a/b(.json|.txt|.bytes) as a TextAsset (null if absent).

@@ -4,13 +4,10 @@ using System.Collections.Generic;
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
-
     public struct Scene
     {
         internal string nm;
         public string name { get { return nm ?? ""; } }
-        public bool isLoaded { get { return nm != null; } }
     }
 
     public static class SceneManager
@@ -33,7 +30,6 @@ namespace UnityEngine.SceneManagement
             due = 0;
             if (Engine.inFrame) pending = sceneName; else Load(sceneName);
         }
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { LoadScene(sceneName); }
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
             // Loading takes a frame: a coroutine's "yield return null" from the caller's frame still runs in the old scene.
@@ -43,7 +39,6 @@ namespace UnityEngine.SceneManagement
             waiting.Add(op);
             return op;
         }
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return LoadSceneAsync(sceneName); }
         public static Scene GetActiveScene() { return new Scene { nm = active }; }
 
         internal static void RunPending()
@@ -63,7 +58,6 @@ namespace UnityEngine.SceneManagement
                 if (!g.destroyed && !g.isAsset && !g.keepOnLoad && ReferenceEquals(g.tr.par, null)) Engine.DestroyNow(g);
             Engine.pendingDestroy.RemoveAll(p => p.Key.destroyed);
             active = name;
-            Engine.levelLoadTime = Engine.time;
             Action build;
             if (builders.TryGetValue(name, out build)) build();
             else if (fallback != null) fallback(name);

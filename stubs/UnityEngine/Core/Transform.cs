@@ -31,8 +31,6 @@ namespace UnityEngine
         public Vector3 lossyScale { get { return ReferenceEquals(par, null) ? ls : Vector3.Scale(par.lossyScale, ls); } }
 
         public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -46,8 +44,6 @@ namespace UnityEngine
             return new Vector3(Div(v.x, ls.x), Div(v.y, ls.y), Div(v.z, ls.z));
         }
         static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
-        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
         public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
@@ -55,15 +51,9 @@ namespace UnityEngine
             Vector3 d = worldPosition - position;
             if (d.sqrMagnitude > 1e-10f) rotation = Quaternion.LookRotation(d, worldUp);
         }
-        public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-        public void Translate(Vector3 translation) { position = position + TransformDirection(translation); }
-        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-        public void Rotate(Vector3 eulerAngles) { lr = lr * Quaternion.Euler(eulerAngles); }
-        public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(new Vector3(xAngle, yAngle, zAngle)); }
 
         // ---- hierarchy ----
         public Transform parent { get { return par; } set { SetParent(value, true); } }
-        public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (ReferenceEquals(p, par)) return;
@@ -93,14 +83,6 @@ namespace UnityEngine
         public Transform root { get { Transform t = this; while (!ReferenceEquals(t.par, null)) t = t.par; return t; } }
         public int childCount { get { return kids.Count; } }
         public Transform GetChild(int index) { return kids[index]; }
-        public int GetSiblingIndex() { return ReferenceEquals(par, null) ? 0 : par.kids.IndexOf(this); }
-        public void SetAsLastSibling() { if (!ReferenceEquals(par, null)) { par.kids.Remove(this); par.kids.Add(this); } }
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; !ReferenceEquals(t, null); t = t.par) if (ReferenceEquals(t, p)) return true;
-            return false;
-        }
-        public void DetachChildren() { foreach (Transform k in kids.ToArray()) k.SetParent(null, true); }
         public IEnumerator GetEnumerator() { return kids.ToArray().GetEnumerator(); }
 
         // Find a child by name or "a/b" path; a placeholder makes the missing ones.
@@ -123,6 +105,5 @@ namespace UnityEngine
             }
             return t;
         }
-        public Transform FindChild(string name) { return Find(name); }
     }
 }

@@ -11,14 +11,11 @@ namespace UnityEngine
     {
         internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
         public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
-        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-        public byte[] data { get { return new FormUrlEncodedContent(fields).ReadAsByteArrayAsync().Result; } }
     }
 
-    public sealed class WWW : CustomYieldInstruction, IDisposable
+    public sealed class WWW : CustomYieldInstruction
     {
         static readonly HttpClient client = new HttpClient();
-        readonly CancellationTokenSource cancel = new CancellationTokenSource();
         volatile bool done;
         byte[] body = new byte[0];
         string err;
@@ -31,7 +28,7 @@ namespace UnityEngine
                 ? new HttpRequestMessage(HttpMethod.Get, url)
                 : new HttpRequestMessage(HttpMethod.Post, url) { Content = new FormUrlEncodedContent(form.fields) };
             Interlocked.Increment(ref Engine.pendingRequests);
-            client.SendAsync(req, cancel.Token).ContinueWith(t =>
+            client.SendAsync(req).ContinueWith(t =>
             {
                 byte[] b = new byte[0];
                 string e = null;
@@ -47,12 +44,8 @@ namespace UnityEngine
         }
 
         public string url { get; private set; }
-        public bool isDone { get { return done; } }
         public string error { get { return err; } }
-        public byte[] bytes { get { return body; } }
         public string text { get { return done ? Encoding.UTF8.GetString(body) : ""; } }
-        public float progress { get { return done ? 1f : 0f; } }
         public override bool keepWaiting { get { return !done; } }
-        public void Dispose() { cancel.Cancel(); }
     }
 }

@@ -10,11 +10,7 @@ namespace UnityEngine
         internal int hash, fullHash;
         internal float time;
         public int shortNameHash { get { return hash; } }
-        public int fullPathHash { get { return fullHash; } }
-        public int nameHash { get { return fullHash; } }
         public float normalizedTime { get { return time; } }
-        public float length { get { return Animator.StateLength; } }
-        public bool loop { get { return true; } }
         public bool IsName(string name)
         {
             int h = Animator.StringToHash(name);
@@ -64,9 +60,7 @@ namespace UnityEngine
         }
 
         public void SetTrigger(string name) { pendingTrigger = name; }
-        public void ResetTrigger(string name) { if (pendingTrigger == name) pendingTrigger = null; }
         public void SetBool(string name, bool value) { Bools[name] = value; }
-        public bool GetBool(string name) { bool v; return Bools.TryGetValue(name, out v) && v; }
         public void SetFloat(string name, float value) { Floats[name] = value; }
         public float GetFloat(string name) { float v; return Floats.TryGetValue(name, out v) ? v : 0f; }
         public void SetInteger(string name, int value) { Ints[name] = value; }
@@ -79,10 +73,6 @@ namespace UnityEngine
         public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0f)
         {
             Enter(stateNameHash, stateNameHash, normalizedTime);
-        }
-        public void CrossFade(string stateName, float transitionDuration, int layer = -1, float normalizedTime = 0f)
-        {
-            Play(stateName, layer, normalizedTime);
         }
 
         void Enter(int hash, int fullHash, float time)

@@ -6,10 +6,6 @@ namespace UnityEngine
         public float fieldOfView = 60f;
         public bool orthographic;
         public float orthographicSize = 5f;
-        public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
-        public float depth;
-        public int cullingMask = -1;
 
         // The enabled camera on an active object tagged "MainCamera".
         public static Camera main
@@ -22,11 +18,6 @@ namespace UnityEngine
                 }
                 return null;
             }
-        }
-
-        public static Camera[] allCameras
-        {
-            get { return System.Array.FindAll(Object.FindObjectsOfType<Camera>(), c => c.enabled); }
         }
 
         public float aspect { get { return Screen.height > 0 ? (float)Screen.width / Screen.height : 1f; } }
@@ -60,18 +51,6 @@ namespace UnityEngine
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {
             return ViewportToWorldPoint(new Vector3(position.x / Screen.width, position.y / Screen.height, position.z));
-        }
-
-        public Ray ViewportPointToRay(Vector3 position)
-        {
-            Vector3 near = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
-            Vector3 dir = orthographic ? transform.rotation * Vector3.forward : near - transform.position;
-            return new Ray(near, dir);
-        }
-
-        public Ray ScreenPointToRay(Vector3 position)
-        {
-            return ViewportPointToRay(new Vector3(position.x / Screen.width, position.y / Screen.height, 0f));
         }
     }
 }

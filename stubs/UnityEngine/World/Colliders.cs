@@ -56,13 +56,6 @@ namespace UnityEngine
         internal override Bounds LocalBox() { return new Bounds(center, size); }
     }
 
-    public class SphereCollider : Collider
-    {
-        public Vector3 center = Vector3.zero;
-        public float radius = 0.5f;
-        internal override Bounds LocalBox() { return new Bounds(center, Vector3.one * (radius * 2f)); }
-    }
-
     public class CapsuleCollider : Collider
     {
         public Vector3 center = Vector3.zero;

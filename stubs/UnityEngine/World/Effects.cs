@@ -16,13 +16,11 @@ namespace UnityEngine
             get { return positions.Count; }
             set { while (positions.Count < value) positions.Add(Vector3.zero); if (positions.Count > value) positions.RemoveRange(value, positions.Count - value); }
         }
-        public void SetVertexCount(int count) { positionCount = count; }
         public void SetPosition(int index, Vector3 position)
         {
             if (index >= positions.Count) positionCount = index + 1;
             positions[index] = position;
         }
-        public Vector3 GetPosition(int index) { return positions[index]; }
     }
 
     // time advances while playing; a system that does not loop stops at its duration.
@@ -32,10 +30,7 @@ namespace UnityEngine
         public float duration = 5f;
         public bool loop = true;
         public bool isPlaying;
-        public bool isStopped { get { return !isPlaying; } }
         public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; time = 0f; }
-        public void Pause() { isPlaying = false; }
         internal override void EngineUpdate(float deltaTime)
         {
             if (!isPlaying) return;
@@ -48,18 +43,10 @@ namespace UnityEngine
 
     public class AudioClip : Object
     {
-        public float length;
     }
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
-        public float volume = 1f;
-        public bool mute;
-        public bool loop;
-        public bool isPlaying;
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
     }
 

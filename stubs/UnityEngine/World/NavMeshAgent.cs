@@ -10,18 +10,9 @@ namespace UnityEngine
         [System.NonSerialized] Vector3 target;
         [System.NonSerialized] bool hasTarget;
         [System.NonSerialized] bool stopped;
-        [System.NonSerialized] Vector3 moved;
 
         public bool pathPending { get { return false; } }
-        public bool hasPath { get { return hasTarget; } }
         public bool isOnNavMesh { get { return enabled && gameObject.activeInHierarchy; } }
-        public bool isStopped { get { return stopped; } set { stopped = value; } }
-        public Vector3 velocity { get { return moved; } }
-        public Vector3 destination
-        {
-            get { return hasTarget ? target : transform.position; }
-            set { SetDestination(value); }
-        }
         public float remainingDistance { get { return hasTarget ? Vector3.Distance(transform.position, target) : 0f; } }
 
         // A new destination also resumes a stopped agent (the game re-enables the agent before it).
@@ -33,26 +24,16 @@ namespace UnityEngine
             stopped = false;
             return true;
         }
-        public void Stop() { stopped = true; moved = Vector3.zero; }
-        public void Resume() { stopped = false; }
-        public void ResetPath() { hasTarget = false; moved = Vector3.zero; }
-        public bool Warp(Vector3 newPosition)
-        {
-            transform.position = newPosition;
-            ResetPath();
-            return true;
-        }
+        public void Stop() { stopped = true; }
 
         internal override void EngineUpdate(float deltaTime)
         {
-            moved = Vector3.zero;
             if (!hasTarget || stopped || deltaTime <= 0f) return;
             Vector3 from = transform.position;
             Vector3 to = Vector3.MoveTowards(from, target, speed * deltaTime);
             Vector3 flat = new Vector3(to.x - from.x, 0f, to.z - from.z);
             if (flat.sqrMagnitude > 1e-8f) transform.rotation = Quaternion.LookRotation(flat);
             transform.position = to;
-            moved = (to - from) / deltaTime;
         }
     }
 }
