@@ -169,12 +169,7 @@ namespace UnityEngine
         // Awake (once, after the scene wiring) then OnEnable.
         internal static void Awaken(MonoBehaviour mb)
         {
-            if (!mb.awoken)
-            {
-                if (mb.wirePending) Wire(mb, true);
-                mb.awoken = true;
-                Call(mb, "Awake");
-            }
+            AwakeOnly(mb);
             if (mb.en && Alive(mb)) Enable(mb);
         }
         internal static void AwakeOnly(MonoBehaviour mb)
