@@ -16,10 +16,7 @@ public static class GameRun
     static GameRun()
     {
         // The game's HTTP reaches the stand-in server through the http_proxy setting.
-        if (Environment.GetEnvironmentVariable("http_proxy") == null)
-        {
-            Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:18080");
-        }
+        Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:18080");
     }
 
     /// <summary>The game's static fields as the program first has them (singletons empty).</summary>
