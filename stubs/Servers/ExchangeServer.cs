@@ -1,6 +1,8 @@
 // Stand-in for the channel's exchange-code server: the codes and their rewards come from ExchangeCodes.txt;
 // each code is answered once, in the form the game's AtomAppUtil parses ("result#goods:amount#goods:amount...").
-using System.Collections.Generic;
+// The used codes are kept in a file the server owns (the EXCHANGE_CODES_USED setting, else beside the user's data),
+// so a code stays used across runs of the program.
+using System;
 using System.IO;
 
 namespace Servers
@@ -13,7 +15,7 @@ namespace Servers
         public const string TimeError = "2";
         public const string OtherError = "3";
 
-        private static readonly HashSet<string> used = new HashSet<string>();
+        private static readonly object gate = new object();
 
         /// <summary>Success with the rewards the first time; Fail for a used code; OtherError for an unknown one.</summary>
         public static string Answer(string code)
@@ -23,9 +25,17 @@ namespace Servers
             {
                 return OtherError;
             }
-            lock (used)
+            lock (gate)
             {
-                return used.Add(code) ? Success + "#" + rewards : Fail;
+                string file = Path.GetFullPath(Environment.GetEnvironmentVariable("EXCHANGE_CODES_USED")
+                    ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "exchange-codes-used.txt"));
+                if (File.Exists(file) && Array.IndexOf(File.ReadAllLines(file), code) >= 0)
+                {
+                    return Fail;
+                }
+                Directory.CreateDirectory(Path.GetDirectoryName(file));
+                File.AppendAllLines(file, new[] { code });
+                return Success + "#" + rewards;
             }
         }
 
@@ -33,7 +43,7 @@ namespace Servers
         {
             foreach (string line in File.ReadAllLines(StandInServers.DataFile("ExchangeCodes.txt")))
             {
-                string[] parts = line.Split(new[] { ' ', '\t' }, System.StringSplitOptions.RemoveEmptyEntries);
+                string[] parts = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
                 if (parts.Length == 2 && !parts[0].StartsWith("#") && parts[0] == code)
                 {
                     return parts[1];

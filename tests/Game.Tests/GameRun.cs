@@ -37,7 +37,7 @@ public static class GameRun
         return list;
     }
 
-    /// <summary>Starts the program anew: engine and game statics reset, an empty save folder unless one is given.</summary>
+    /// <summary>Starts the program anew: engine and game statics reset, an empty save folder and exchange server's used-code file unless a save folder is given.</summary>
     public static string Start(string saveFolder = null)
     {
         Engine.Reset();
@@ -45,7 +45,11 @@ public static class GameRun
         {
             field.SetValue(null, value);
         }
-        saveFolder ??= Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        if (saveFolder == null)
+        {
+            saveFolder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("EXCHANGE_CODES_USED", saveFolder + "-exchange-used.txt");
+        }
         Directory.CreateDirectory(saveFolder);
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", saveFolder);
         Commands.Start();

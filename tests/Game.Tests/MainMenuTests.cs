@@ -185,6 +185,40 @@ public class MainMenuTests
         Assert.Equal(300, Ar.Diamond);
     }
 
+    /// <summary>One run of the program (the host) in its own process, fed the given commands; returns what it printed.</summary>
+    static string RunProgram(string saveFolder, string usedCodes, params string[] commands)
+    {
+        var start = new System.Diagnostics.ProcessStartInfo("dotnet", "Host.dll")
+        {
+            WorkingDirectory = AppContext.BaseDirectory,
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+        };
+        start.Environment["PERSISTENT_DATA_PATH"] = saveFolder;
+        start.Environment["EXCHANGE_CODES_USED"] = usedCodes;
+        start.Environment["http_proxy"] = "http://127.0.0.1:18081";
+        using var program = System.Diagnostics.Process.Start(start);
+        var output = program.StandardOutput.ReadToEndAsync();
+        program.StandardInput.Write(string.Join("\n", commands) + "\nquit\n");
+        program.StandardInput.Close();
+        Assert.True(program.WaitForExit(60000));
+        return output.Result;
+    }
+
+    [Fact]
+    public void RedeemedCodeStaysUsedInTheNextRunOfTheProgram()
+    {
+        string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        string[] redeem = { "click PanelMain.contactBtn", "click PanelContact.goRedeemBtn", "type RedeemDialog.inputLabel MENU8PAYPT", "click RedeemDialog.goOkBtn", "tick 100", "show", "pause" };
+        var first = new[] { "tick 200", "click PanelLogin.loginBtn" }
+            .Concat(Enumerable.Repeat(new[] { "click PlayTutorial.goPortait", "tick 3" }, 40).SelectMany(c => c));
+        string run1 = RunProgram(dir + "/save", dir + "/used", first.Concat(redeem).ToArray());
+        Assert.Contains("PanelStatus.diamondLabel: 600", run1);
+        string run2 = RunProgram(dir + "/save", dir + "/used", new[] { "tick 3", "click PanelLogin.loginBtn" }.Concat(redeem).ToArray());
+        Assert.Contains("RedeemDialog.tipLabel: 兑换失败，兑换码已被使用！", run2);
+        Assert.Contains("PanelStatus.diamondLabel: 600", run2);
+    }
+
     [Fact]
     public void CloudRedeemAnswersAsFarAsItsListReaches()
     {
