@@ -104,6 +104,14 @@ public class ShopWarehouseTests
         Assert.Equal(parts + 5, Archive.GetPropAmount("61001"));
         GameRun.Do("click 96003/PackGridItem.goBuyBtn", "tick 5");
         Assert.Equal(diamonds - 200, Archive.Diamond);
+        // 96006 grants each item its card shows.
+        DC.AddGoods("63003", 500, GoodsReasons.FragmentExchange);
+        string[] items = { "64101", "65101", "63002", "62003" };
+        var before = items.Select(id => id == "63002" ? Archive.Coin : Archive.GetPropAmount(id)).ToArray();
+        GameRun.Do("click 96006/PackGridItem.goBuyBtn");
+        Assert.Equal(new[] { 3, 3, 10000, 10 }, items.Select((id, i) => (id == "63002" ? Archive.Coin : Archive.GetPropAmount(id)) - before[i]));
+        Assert.Equal("灰色枪管 x3", Commands.Find("96006/PackGridItem.dsp1Label").GetComponent<UILabel>().text);
+        Assert.Equal("灰色头盔材料 x3", Commands.Find("96006/PackGridItem.dsp2Label").GetComponent<UILabel>().text);
     }
 
     [Fact]
