@@ -163,12 +163,6 @@ public class BattleTests
         GameRun.Do("tick 2");
     }
 
-    static void Press(string name, bool pressed)
-    {
-        var go = Commands.Find(name);
-        UIEventListener.Get(go).onPress(go, pressed);
-    }
-
     [Fact]
     public void ControlsDriveThePlayer()
     {
@@ -183,10 +177,7 @@ public class BattleTests
         Assert.Equal(PlayerStates.AttackIdle1, player.currentState);
         Assert.True(hud.goCrossHairAim.activeSelf);
         int enemyHp = Enemy().RoleHp.hp;
-        Press("PanelBattleControl.goFireBtn", true);
-        GameRun.Do("tick 10");
-        Press("PanelBattleControl.goFireBtn", false);
-        GameRun.Do("tick 3");
+        GameRun.Do("press PanelBattleControl.goFireBtn", "tick 10", "release PanelBattleControl.goFireBtn", "tick 3");
         Assert.Equal(PlayerStates.AttackIdle1, player.currentState);
         Assert.True(weapons.CurrentWeapon.BulletsLeft < weapons.CurrentWeapon.WeaponData.EquipP4Mag);
         Assert.Equal(weapons.CurrentWeapon.BulletsLeft + "/" + weapons.CurrentWeapon.WeaponData.EquipP4Mag, hud.bulletsGunLabel.text);
@@ -203,9 +194,7 @@ public class BattleTests
         Assert.True(weapons.IsUsingTutorialWeapon());
         Assert.Equal(1, weapons.CurrentWeapon.PowerHitCount);
         Assert.True(Enemy(1).RoleHp.hp < Enemy(1).RoleHp.hpTotal);
-        var look = Commands.Find("PanelBattleControl.lookTouchPad");
-        UIEventListener.Get(look).onDrag(look, new Vector2(100, 0));
-        GameRun.Do("tick 30");
+        GameRun.Do("drag PanelBattleControl.lookTouchPad 100 0", "tick 30");
         Assert.True(Camera.main.transform.forward.x > 0.1f);
         GameRun.Do("click PanelBattleControl.goRightBtn", "tick 60");
         Assert.Equal(PlayerStates.CrouchIdle, player.currentState);
@@ -330,7 +319,7 @@ public class BattleTests
             {
                 break;
             }
-            Press("PanelBattleControl.goFireBtn", true);
+            GameRun.Do("press PanelBattleControl.goFireBtn");
             Engine.RunUntil(() => ui.GameState != BattleGameStates.Normal, 90);
         }
         var pass = ui.GetPassController();

@@ -222,7 +222,7 @@ public class StartUpTests
     [Fact]
     public void OptionsSoundSensitivityResetAndInfo()
     {
-        GameRun.Start();
+        var dir = GameRun.Start();
         GameRun.ToMain();
         GameRun.Do("click PanelMain.optionBtn");
         var option = UI.GetComponent<PanelOption>();
@@ -235,9 +235,20 @@ public class StartUpTests
         Assert.False(PA.RoleData.SoundOn);
         Assert.True(DarkTonic.MasterAudio.MasterAudio.MixerMuted);
         Assert.Equal(0f, AudioListener.volume);
-        option.sensitiveSlider.value = 0.8f;
-        GameRun.Do("click PanelOption.sensitiveSlider");
+        GameRun.Do("type PanelOption.sensitiveSlider 0.8");
         Assert.Equal(0.8f, PA.RoleData.OpSensitive);
+        var shown = GameRun.Do("show");
+        Assert.Contains(shown, l => l.EndsWith("PanelOption.soundBtn: False"));
+        Assert.Contains(shown, l => l.EndsWith("PanelOption.sensitiveSlider: 0.8"));
+
+        // Saved on pause; the next run shows the same options.
+        GameRun.Do("pause");
+        GameRun.Start(dir);
+        GameRun.Do("tick 3", "click PanelLogin.loginBtn", "click PanelMain.optionBtn");
+        option = UI.GetComponent<PanelOption>();
+        shown = GameRun.Do("show");
+        Assert.Contains(shown, l => l.EndsWith("PanelOption.soundBtn: False"));
+        Assert.Contains(shown, l => l.EndsWith("PanelOption.sensitiveSlider: 0.8"));
 
         GameRun.Do("click PanelOption.resetBtn");
         Assert.True(PA.RoleData.SoundOn);
