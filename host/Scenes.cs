@@ -30,6 +30,7 @@ public static class Scenes
         SceneManager.RegisterScene(Entry, BuildEntry);
         SceneManager.RegisterDefaultScene(BuildBattle);
         Animator.StateForTrigger = RoleAnimatorStates;
+        Resources.PrefabContent = Prefabs.Fill;
     }
 
     /// <summary>

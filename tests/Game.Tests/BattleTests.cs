@@ -1,5 +1,6 @@
-// Battle jobs (jobs.md §E, 53-65): each test builds the small level it needs, as a level prefab holds it,
-// and runs the battle through the game's own classes, frames stepped by the host's loop.
+// Battle jobs (jobs.md §E, 53-65): each test fights on the start's level and role content (host/Prefabs.cs: three
+// rifles on every level, supply boxes on the uncharted one), adding only what its case needs, and runs the battle
+// through the game's own classes, frames stepped by the host's loop.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -7,70 +8,6 @@ using Xunit;
 
 public class BattleTests
 {
-    /// <summary>The level prefab's paths: the player's and the mercs' points, and one enemy path per role ID.</summary>
-    static void BuildLevel(string levelPrefab, params string[] enemyIDs)
-    {
-        var level = (GameObject)Resources.Load("Levels/" + levelPrefab);
-        BuildRoles(enemyIDs);
-        Path<BattlePathPlayer>(level, "PlayerBattlePaths", new Vector3(0, 0, 0), new Vector3(3, 0, 0));
-        Path<BattlePathMerc>(level, "MercBattlePaths", new Vector3(-2, 0, 0));
-        level.transform.Find("EnemyPatrolPaths");
-        for (int i = 0; i < enemyIDs.Length; i++)
-        {
-            Path<BattlePathEnemy>(level, "EnemyBattlePaths", new Vector3(0.5f, 0, 20 + i * 5), new Vector3(0.5f, 0, 15 + i * 5)).roleID = enemyIDs[i];
-        }
-    }
-
-    /// <summary>The role prefabs' content the battle reads: the roles' layers, the player's capsule, the enemies' body boxes and head colliders.</summary>
-    static void BuildRoles(params string[] enemyIDs)
-    {
-        var player = (GameObject)Resources.Load("Roles/" + DataCenter.instance.GetDefaultPlayerSkinData().Prefab);
-        if (player.layer == 0)
-        {
-            player.layer = LayerMask.NameToLayer("Player");
-            player.AddComponent<CharacterController>().radius = 0.3f;
-        }
-        foreach (var id in enemyIDs.Distinct())
-        {
-            var skin = DataCenter.instance.GetEnemySkinData(id);
-            var prefab = (GameObject)Resources.Load("Roles/" + skin.Prefab);
-            if (prefab.layer != 0)
-            {
-                continue;
-            }
-            if (skin.RoleType == RoundRoleType.Hostage)
-            {
-                prefab.layer = LayerMask.NameToLayer("Hostage");
-                prefab.AddComponent<RoleHostage>();
-                continue;
-            }
-            prefab.layer = LayerMask.NameToLayer("Enemy");
-            var enemy = prefab.AddComponent<RoleEnemy>();
-            enemy.standCenter = enemy.crouchCenter = new Vector3(0, 0.8f, 0);
-            enemy.standSize = enemy.crouchSize = new Vector3(1, 1.6f, 1);
-            var head = new GameObject("Head");
-            head.transform.parent = prefab.transform;
-            head.layer = prefab.layer;
-            head.tag = "RoleHead";
-            head.AddComponent<BoxCollider>().center = new Vector3(0, 1.8f, 0);
-        }
-    }
-
-    static T Path<T>(GameObject level, string root, params Vector3[] points) where T : NavPathBase
-    {
-        var go = new GameObject(typeof(T).Name);
-        go.transform.parent = level.transform.Find(root);
-        var path = go.AddComponent<T>();
-        foreach (var p in points)
-        {
-            var point = new GameObject("Point");
-            point.transform.parent = go.transform;
-            point.transform.position = p;
-            point.AddComponent<BattlePoint>();
-        }
-        return path;
-    }
-
     /// <summary>From Main through level select and the pre-battle panel (and the level's dialogue) into the battle.</summary>
     static void EnterBattle()
     {
@@ -82,15 +19,12 @@ public class BattleTests
         GameRun.Do("tick 10");
     }
 
-    static BattleUIController StartBattle(params string[] enemyIDs) => StartBattle(true, enemyIDs);
-
-    static BattleUIController StartBattle(bool merc, params string[] enemyIDs)
+    static BattleUIController StartBattle(bool merc = true)
     {
         GameRun.Start();
         GameRun.ToMain();
         // The starting merc (archive seq 5) joins the team, as PanelMercSelect's battle button does.
         DataCenter.instance.PlayerArchive.MercSeqID1 = merc ? "5" : "";
-        BuildLevel("Level_81101", enemyIDs);
         EnterBattle();
         return BattleUIController.instance;
     }
@@ -116,10 +50,21 @@ public class BattleTests
         role.RoleHp.TakeDamage(new DamageInfo { TotalAttack = attack });
     }
 
+    static int EnemiesHp() => Enumerable.Range(0, Prefabs.Enemies.Length).Sum(i => Enemy(i).RoleHp.hp);
+
+    /// <summary>Kills each of the level's rifles.</summary>
+    static void HitAll()
+    {
+        for (int i = 0; i < Prefabs.Enemies.Length; i++)
+        {
+            Hit(Enemy(i));
+        }
+    }
+
     [Fact]
     public void PauseResumesOrQuitsToEntry()
     {
-        var ui = StartBattle("75001");
+        var ui = StartBattle();
         GameRun.Do("click PanelBattleControl.pauseBtn");
         Assert.Equal(BattleGameStates.Pause, ui.GameState);
         Assert.Equal(0f, Time.timeScale);
@@ -135,14 +80,17 @@ public class BattleTests
     [Fact]
     public void WinningGivesStarsDropsAndTheNextLevel()
     {
-        var ui = StartBattle("75001");
+        var ui = StartBattle();
         var pa = DataCenter.instance.PlayerArchive;
         int coin = pa.Coin;
-        Hit(Enemy());
+        Hit(Enemy(0));
+        GameRun.Do("tick 300");
+        Hit(Enemy(1));
+        Hit(Enemy(2));
         GameRun.Do("tick 90");
         Assert.Equal(BattleGameStates.Win, ui.GameState);
         Assert.True(pa.GetLevelArchive("81101", false).Pass);
-        // Level 81101: star 2 needs a 3-kill combo (none), star 3 keeps hp at 50% or more (full).
+        // Level 81101: star 2 needs a 3-kill combo (the first kill stands alone), star 3 keeps hp at 50% or more (full).
         Assert.Equal(2, ui.GetPassController().PassStar);
         Assert.Equal(2, pa.GetLevelArchive("81101", false).MaxStar);
         GameRun.Do("click PanelChooseCard.goCloseNormal", "tick 2");
@@ -166,7 +114,7 @@ public class BattleTests
     [Fact]
     public void ControlsDriveThePlayer()
     {
-        var ui = StartBattle("75001", "75001", "75001");
+        var ui = StartBattle();
         var hud = ui.panelBattleControl;
         var player = ui.GetRolePlayer();
         var weapons = player.GetComponent<WeaponControlPlayer>();
@@ -205,10 +153,12 @@ public class BattleTests
     [Fact]
     public void GrenadeRpgAndFirstAidSpendTheirGoods()
     {
-        var ui = StartBattle("75001", "75001", "75001");
+        // No merc: only the grenade and the rocket hurt the rifles here.
+        var ui = StartBattle(false);
         var pa = DataCenter.instance.PlayerArchive;
         var player = ui.GetRolePlayer();
         var pass = ui.GetPassController();
+        int hp = EnemiesHp();
         GameRun.Do("click PanelBattleControl.goAidBtn", "tick 1");
         Assert.Equal(2, pa.Aid);
         GameRun.Do("click PanelBattleControl.goGrenadeBtn", "tick 3");
@@ -217,7 +167,10 @@ public class BattleTests
         Assert.Equal(2, pa.Grenade);
         Assert.Equal("2", ui.panelBattleControl.bulletsGrenadeLabel.text);
         Assert.Equal(PlayerStates.CrouchIdle, player.currentState);
+        Assert.True(EnemiesHp() < hp);
+        hp = EnemiesHp();
         GameRun.Do("click PanelBattleControl.goRpgBtn", "tick 240");
+        Assert.True(EnemiesHp() < hp);
         Assert.Equal(1, pa.Rpg);
         Assert.Equal(1, pass.PropUseDetail["61002"]);
         Hit(player, 500);
@@ -232,7 +185,7 @@ public class BattleTests
     [Fact]
     public void MercsFireUseSkillsAndConverge()
     {
-        var ui = StartBattle("75001", "75001", "75001");
+        var ui = StartBattle();
         var merc = Assert.Single(ui.GetRoleMercs());
         Assert.Equal(new Vector3(-2, 0, 0), merc.transform.position);
         GameRun.Do("click PanelBattleControl.goConvergeFireBtn", "tick 2");
@@ -255,7 +208,7 @@ public class BattleTests
     [Fact]
     public void BootPlacesPlayerMercsAndEnemies()
     {
-        var ui = StartBattle("75001");
+        var ui = StartBattle();
         var hud = ui.panelBattleControl;
         var loader = ui.GetLevelLoader();
         Assert.Equal(CondPassType.KillAllEnemy, loader.PassController.condPass.condPassType);
@@ -282,9 +235,12 @@ public class BattleTests
     {
         GameRun.Start();
         GameRun.ToMain();
-        BuildLevel("Level_81101", "75006", "75001", "75009");
+        // Beside the level's rifles, a boss and a hostage, and an oil drum by the second rifle.
+        var level = (GameObject)Resources.Load("Levels/Level_81101");
+        Prefabs.Path<BattlePathEnemy>(level, "EnemyBattlePaths", new Vector3(2, 0, 35), new Vector3(2, 0, 30)).roleID = "75006";
+        Prefabs.Path<BattlePathEnemy>(level, "EnemyBattlePaths", new Vector3(4, 0, 45), new Vector3(4, 0, 40)).roleID = "75009";
         var drum = new GameObject("OilDrum");
-        drum.transform.parent = ((GameObject)Resources.Load("Levels/Level_81101")).transform;
+        drum.transform.parent = level.transform;
         drum.transform.position = new Vector3(0.5f, 0, 20);
         drum.AddComponent<HpDamage>();
         drum.AddComponent<FixedOilDrum>();
@@ -298,7 +254,7 @@ public class BattleTests
         Hit(oilDrum);
         GameRun.Do("tick 5");
         Assert.True(Enemy(1).RoleHp.hp < Enemy(1).RoleHp.hpTotal);
-        Hit(Enemy(2));
+        Hit(Enemy(4));
         GameRun.Do("tick 90");
         Assert.Equal(BattleGameStates.Revive, ui.GameState);
         Assert.Equal(BattleFailTypes.KillHostage, ui.panelBattleFail.currentFailType);
@@ -308,11 +264,11 @@ public class BattleTests
     [Fact]
     public void KillsPayCoinsComboAndEndInBulletTime()
     {
-        var ui = StartBattle(false, "75001", "75001");
+        var ui = StartBattle(false);
         var pa = DataCenter.instance.PlayerArchive;
         int coin = pa.Coin;
-        // The first kill's body (and head box) stays 2 s in the line of fire; then the second is shot.
-        for (int i = 0; i < 8 && ui.GameState == BattleGameStates.Normal; i++)
+        // Each kill's body (and head box) stays 2 s in the line of fire; then the next is shot.
+        for (int i = 0; i < 12 && ui.GameState == BattleGameStates.Normal; i++)
         {
             GameRun.Do("click PanelBattleControl.goCrouchBtn", "tick 3", "click PanelBattleControl.goFireBtn", "tick 3");
             if (ui.GameState != BattleGameStates.Normal)
@@ -323,10 +279,10 @@ public class BattleTests
             Engine.RunUntil(() => ui.GameState != BattleGameStates.Normal, 90);
         }
         var pass = ui.GetPassController();
-        Assert.Equal(2, pass.TotalNormalKill);
-        Assert.InRange(pass.TotalHeadKill, 1, 2); // the spread may drop a shot to the body
-        Assert.Equal(2, pass.TotalComboKill);
-        Assert.Equal(coin + 2 * DataCenter.instance.GetEnemySkinData("75001").DropCoin, pa.Coin);
+        Assert.Equal(3, pass.TotalNormalKill);
+        Assert.InRange(pass.TotalHeadKill, 1, 3); // the spread may drop a shot to the body
+        Assert.Equal(3, pass.TotalComboKill);
+        Assert.Equal(coin + 3 * DataCenter.instance.GetEnemySkinData("75001").DropCoin, pa.Coin);
         Assert.Equal(BattleGameStates.BulletTime, ui.GameState);
         Assert.Equal(CameraSwitchTypes.BulletTimeCamera, CameraManager.instance.CurrentCamera);
         Assert.True(Time.timeScale < 1f);
@@ -339,9 +295,9 @@ public class BattleTests
     [Fact]
     public void FlippingACardGrantsOneRewardAndOpenAllNeedsPay()
     {
-        var ui = StartBattle("75001");
+        var ui = StartBattle();
         var pa = DataCenter.instance.PlayerArchive;
-        Hit(Enemy());
+        HitAll();
         GameRun.Do("tick 90");
         var cards = ui.panelBattleWin.chooseCard;
         Assert.True(cards.gameObject.activeInHierarchy);
@@ -376,15 +332,13 @@ public class BattleTests
     public void DungeonRoundsAdvanceInPlaceAndPayTheClearedRounds()
     {
         var pa = ToMainAtLevel(DataCenter.endlessUnlockLevel);
-        BuildLevel("Level_85101", "75001");
-        BuildLevel("Level_85102", "75001");
         GameRun.Do("click PanelMain.dungeonBtn", "tick 3", "click PanelDungeonSelect.goNewBtn", "tick 3", "click PanelPreBattle.startBtn", "tick 2",
             "click PowerLackDialog.goForceStartBtn", "tick 10");
         var ui = BattleUIController.instance;
         Assert.Equal(BattleGameModes.Dungeon, DataCenter.instance.GameMode);
         Assert.Equal("85101", ui.GetRoundController().levelData.ID);
         var player = ui.GetRolePlayer();
-        Hit(Enemy());
+        HitAll();
         GameRun.Do("tick 2");
         var dungeon = pa.GetDungeonArchive();
         Assert.Equal(2, dungeon.LastRound);
@@ -409,7 +363,6 @@ public class BattleTests
     public void UnchartedEndsOnTimeAndPaysTheBoxScore()
     {
         var pa = ToMainAtLevel(DataCenter.unchartedUnlockLevel);
-        BuildLevel("Level_84201", "75010", "75013");
         GameRun.Do("click PanelMain.goUnchartedBtn", "tick 3", "click PanelUncharted.goStartBtn", "tick 10");
         var ui = BattleUIController.instance;
         Assert.Equal(BattleGameModes.Uncharted, DataCenter.instance.GameMode);
@@ -431,7 +384,7 @@ public class BattleTests
     [Fact]
     public void GoldWeaponPosterEndsUnpaid()
     {
-        var ui = StartBattle("75001");
+        var ui = StartBattle();
         var pa = DataCenter.instance.PlayerArchive;
         Assert.False(ui.panelBattleControl.goGoldWeaponBuyBtn.activeSelf);
         GameRun.Do("click PanelBattleControl.goTutorialGunBtn", "tick 2");
@@ -448,7 +401,7 @@ public class BattleTests
     public void HitPartAndDamageTypeScaleTheDamage()
     {
         // No merc: its fire would wear the enemy down between the hits measured here.
-        var ui = StartBattle(false, "75001");
+        var ui = StartBattle(false);
         GameRun.Do("tick 60");
         var enemy = (RoleEnemy)Enemy();
         var weapon = ui.GetRolePlayer().GetComponent<WeaponControlPlayer>().CurrentWeapon;
@@ -513,7 +466,7 @@ public class BattleTests
     [Fact]
     public void ReviveTokensCostOneThreeFiveSevenNineThenUnpaidBuyFails()
     {
-        var ui = StartBattle("75001");
+        var ui = StartBattle();
         var pa = DataCenter.instance.PlayerArchive;
         DataCenter.instance.AddGoods("62002", 33, GoodsReasons.CostCashRevive);
         foreach (int cost in new[] { 1, 3, 5, 7, 9, 9 })
@@ -543,15 +496,13 @@ public class BattleTests
         var pa = ToMainAtLevel(DataCenter.endlessUnlockLevel);
         var dungeon = pa.GetDungeonArchive();
         dungeon.LastRound = dungeon.BestRound = 5;
-        BuildLevel("Level_85105", "75001");
-        BuildLevel("Level_85101", "75001");
         int diamond = pa.Diamond;
         GameRun.Do("click PanelMain.dungeonBtn", "tick 3", "click PanelDungeonSelect.goContinueBtn", "tick 3", "click PanelPreBattle.startBtn", "tick 2",
             "click PowerLackDialog.goForceStartBtn", "tick 10");
         var ui = BattleUIController.instance;
         Assert.Equal("85105", ui.GetRoundController().levelData.ID);
         Assert.Equal(diamond - 10, pa.Diamond);
-        Hit(Enemy());
+        HitAll();
         Assert.True(DataCenter.dungeronPassed);
         Assert.True(Engine.RunUntil(() => ui.panelBattleDungeonOver.goPanelBattleDungeonOver.activeSelf, 120));
         var last = DataCenter.instance.GetDungeonRewardList(dungeon.ID).ItemDatas.Last();

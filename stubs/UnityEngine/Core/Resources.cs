@@ -26,6 +26,9 @@ namespace UnityEngine
         static readonly string[] extensions = { ".json", ".txt", ".bytes", "" };
         static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
 
+        /// <summary>The start's content for a prefab blank (what the game reads of a level or role prefab), by path.</summary>
+        public static Action<string, GameObject> PrefabContent;
+
         public static Object Load(string path) { return Load(path, null); }
 
         // path "a/b" reads <AppContext.BaseDirectory>/Resources/a/b(.json|.txt|.bytes) as a TextAsset (null if absent).
@@ -65,6 +68,7 @@ namespace UnityEngine
                 GameObject g = new GameObject(leaf);
                 g.isAsset = true;
                 g.autoFill = true;
+                if (PrefabContent != null) PrefabContent(path, g);
                 return type != null && typeof(Component).IsAssignableFrom(type) ? (Object)g.GetComponent(type) : g;
             }
             if (type.IsAbstract || !typeof(Object).IsAssignableFrom(type)) return null;
