@@ -2,6 +2,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -116,7 +117,47 @@ public static class Scenes
                 panelRoot.SetActive(false);
             }
         }
-        foreach (var dialog in root.GetComponentsInChildren<MonoBehaviour>(true).Where(c => c.GetType().Name.EndsWith("Dialog")))
+        Groups(root);
+    }
+
+    /// <summary>
+    /// Under root, each group that the code shows and hides holds what belongs to it, and dialogs are hidden
+    /// until the code shows them. A shop tab's widgets sit in its goActiveItems. A button (goXBtn) sits in the
+    /// longest-named group (goXPanel) of its component whose first word it starts with: goStarUpCoinBtn in
+    /// goStarUpBtnsPanel, goLevelMaxBtn in goLevelUpBtnsPanel (WeaponUpDialog), goStarUpBtn in goStarUpPanel
+    /// (PanelMercUp); no button of the scenes sits so beside a group that the code keeps shown.
+    /// </summary>
+    static void Groups(GameObject root)
+    {
+        foreach (var component in root.GetComponentsInChildren<MonoBehaviour>(true))
+        {
+            var type = component.GetType().Name + ".";
+            // Not the magic tab: its Start gives buy handlers only to the items active then, before its tab is first chosen.
+            if (component is ShopCategoryBase tab && !(tab is ShopMagic))
+            {
+                foreach (Transform child in tab.transform.Cast<Transform>().ToList())
+                {
+                    if (child.name.StartsWith(type) && !child.name.StartsWith(type + "goEntryRoot") && !child.name.StartsWith(type + "goActiveItems"))
+                    {
+                        child.parent = tab.goActiveItems[0].transform;
+                    }
+                }
+                continue;
+            }
+            var parts = component.GetType().GetFields().Select(f => f.GetValue(component) as GameObject)
+                .Where(go => go != null && go.name.StartsWith(type + "go")).Distinct().ToList();
+            foreach (var button in parts.Where(go => Regex.IsMatch(go.name, @"\.go\w*Btn\d*$")))
+            {
+                var group = parts.Select(go => (go, word: Regex.Match(go.name, @"\.go([A-Z][a-z]*)\w*Panel$").Groups[1].Value))
+                    .Where(g => g.word != "" && button.name.StartsWith(type + "go" + g.word))
+                    .OrderByDescending(g => g.go.name.Length).Select(g => g.go).FirstOrDefault();
+                if (group != null)
+                {
+                    button.transform.parent = group.transform;
+                }
+            }
+        }
+        foreach (var dialog in root.GetComponentsInChildren<MonoBehaviour>(true).Where(c => c.GetType().Name.EndsWith("Dialog") || c.GetType().Name.EndsWith("Dailog")))
         {
             dialog.gameObject.SetActive(false);
         }
@@ -223,7 +264,7 @@ public static class Scenes
         return prefab;
     }
 
-    /// <summary>Shop, warehouse and team content: the magic-crystal tab's buy items (one per pay ID), the hand dialog at the UI root (so "equip now" shows it from the shop), the team's select buttons.</summary>
+    /// <summary>Shop, warehouse and team content: the magic-crystal tab's buy items (one per pay ID), the hand dialog at the UI root (so "equip now" shows it from the shop), the weapon upgrade dialog, the team's select buttons.</summary>
     static void ShopAndWarehouse(GameObject ui)
     {
         var container = ui.GetComponent<PanelShop>().MagicGroup.goGontainerBuyItems;
@@ -234,6 +275,8 @@ public static class Scenes
             item.AddComponent<BuyDiamondItem>().payID = payID;
         }
         ui.GetComponent<PanelWareHouse>().WeaponGroup.handDialog.transform.parent = ui.transform;
+        // The weapon upgrade dialog is in the scene on its window, its groups and dialogs laid out as the panels'.
+        Groups(ui.GetComponent<PanelGunStatus>().goDialogWeaponUp.AddComponent<WeaponUpDialog>().gameObject);
         // The equipment buttons of the team screen and of the upgrade dialog, one per category of bin_equip.
         var equips = ui.GetComponent<PanelCharInfo>().EquipsPanel;
         for (int i = 0; i < 5; i++)

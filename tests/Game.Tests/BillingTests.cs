@@ -8,6 +8,7 @@ using Xunit;
 
 public class BillingTests
 {
+    // On the shop's pack tab (goShopCategoryBtns1).
     const string SuperPack = "96003/PackGridItem.goBuyBtn";   // pay 2011, may be bought again
     const string NewbiePack = "96001/PackGridItem.goBuyBtn";  // pay 2010, one time only
 
@@ -44,7 +45,7 @@ public class BillingTests
     {
         GameRun.Start();
         GameRun.ToMain();
-        GameRun.Do("click PanelMain.shopBtn", "tick 3");
+        GameRun.Do("click PanelMain.shopBtn", "click PanelShop.goShopCategoryBtns1", "tick 3");
         int diamond = Archive.Diamond, coin = Archive.Coin;
 
         GameRun.Do("click " + SuperPack, "tick 3");
@@ -68,7 +69,7 @@ public class BillingTests
     {
         GameRun.Start();
         GameRun.ToMain();
-        GameRun.Do("click PanelMain.shopBtn", "tick 3");
+        GameRun.Do("click PanelMain.shopBtn", "click PanelShop.goShopCategoryBtns1", "tick 3");
         int diamond = Archive.Diamond;
         Paid(() =>
         {
@@ -87,7 +88,7 @@ public class BillingTests
     {
         GameRun.Start();
         GameRun.ToMain();
-        GameRun.Do("click PanelMain.shopBtn", "tick 3");
+        GameRun.Do("click PanelMain.shopBtn", "click PanelShop.goShopCategoryBtns1", "tick 3");
         int diamond = Archive.Diamond;
         GameObject phone = GameObject.Find("AnalyseCenter");
 
@@ -117,7 +118,7 @@ public class BillingTests
     {
         string save = GameRun.Start();
         GameRun.ToMain();
-        GameRun.Do("click PanelMain.shopBtn", "tick 3");
+        GameRun.Do("click PanelMain.shopBtn", "click PanelShop.goShopCategoryBtns1", "tick 3");
         int diamond = Archive.Diamond;
         Paid(() => GameRun.Do("click " + NewbiePack, "tick 3"));
         Assert.Equal(diamond + 200, Archive.Diamond);
@@ -133,7 +134,7 @@ public class BillingTests
         // The flag is kept in the save: after a restart the shop still does not offer the pack.
         GameRun.Do("pause");
         GameRun.Start(save);
-        GameRun.Do("tick 200", "click PanelLogin.loginBtn", "click PanelMain.shopBtn", "tick 3");
+        GameRun.Do("tick 200", "click PanelLogin.loginBtn", "click PanelMain.shopBtn", "click PanelShop.goShopCategoryBtns1", "tick 3");
         Assert.True(Archive.RoleData.PayID10_Newbie_HasBuy);
         Assert.Null(Commands.Find(NewbiePack));
     }
