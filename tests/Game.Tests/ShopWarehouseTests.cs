@@ -27,6 +27,10 @@ public class ShopWarehouseTests
         Assert.True(Active("ShopPack.goActiveItems0"));
         Assert.False(Active("ShopWeapon.goActiveItems0"));
         Assert.False(Active("ShopHotSell.goActiveItems0"));
+        // The pack tab shows its own items only: the weapon tab's and the hot sell's are hidden with their tabs.
+        Assert.True(Active("96005/PackGridItem.goBuyBtn"));
+        Assert.Equal(new[] { "no active object 1100301/WeaponGridItem.goBuyBtn", "no active object ShopHotSell.weaponItem/WeaponGridItem.goBuyBtn" },
+            GameRun.Do("click 1100301/WeaponGridItem.goBuyBtn", "click ShopHotSell.weaponItem/WeaponGridItem.goBuyBtn"));
     }
 
     [Fact]
@@ -193,6 +197,7 @@ public class ShopWarehouseTests
         ToMain();
         Give("67001", 25);
         GameRun.Do("click PanelMain.wareHouseBtn", "tick 3");
+        Assert.False(UI.panelWarehouse.FragmentGroup.fragmentDailog.gameObject.activeSelf);
         Assert.True(UI.panelWarehouse.FragmentGroup.IsExchangeEnable());
         GameRun.Do("click 67001/FragmentGridItem.goExchangeBtn");
         Assert.Equal(5, Archive.GetPropAmount("67001"));
@@ -240,11 +245,16 @@ public class ShopWarehouseTests
     public void WeaponStarUpWithMaterialGunThenDiamonds()
     {
         ToMain();
-        Archive.GetWeaponArchive(Archive.WeaponSeqID1).Level = 10;
         var material = Archive.AddWeapon("1100301", 1);
         Archive.AddCoin(5000);
         var dialog = Enhance("1100301");
-        GameRun.Do("click WaitAdd/WeaponStarUpItem.goAddBtn1", "click " + material + "/WeaponStarMaterialItem.goChooseBtn", "click WeaponUpDialog.goStarUpCoinBtn");
+        // Below the level cap star-up is refused: its buttons are hidden with their group.
+        Assert.Equal(new[] { "no active object WeaponUpDialog.goStarUpCoinBtn", "no active object WeaponUpDialog.goStarUpDiamondBtn" },
+            GameRun.Do("click WeaponUpDialog.goStarUpCoinBtn", "click WeaponUpDialog.goStarUpDiamondBtn"));
+        Assert.Equal("1100301", dialog.WeaponArchive.WeaponID);
+        dialog.WeaponArchive.Level = 10;
+        dialog.RefreshDialog();
+        GameRun.Do("tick 1", "click WaitAdd/WeaponStarUpItem.goAddBtn1", "click " + material + "/WeaponStarMaterialItem.goChooseBtn", "click WeaponUpDialog.goStarUpCoinBtn");
         Assert.Equal("1100302", dialog.WeaponArchive.WeaponID);
         Assert.Null(Archive.GetWeaponArchive(material));
         Assert.True(dialog.starUpSucDailog.gameObject.activeSelf);
@@ -355,9 +365,13 @@ public class ShopWarehouseTests
     public void MercStarUpConsumesDuplicate()
     {
         var merc = TeamWithMerc();
-        merc.Level = 10;
         var dup = Archive.AddMerc("71001", 1, 1);
-        GameRun.Do("click CharInfoMerc.goMercLevelUpBtn", "tick 2", "click PanelMercUp.goStarUpAddBtn1", "tick 2",
+        // Below the level cap star-up is refused: its buttons are hidden with their group.
+        Assert.Equal(new[] { "no active object PanelMercUp.goStarUpAddBtn1", "no active object PanelMercUp.goStarUpBtn" },
+            GameRun.Do("click CharInfoMerc.goMercLevelUpBtn", "tick 2", "click PanelMercUp.goStarUpAddBtn1", "click PanelMercUp.goStarUpBtn"));
+        merc.Level = 10;
+        UI.panelMercUp.Refresh();
+        GameRun.Do("click PanelMercUp.goStarUpAddBtn1", "tick 2",
             "click MercStarUpSelectPanel.itemGroup/71001/GridItemMerc.goSelectBtn", "click MercStarUpSelectPanel.goOkBtn", "click PanelMercUp.goStarUpBtn");
         Assert.Equal(2, merc.Star);
         Assert.Null(Archive.GetMercArchive(dup, true));

@@ -2,6 +2,7 @@
 // then the rules they rest on (archive fallbacks, version sync, weapon-slot repair, trigger matching).
 using System;
 using System.IO;
+using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
@@ -56,6 +57,10 @@ public class StartUpTests
         Assert.True(PA.GetLevelArchive("81101").UnLock);
         // Every Awake and Start of the entry scene ran without an exception.
         Assert.Empty(UnityEngine.Engine.Exceptions);
+        // No dialog is open at start but the opening story, none waiting open in a hidden panel.
+        var open = UI.GetComponentsInChildren<MonoBehaviour>(true).Where(c => c.gameObject.activeSelf)
+            .Select(c => c.GetType().Name).Where(name => name.EndsWith("Dialog") || name.EndsWith("Dailog"));
+        Assert.Equal(new[] { "OpenStoryDialog" }, open);
     }
 
     [Fact]
