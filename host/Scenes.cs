@@ -133,8 +133,7 @@ public static class Scenes
         foreach (var component in root.GetComponentsInChildren<MonoBehaviour>(true))
         {
             var type = component.GetType().Name + ".";
-            // Not the magic tab: its Start gives buy handlers only to the items active then, before its tab is first chosen.
-            if (component is ShopCategoryBase tab && !(tab is ShopMagic))
+            if (component is ShopCategoryBase tab)
             {
                 foreach (Transform child in tab.transform.Cast<Transform>().ToList())
                 {

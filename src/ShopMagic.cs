@@ -32,9 +32,8 @@ public class ShopMagic : ShopCategoryBase
         // Subscribed in Start and removed in OnDestroy.
         AtomAppUtil.Instance.OnPayStateChanged += OnPayStateChanged;
 
-        // Handlers are attached once. GetComponentsInChildren skips inactive children, so items
-        // that are inactive at this point get no handler.
-        BuyDiamondItem[] buyDiamondItems = goGontainerBuyItems.GetComponentsInChildren<BuyDiamondItem>();
+        // Handlers are attached once, to the items of the tab whether it is shown yet or not.
+        BuyDiamondItem[] buyDiamondItems = goGontainerBuyItems.GetComponentsInChildren<BuyDiamondItem>(true);
         foreach (BuyDiamondItem buyDiamondItem in buyDiamondItems) {
             buyDiamondItem.OnBuyBtnClick = OnBuyBtnClick;
         }

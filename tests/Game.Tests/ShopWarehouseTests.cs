@@ -27,10 +27,12 @@ public class ShopWarehouseTests
         Assert.True(Active("ShopPack.goActiveItems0"));
         Assert.False(Active("ShopWeapon.goActiveItems0"));
         Assert.False(Active("ShopHotSell.goActiveItems0"));
-        // The pack tab shows its own items only: the weapon tab's and the hot sell's are hidden with their tabs.
+        // The pack tab shows its own items only: the weapon tab's, the hot sell's and the magic tab's are hidden with their tabs.
         Assert.True(Active("96005/PackGridItem.goBuyBtn"));
-        Assert.Equal(new[] { "no active object 1100301/WeaponGridItem.goBuyBtn", "no active object ShopHotSell.weaponItem/WeaponGridItem.goBuyBtn" },
-            GameRun.Do("click 1100301/WeaponGridItem.goBuyBtn", "click ShopHotSell.weaponItem/WeaponGridItem.goBuyBtn"));
+        Assert.Equal(new[] { "no active object 1100301/WeaponGridItem.goBuyBtn", "no active object ShopHotSell.weaponItem/WeaponGridItem.goBuyBtn",
+            "no active object ShopMagic.goGontainerBuyItems/BuyDiamondItem2001/BuyDiamondItem.goBuyBtn" },
+            GameRun.Do("click 1100301/WeaponGridItem.goBuyBtn", "click ShopHotSell.weaponItem/WeaponGridItem.goBuyBtn",
+                "click ShopMagic.goGontainerBuyItems/BuyDiamondItem2001/BuyDiamondItem.goBuyBtn"));
     }
 
     [Fact]
