@@ -1,30 +1,12 @@
-using System.Collections.Generic;
-
 /// <summary>
-/// The battle paths PathController files under one PathSetType. A path is held once.
+/// The battle paths PathController files under one PathSetType. A path is held once; unlike a patrol set,
+/// a battle set is cleared and reset.
 /// </summary>
-public class BattlePathSet
+public class BattlePathSet : PatrolPathSet
 {
-    private List<NavPathBase> paths = new List<NavPathBase>();
-
-    public PathSetType PathType { get; set; }
-
-    public List<NavPathBase> Paths
-    {
-        get { return paths; }
-    }
-
-    public void AddPath(NavPathBase path)
-    {
-        if (path != null && !paths.Contains(path))
-        {
-            paths.Add(path);
-        }
-    }
-
     public void CleanPaths()
     {
-        paths.Clear();
+        Paths.Clear();
     }
 
     /// <summary>
@@ -32,9 +14,9 @@ public class BattlePathSet
     /// </summary>
     public void ResetPaths()
     {
-        for (int i = 0; i < paths.Count; i++)
+        for (int i = 0; i < Paths.Count; i++)
         {
-            BattlePathEnemy path = paths[i] as BattlePathEnemy;
+            BattlePathEnemy path = Paths[i] as BattlePathEnemy;
             if (path != null)
             {
                 path.ResetPath();
