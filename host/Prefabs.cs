@@ -51,6 +51,7 @@ public static class Prefabs
     {
         Path<BattlePathPlayer>(level, "PlayerBattlePaths", new Vector3(0, 0, 0), new Vector3(3, 0, 0));
         Path<BattlePathMerc>(level, "MercBattlePaths", new Vector3(-2, 0, 0));
+        // The patrol group stays empty: the battle starts alarmed.
         level.transform.Find("EnemyPatrolPaths");
         for (int i = 0; i < enemies.Length; i++)
         {
