@@ -20,8 +20,7 @@ public class PathController : MonoBehaviour
     /// </summary>
     private Dictionary<PathSetType, BattlePathSet> battlePathSetsClear = new Dictionary<PathSetType, BattlePathSet>();
     /// <summary>
-    /// Nothing in this class ever adds to the patrol Clear set, so its count stays 0.
-    /// IsPatrolRoleClear is true only for a type that has no patrol paths.
+    /// A patrol path is added here when its role, born only once, is killed (UpdateClearList).
     /// </summary>
     private Dictionary<PathSetType, PatrolPathSet> patrolPathSetsClear = new Dictionary<PathSetType, PatrolPathSet>();
 
@@ -799,6 +798,20 @@ public class PathController : MonoBehaviour
     
     public void UpdateClearList(RoleKillInfo roleKillInfo)
     {
+        PatrolPathEnemy patrolPathEnemy = roleKillInfo.RolePath as PatrolPathEnemy;
+        if (patrolPathEnemy != null)
+        {
+            if (RoleData.IsBoss(patrolPathEnemy.RoleInPath.SkinData.RoleType))
+            {
+                AddToPatrolPathSetsClear(PathSetType.EnemyBoss, patrolPathEnemy);
+            }
+            if (RoleData.IsEnemy(patrolPathEnemy.RoleInPath.SkinData.RoleType))
+            {
+                AddToPatrolPathSetsClear(PathSetType.AllEnemy, patrolPathEnemy);
+            }
+            return;
+        }
+
         BattlePathEnemy battlePathEnemy = roleKillInfo.RolePath as BattlePathEnemy;
         // A path only counts as cleared after its final allowed birth. Kills before that are
         // respawned and are not counted.
@@ -822,8 +835,7 @@ public class PathController : MonoBehaviour
 
     public bool IsEnemyClear()
     {
-        // Both halves must hold. A level whose enemies are only on battle paths relies on the
-        // patrol count being 0.
+        // Both halves must hold: every battle path and every patrol path cleared.
         return IsBattleRoleClear(PathSetType.AllEnemy) && IsPatrolRoleClear(PathSetType.AllEnemy);
     }
 

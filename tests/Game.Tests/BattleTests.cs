@@ -1,6 +1,7 @@
-// Battle jobs (jobs.md §E, 53-65): each test fights on the start's level and role content (host/Prefabs.cs: three
-// rifles on every level, supply boxes on the uncharted one), adding only what its case needs, and runs the battle
-// through the game's own classes, frames stepped by the host's loop.
+// Battle jobs (jobs.md §E, 53-65): each test fights on the start's level and role content (host/Prefabs.cs: a patrol
+// and three rifles on every level; from the second level on a fourth kind of enemy, a hostage, an oil drum and a
+// road block; a boss where the level asks for one; supply boxes on the uncharted level) and runs the battle through
+// the game's own classes, frames stepped by the host's loop.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -12,6 +13,15 @@ public class BattleTests
     static void EnterBattle()
     {
         GameRun.Do("click PanelMain.battleBtn", "tick 5", "click PanelLevelSelect.startBtn", "tick 5", "click PanelPreBattle.startBtn", "tick 5");
+        // A team below the level's recommended power is offered supplies and warned; the player starts anyway.
+        for (int i = 0; i < 5 && Commands.Find("SmartPosterItem.goCloseNormal") != null; i++)
+        {
+            GameRun.Do("click SmartPosterItem.goCloseNormal", "tick 5");
+        }
+        if (Commands.Find("PowerLackDialog.goForceStartBtn") != null)
+        {
+            GameRun.Do("click PowerLackDialog.goForceStartBtn", "tick 5");
+        }
         for (int i = 0; i < 20 && Commands.Find("DailogueItem.nextDailogueBtn") != null; i++)
         {
             GameRun.Do("click DailogueItem.nextDailogueBtn", "tick 3");
@@ -19,14 +29,40 @@ public class BattleTests
         GameRun.Do("tick 10");
     }
 
-    static BattleUIController StartBattle(bool merc = true)
+    /// <summary>Into a battle of the level (by default the first); unless asked for the patrol phase, the alarm is
+    /// raised as the player's first shot raises it, and the battle paths' enemies come on.</summary>
+    static BattleUIController StartBattle(bool merc = true, string level = null, bool alarm = true)
     {
         GameRun.Start();
         GameRun.ToMain();
+        var dc = DataCenter.instance;
+        if (level != null)
+        {
+            // The levels before it won, as a player who played them in turn.
+            foreach (var before in dc.LevelDatas.Values.TakeWhile(l => l.ID != level))
+            {
+                var archive = dc.PlayerArchive.GetLevelArchive(before.ID);
+                archive.UnLock = archive.Pass = true;
+            }
+            dc.PlayerArchive.GetLevelArchive(level).UnLock = true;
+            dc.SaveDefaultLevelNormal(dc.GetLevelData(level));
+        }
         // The starting merc (archive seq 5) joins the team, as PanelMercSelect's battle button does.
-        DataCenter.instance.PlayerArchive.MercSeqID1 = merc ? "5" : "";
+        dc.PlayerArchive.MercSeqID1 = merc ? "5" : "";
         EnterBattle();
+        if (alarm)
+        {
+            Alarm();
+        }
         return BattleUIController.instance;
+    }
+
+    /// <summary>The alarm as the player's first shot raises it (RolePlayer.WeaponShot): the battle paths' enemies come on.</summary>
+    static void Alarm()
+    {
+        GameRun.Do("tick 2");
+        BattleUIController.instance.GetRoundController().IsPatrolAlarm = true;
+        GameRun.Do("tick 2");
     }
 
     /// <summary>A new player at the main menu, raised to the role level that unlocks a mode.</summary>
@@ -45,6 +81,12 @@ public class BattleTests
         return BattleUIController.instance.GetPathController().GetBattlePathSet(PathSetType.AllExcludePlayer).Paths[index].RoleInPath;
     }
 
+    /// <summary>The level's patrol, nearest in the line of fire once the alarm has called it to its last point.</summary>
+    static RoleBase Patrol()
+    {
+        return BattleUIController.instance.GetPathController().GetPatrolPathSet(PathSetType.AllEnemy).Paths[0].RoleInPath;
+    }
+
     static void Hit(RoleBase role, int attack = 100000)
     {
         role.RoleHp.TakeDamage(new DamageInfo { TotalAttack = attack });
@@ -52,12 +94,12 @@ public class BattleTests
 
     static int EnemiesHp() => Enumerable.Range(0, Prefabs.Enemies.Length).Sum(i => Enemy(i).RoleHp.hp);
 
-    /// <summary>Kills each of the level's rifles.</summary>
+    /// <summary>Kills each of the level's enemies, patrol and battle paths.</summary>
     static void HitAll()
     {
-        for (int i = 0; i < Prefabs.Enemies.Length; i++)
+        foreach (var path in BattleUIController.instance.GetPathController().GetAllAlivePath())
         {
-            Hit(Enemy(i));
+            Hit(path.RoleInPath);
         }
     }
 
@@ -83,6 +125,7 @@ public class BattleTests
         var ui = StartBattle();
         var pa = DataCenter.instance.PlayerArchive;
         int coin = pa.Coin;
+        Hit(Patrol());
         Hit(Enemy(0));
         GameRun.Do("tick 300");
         Hit(Enemy(1));
@@ -119,7 +162,9 @@ public class BattleTests
         var player = ui.GetRolePlayer();
         var weapons = player.GetComponent<WeaponControlPlayer>();
         var label = hud.timeLabel.text;
-        GameRun.Do("tick 30");
+        // The patrol is out of the line of fire once its body is gone (2 s).
+        Hit(Patrol());
+        GameRun.Do("tick 70");
         Assert.NotEqual(label, hud.timeLabel.text);
         GameRun.Do("click PanelBattleControl.goFireBtn", "tick 3");
         Assert.Equal(PlayerStates.AttackIdle1, player.currentState);
@@ -206,20 +251,28 @@ public class BattleTests
     }
 
     [Fact]
-    public void BootPlacesPlayerMercsAndEnemies()
+    public void BootPlacesPlayerMercsAndAPatrolThatTheFirstShotAlarms()
     {
-        var ui = StartBattle();
+        var ui = StartBattle(alarm: false);
         var hud = ui.panelBattleControl;
         var loader = ui.GetLevelLoader();
         Assert.Equal(CondPassType.KillAllEnemy, loader.PassController.condPass.condPassType);
         Assert.Equal(2, loader.PassController.condStars.Count);
-        Assert.True(loader.RoundController.IsPatrolAlarm);
+        // The patrol walks its two points and the battle paths wait; the player's first shot raises the alarm.
+        Assert.False(loader.RoundController.IsPatrolAlarm);
+        var patrol = Assert.Single(ui.GetPathController().GetPatrolPathSet(PathSetType.AllEnemy).Paths).RoleInPath;
+        Assert.True(patrol.gameObject.activeInHierarchy);
         var player = ui.GetRolePlayer();
         Assert.Equal(Vector3.zero, player.transform.position);
         Assert.Equal(PlayerStates.CrouchIdle, player.currentState);
         Assert.Equal(DataCenter.instance.PlayerArchive.RoleData.TotalData.Hp, player.RoleHp.hp);
         Assert.Equal(new Vector3(-2, 0, 0), Assert.Single(ui.GetRoleMercs()).transform.position);
+        GameRun.Do("tick 20");
         var enemy = Enemy();
+        Assert.False(enemy.gameObject.activeInHierarchy);
+        Assert.NotEqual(new Vector3(-2, 0, 10), patrol.transform.position);
+        GameRun.Do("click PanelBattleControl.goFireBtn", "tick 3", "press PanelBattleControl.goFireBtn", "tick 3", "release PanelBattleControl.goFireBtn");
+        Assert.True(loader.RoundController.IsPatrolAlarm);
         GameRun.Do("tick 60");
         Assert.True(enemy.gameObject.activeInHierarchy);
         Assert.Equal(new Vector3(0.5f, 0, 15), enemy.transform.position);
@@ -230,31 +283,72 @@ public class BattleTests
         Assert.Empty(Engine.Exceptions);
     }
 
-    [Fact]
-    public void BossWarnsOilDrumExplodesHostageKillFails()
+    /// <summary>Kills the patrol and the rifles, so that only the level's other enemies fire.</summary>
+    static void HitRifles()
     {
-        GameRun.Start();
-        GameRun.ToMain();
-        // Beside the level's rifles, a boss and a hostage, and an oil drum by the second rifle.
-        var level = (GameObject)Resources.Load("Levels/Level_81101");
-        Prefabs.Path<BattlePathEnemy>(level, "EnemyBattlePaths", new Vector3(2, 0, 35), new Vector3(2, 0, 30)).roleID = "75006";
-        Prefabs.Path<BattlePathEnemy>(level, "EnemyBattlePaths", new Vector3(4, 0, 45), new Vector3(4, 0, 40)).roleID = "75009";
-        var drum = new GameObject("OilDrum");
-        drum.transform.parent = level.transform;
-        drum.transform.position = new Vector3(0.5f, 0, 20);
-        drum.AddComponent<HpDamage>();
-        drum.AddComponent<FixedOilDrum>();
-        EnterBattle();
-        var ui = BattleUIController.instance;
-        Assert.True(ui.panelBattleControl.bossWarningTimer.gameObject.activeSelf);
-        Assert.Equal(DataCenter.instance.GetEnemySkinData("75006").Name, ui.panelBattleControl.panelBattleEnterBoss.BossSkinData.Name);
+        foreach (var path in BattleUIController.instance.GetPathController().GetAllAlivePath(PathSetType.EnemyRifle))
+        {
+            Hit(path.RoleInPath);
+        }
+    }
+
+    /// <summary>The player's current weapon fires one shot along the ray from its camera to the point.</summary>
+    static DamageInfo ShootAt(Vector3 point)
+    {
+        var weapon = BattleUIController.instance.GetRolePlayer().GetComponent<WeaponControlPlayer>().CurrentWeapon;
+        var from = Camera.main.transform.position;
+        RaycastHit hit;
+        Assert.True(Physics.Raycast(new Ray(from, point - from), out hit, 100f, weapon.GetShotIgnore()));
+        return weapon.HitDamage(hit);
+    }
+
+    [Theory]
+    [InlineData("81102", RoundRoleType.EnemySnipe)]
+    [InlineData("81103", RoundRoleType.EnemyGrenade)]
+    [InlineData("81206", RoundRoleType.EnemyTank)]
+    [InlineData("81207", RoundRoleType.EnemyHelicopter)]
+    public void EachLaterLevelFieldsAKindThatFiresAtThePlayerAndDies(string level, RoundRoleType kind)
+    {
+        var ui = StartBattle(false, level);
+        GameRun.Do("tick 30");
+        HitRifles();
+        // The player stands up to aim: a crouched player is out of their line of fire.
+        GameRun.Do("click PanelBattleControl.goFireBtn");
+        var enemy = (RoleEnemy)Enemy(3);
+        Assert.Equal(kind, enemy.SkinData.RoleType);
+        var player = ui.GetRolePlayer();
+        int hp = player.RoleHp.hp;
+        Assert.True(Engine.RunUntil(() => player.RoleHp.hp < hp, 900));
+        // Only a tank turns its head on its body.
+        Assert.Equal(kind == RoundRoleType.EnemyTank, enemy.roleHead.transform.localRotation != Quaternion.identity);
+        ShootAt(enemy.transform.position + new Vector3(0, 1, 0));
+        Assert.True(enemy.RoleHp.hp < enemy.RoleHp.hpTotal);
+        Hit(enemy);
+        GameRun.Do("tick 90");
+        Assert.Equal(BattleGameStates.Win, ui.GameState);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void OilDrumHurtsItsNeighboursRoadBlockTakesShotsKilledHostageFails()
+    {
+        var ui = StartBattle(false, "81102");
+        GameRun.Do("tick 60");
         var oilDrum = Object.FindObjectOfType<FixedOilDrum>();
         Assert.Equal(DataCenter.instance.GetDefaultLevelData().HpOilDrum, oilDrum.RoleHp.hpTotal);
-        GameRun.Do("tick 60");
-        Hit(oilDrum);
+        int rifleHp = Enemy(0).RoleHp.hp;
+        for (int i = 0; i < 20 && oilDrum != null; i++)
+        {
+            ShootAt(oilDrum.transform.position + new Vector3(0, 0.5f, 0));
+        }
         GameRun.Do("tick 5");
-        Assert.True(Enemy(1).RoleHp.hp < Enemy(1).RoleHp.hpTotal);
-        Hit(Enemy(4));
+        Assert.True(oilDrum == null);
+        Assert.True(Enemy(0).RoleHp.hp < rifleHp);
+        var roadBlock = Object.FindObjectOfType<FixedRoadBlock>();
+        ShootAt(roadBlock.transform.position + new Vector3(0, 0.5f, 0));
+        Assert.True(roadBlock.RoleHp.hp < DataCenter.instance.GetDefaultLevelData().HpRoadBlock);
+        var hostage = ui.GetPathController().GetBattlePathSet(PathSetType.Hostage).Paths[0].RoleInPath;
+        ShootAt(hostage.transform.position + new Vector3(0, 1, 0));
         GameRun.Do("tick 90");
         Assert.Equal(BattleGameStates.Revive, ui.GameState);
         Assert.Equal(BattleFailTypes.KillHostage, ui.panelBattleFail.currentFailType);
@@ -262,12 +356,71 @@ public class BattleTests
     }
 
     [Fact]
+    public void RpgSoldiersRocketWarnsAndIsShotDown()
+    {
+        var ui = StartBattle(false, "81104");
+        var player = ui.GetRolePlayer();
+        HitRifles();
+        GameRun.Do("click PanelBattleControl.goFireBtn");
+        var warning = ui.panelBattleControl.rpgWarningTimer.gameObject;
+        Assert.True(Engine.RunUntil(() => warning.activeSelf, 300));
+        // The rocket is on its way from the soldier to the player: a shot along that line brings it down.
+        var rocket = Object.FindObjectsOfType<WeaponBulletPlayer>().Single(b => b.Weapon != null && b.Weapon.WeaponData.IsRpg());
+        GameRun.Do("tick 6");
+        int hp = player.RoleHp.hp;
+        ShootAt(rocket.transform.position);
+        Assert.False(warning.activeSelf);
+        GameRun.Do("tick 30");
+        Assert.Equal(hp, player.RoleHp.hp);
+        // The next one, left alone, hits.
+        Assert.True(Engine.RunUntil(() => warning.activeSelf, 300));
+        Assert.True(Engine.RunUntil(() => player.RoleHp.hp < hp, 60));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void BossLevelWarnsAndPassesOnlyWhenTheBossDies()
+    {
+        var ui = StartBattle(false, "81105");
+        Assert.Equal(CondPassType.KillAllBoss, ui.GetPassController().condPass.condPassType);
+        Assert.True(Engine.RunUntil(() => ui.panelBattleControl.bossWarningTimer.gameObject.activeSelf, 60));
+        var panel = ui.panelBattleControl.panelBattleEnterBoss;
+        var boss = ui.GetPathController().GetBattlePathSet(PathSetType.EnemyBoss).Paths[0].RoleInPath;
+        Assert.Equal(DataCenter.instance.GetEnemySkinData(Prefabs.Boss).Name, panel.BossSkinData.Name);
+        foreach (var path in ui.GetPathController().GetAllAlivePath().Where(p => p.RoleInPath != boss))
+        {
+            Hit(path.RoleInPath);
+        }
+        GameRun.Do("tick 90");
+        Assert.Equal(BattleGameStates.Normal, ui.GameState);
+        Hit(boss);
+        GameRun.Do("tick 90");
+        Assert.Equal(BattleGameStates.Win, ui.GameState);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void VipReachingTheEndOfItsPathFailsTheLevel()
+    {
+        var ui = StartBattle(false, "81105");
+        var vip = Enemy(3);
+        Assert.Equal(RoundRoleType.EnemyVip, vip.SkinData.RoleType);
+        Assert.True(Engine.RunUntil(() => ui.GameState != BattleGameStates.Normal, 1200));
+        Assert.Equal(BattleGameStates.Revive, ui.GameState);
+        Assert.Equal(BattleFailTypes.VipGone, ui.panelBattleFail.currentFailType);
+        Assert.Equal(new Vector3(-2.5f, 0, 18), vip.transform.position);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void KillsPayCoinsComboAndEndInBulletTime()
     {
-        var ui = StartBattle(false);
+        // The gun alone, from the patrol phase: the patrol, then the rifles that the alarm brings, are in the line of fire.
+        var ui = StartBattle(false, alarm: false);
         var pa = DataCenter.instance.PlayerArchive;
         int coin = pa.Coin;
-        // Each kill's body (and head box) stays 2 s in the line of fire; then the next is shot.
+        // Each kill's body (and head box) stays 2 s in the line of fire; then the next is shot. The look pad is
+        // pulled down against the recoil between bursts.
         for (int i = 0; i < 12 && ui.GameState == BattleGameStates.Normal; i++)
         {
             GameRun.Do("click PanelBattleControl.goCrouchBtn", "tick 3", "click PanelBattleControl.goFireBtn", "tick 3");
@@ -277,12 +430,13 @@ public class BattleTests
             }
             GameRun.Do("press PanelBattleControl.goFireBtn");
             Engine.RunUntil(() => ui.GameState != BattleGameStates.Normal, 90);
+            GameRun.Do("drag PanelBattleControl.lookTouchPad 0 -20");
         }
         var pass = ui.GetPassController();
-        Assert.Equal(3, pass.TotalNormalKill);
-        Assert.InRange(pass.TotalHeadKill, 1, 3); // the spread may drop a shot to the body
-        Assert.Equal(3, pass.TotalComboKill);
-        Assert.Equal(coin + 3 * DataCenter.instance.GetEnemySkinData("75001").DropCoin, pa.Coin);
+        Assert.Equal(4, pass.TotalNormalKill);
+        Assert.InRange(pass.TotalHeadKill, 1, 4); // the spread may drop a shot to the body
+        Assert.InRange(pass.TotalComboKill, 3, 4);
+        Assert.Equal(coin + 4 * DataCenter.instance.GetEnemySkinData("75001").DropCoin, pa.Coin);
         Assert.Equal(BattleGameStates.BulletTime, ui.GameState);
         Assert.Equal(CameraSwitchTypes.BulletTimeCamera, CameraManager.instance.CurrentCamera);
         Assert.True(Time.timeScale < 1f);
@@ -338,6 +492,7 @@ public class BattleTests
         Assert.Equal(BattleGameModes.Dungeon, DataCenter.instance.GameMode);
         Assert.Equal("85101", ui.GetRoundController().levelData.ID);
         var player = ui.GetRolePlayer();
+        Alarm();
         HitAll();
         GameRun.Do("tick 2");
         var dungeon = pa.GetDungeonArchive();
@@ -347,6 +502,7 @@ public class BattleTests
         Engine.RunUntil(() => ui.GetRoundController().levelData.ID == "85102", 300);
         Assert.Equal("85102", ui.GetRoundController().levelData.ID);
         Assert.Same(player, ui.GetRolePlayer());
+        Alarm();
         GameRun.Do("tick 10");
         Assert.True(Enemy().gameObject.activeInHierarchy);
         int diamond = pa.Diamond;
@@ -502,11 +658,14 @@ public class BattleTests
         var ui = BattleUIController.instance;
         Assert.Equal("85105", ui.GetRoundController().levelData.ID);
         Assert.Equal(diamond - 10, pa.Diamond);
+        Alarm();
         HitAll();
+        // The boss and the VIP drop their diamonds as they die; the full clear pays its reward on top.
+        diamond = pa.Diamond;
         Assert.True(DataCenter.dungeronPassed);
         Assert.True(Engine.RunUntil(() => ui.panelBattleDungeonOver.goPanelBattleDungeonOver.activeSelf, 120));
         var last = DataCenter.instance.GetDungeonRewardList(dungeon.ID).ItemDatas.Last();
-        Assert.Equal(diamond - 10 + last.AItem1Amount, pa.Diamond);
+        Assert.Equal(diamond + last.AItem1Amount, pa.Diamond);
         Assert.Equal(1, dungeon.PassedTimes);
         Assert.Equal(5, dungeon.DrawMaxRound);
         Assert.Equal(1, DataCenter.instance.GetDefaultDungeonData().dataKey.Round);

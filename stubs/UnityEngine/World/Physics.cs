@@ -111,6 +111,14 @@ namespace UnityEngine
             return found.ToArray();
         }
 
+        // The project's layer collision matrix: a warhead on its own side's layer passes through that side's roles.
+        internal static int CollisionMask(int layer)
+        {
+            if (layer == LayerMask.NameToLayer("WarheadEnemy")) return AllLayers & ~LayerMask.GetMask("Enemy");
+            if (layer == LayerMask.NameToLayer("WarheadPlayer")) return AllLayers & ~LayerMask.GetMask("Player");
+            return AllLayers;
+        }
+
         // Enabled colliders on active objects whose layer is in the mask.
         internal static List<Collider> Live(int layerMask)
         {

@@ -59,7 +59,7 @@ namespace UnityEngine
             }
             Vector3 step = to - from;
             HashSet<Collider> now = new HashSet<Collider>();
-            foreach (Collider other in Physics.Live(Physics.AllLayers))
+            foreach (Collider other in Physics.Live(Physics.CollisionMask(gameObject.layer)))
             {
                 if (other.isTrigger || other.attachedRigidbody == this) continue;
                 Bounds ob = other.bounds;
