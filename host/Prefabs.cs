@@ -104,8 +104,8 @@ public static class Prefabs
         enemy.roleID = kind;
         // It fights 20 s from its first point before it comes on (a VIP that gets to its last point escapes).
         enemy.GetComponentInChildren<BattlePoint>().stayTime = 20;
-        Path<BattlePathEnemy>(level, "EnemyBattlePaths", new Vector3(5, 0, 6), new Vector3(5, 0, 4)).roleID = Hostage;
-        Block<FixedOilDrum>(level, new Vector3(1.5f, 0, 20));
+        Path<BattlePathEnemy>(level, "EnemyBattlePaths", new Vector3(2.5f, 0, 6), new Vector3(2.5f, 0, 4)).roleID = Hostage;
+        Block<FixedOilDrum>(level, new Vector3(2.5f, 0, 20));
         Block<FixedRoadBlock>(level, new Vector3(-4, 0, 18));
     }
 

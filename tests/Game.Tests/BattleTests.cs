@@ -386,7 +386,9 @@ public class BattleTests
         Assert.True(Engine.RunUntil(() => ui.panelBattleControl.bossWarningTimer.gameObject.activeSelf, 60));
         var panel = ui.panelBattleControl.panelBattleEnterBoss;
         var boss = ui.GetPathController().GetBattlePathSet(PathSetType.EnemyBoss).Paths[0].RoleInPath;
-        Assert.Equal(DataCenter.instance.GetEnemySkinData(Prefabs.Boss).Name, panel.BossSkinData.Name);
+        Assert.Equal(DataCenter.instance.GetEnemySkinData(Prefabs.Boss).Name, panel.bossNameLabel.text);
+        Assert.Equal("等级1", panel.bossLevelLabel.text);
+        Assert.Equal(boss.RoleHp.hpTotal.ToString(), panel.bossHpLabel.text);
         foreach (var path in ui.GetPathController().GetAllAlivePath().Where(p => p.RoleInPath != boss))
         {
             Hit(path.RoleInPath);
