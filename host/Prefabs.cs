@@ -100,10 +100,10 @@ public static class Prefabs
     /// <summary>The level's fourth enemy, a hostage to the side (out of the drum's blast), an oil drum by the second rifle and a road block by the fourth enemy.</summary>
     static void Others(GameObject level, string kind)
     {
-        var enemy = Path<BattlePathEnemy>(level, "EnemyBattlePaths", new Vector3(-2.5f, 0, 22), new Vector3(-2.5f, 0, 18));
+        var enemy = Path<BattlePathEnemy>(level, "EnemyBattlePaths", new Vector3(-2.5f, 0, 22), new Vector3(-2.5f, 0, 20), new Vector3(-2.5f, 0, 18));
         enemy.roleID = kind;
-        // It fights 20 s from its first point before it comes on (a VIP that gets to its last point escapes).
-        enemy.GetComponentInChildren<BattlePoint>().stayTime = 20;
+        // It fights 20 s at its second point before it goes on to its last (where a VIP escapes).
+        enemy.transform.GetChild(1).GetComponent<BattlePoint>().stayTime = 20;
         Path<BattlePathEnemy>(level, "EnemyBattlePaths", new Vector3(2.5f, 0, 6), new Vector3(2.5f, 0, 4)).roleID = Hostage;
         Block<FixedOilDrum>(level, new Vector3(2.5f, 0, 20));
         Block<FixedRoadBlock>(level, new Vector3(-4, 0, 18));

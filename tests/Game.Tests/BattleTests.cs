@@ -407,7 +407,11 @@ public class BattleTests
         var ui = StartBattle(false, "81105");
         var vip = Enemy(3);
         Assert.Equal(RoundRoleType.EnemyVip, vip.SkinData.RoleType);
-        Assert.True(Engine.RunUntil(() => ui.GameState != BattleGameStates.Normal, 1200));
+        // It waits 20 s at its second point; the level fails once it gets to its last.
+        GameRun.Do("tick 300");
+        Assert.Equal(BattleGameStates.Normal, ui.GameState);
+        Assert.Equal(new Vector3(-2.5f, 0, 20), vip.transform.position);
+        Assert.True(Engine.RunUntil(() => ui.GameState != BattleGameStates.Normal, 900));
         Assert.Equal(BattleGameStates.Revive, ui.GameState);
         Assert.Equal(BattleFailTypes.VipGone, ui.panelBattleFail.currentFailType);
         Assert.Equal(new Vector3(-2.5f, 0, 18), vip.transform.position);
