@@ -69,6 +69,11 @@ public static class Commands
                 {
                     output.Add("slider " + PathOf(bar.transform) + ": " + bar.value.ToString(CultureInfo.InvariantCulture));
                 }
+                // The HUD's running timers (warnings such as the RPG's and the boss's).
+                foreach (var timer in Object.FindObjectsOfType<TriggerTimer>().Where(t => PathOf(t.transform).StartsWith("UI Root")))
+                {
+                    output.Add("timer " + PathOf(timer.transform));
+                }
                 foreach (var listener in Object.FindObjectsOfType<UIEventListener>().Where(l => l.onClick != null))
                 {
                     output.Add("button " + PathOf(listener.transform));

@@ -368,8 +368,9 @@ public class BattleTests
         var rocket = Object.FindObjectsOfType<WeaponBulletPlayer>().Single(b => b.Weapon != null && b.Weapon.WeaponData.IsRpg());
         GameRun.Do("tick 6");
         int hp = player.RoleHp.hp;
+        Assert.Contains(GameRun.Do("show"), l => l == "timer UI Root/PanelBattleControl.goPanelBattleControl/PanelBattleControl.rpgWarningTimer");
         ShootAt(rocket.transform.position);
-        Assert.False(warning.activeSelf);
+        Assert.DoesNotContain(GameRun.Do("show"), l => l.EndsWith("rpgWarningTimer"));
         GameRun.Do("tick 30");
         Assert.Equal(hp, player.RoleHp.hp);
         // The next one, left alone, hits.
