@@ -1,6 +1,5 @@
 // The start's level and role prefabs (engine content that is not written): what the battle code reads of them,
 // in its plainest working form. One layout serves every level; art stays blank.
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
@@ -14,7 +13,7 @@ public static class Prefabs
     public static readonly string[] Kinds = { "75002", "75003", "75004", "75005", "75007", "75008" };
     public const string Patrol = "75001", Boss = "75006", Hostage = "75009";
 
-    /// <summary>Fills a prefab blank that Resources gives for "Levels/..." or "Roles/...".</summary>
+    /// <summary>Fills a prefab blank that Resources gives for "Levels/...", "Weapons/..." or "Roles/...".</summary>
     public static void Fill(string path, GameObject prefab)
     {
         if (path.StartsWith("Levels/"))
@@ -26,6 +25,7 @@ public static class Prefabs
                 return;
             }
             Level(prefab, Enemies);
+            // A rifle patrols in sight; the alarm sends it to its last point, in the line of fire.
             Path<PatrolPathEnemy>(prefab, "EnemyPatrolPaths", new Vector3(-2, 0, 10), new Vector3(0.5f, 0, 10)).roleID = Patrol;
             int index = DataCenter.instance.LevelDatas.Values.Where(l => l.Mode != 3).ToList().IndexOf(level);
             if (index > 0)
