@@ -122,7 +122,7 @@ public static class Prefabs
     }
 
     /// <summary>Adds a path of battle points under the level's group of that name.</summary>
-    public static T Path<T>(GameObject level, string group, params Vector3[] points) where T : NavPathBase
+    static T Path<T>(GameObject level, string group, params Vector3[] points) where T : NavPathBase
     {
         var go = new GameObject(typeof(T).Name);
         go.transform.parent = level.transform.Find(group);

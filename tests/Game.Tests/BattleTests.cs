@@ -94,10 +94,10 @@ public class BattleTests
 
     static int EnemiesHp() => Enumerable.Range(0, Prefabs.Enemies.Length).Sum(i => Enemy(i).RoleHp.hp);
 
-    /// <summary>Kills each of the level's enemies, patrol and battle paths.</summary>
-    static void HitAll()
+    /// <summary>Kills each living enemy of the kind (all of the level's enemies by default), patrol and battle paths.</summary>
+    static void HitAll(PathSetType kind = PathSetType.AllEnemy)
     {
-        foreach (var path in BattleUIController.instance.GetPathController().GetAllAlivePath())
+        foreach (var path in BattleUIController.instance.GetPathController().GetAllAlivePath(kind))
         {
             Hit(path.RoleInPath);
         }
@@ -283,15 +283,6 @@ public class BattleTests
         Assert.Empty(Engine.Exceptions);
     }
 
-    /// <summary>Kills the patrol and the rifles, so that only the level's other enemies fire.</summary>
-    static void HitRifles()
-    {
-        foreach (var path in BattleUIController.instance.GetPathController().GetAllAlivePath(PathSetType.EnemyRifle))
-        {
-            Hit(path.RoleInPath);
-        }
-    }
-
     /// <summary>The player's current weapon fires one shot along the ray from its camera to the point.</summary>
     static DamageInfo ShootAt(Vector3 point)
     {
@@ -311,7 +302,8 @@ public class BattleTests
     {
         var ui = StartBattle(false, level);
         GameRun.Do("tick 30");
-        HitRifles();
+        // The patrol and the rifles dead, only the level's other enemies fire.
+        HitAll(PathSetType.EnemyRifle);
         // The player stands up to aim: a crouched player is out of their line of fire.
         GameRun.Do("click PanelBattleControl.goFireBtn");
         var enemy = (RoleEnemy)Enemy(3);
@@ -360,7 +352,8 @@ public class BattleTests
     {
         var ui = StartBattle(false, "81104");
         var player = ui.GetRolePlayer();
-        HitRifles();
+        // The patrol and the rifles dead, only the level's other enemies fire.
+        HitAll(PathSetType.EnemyRifle);
         GameRun.Do("click PanelBattleControl.goFireBtn");
         var warning = ui.panelBattleControl.rpgWarningTimer.gameObject;
         Assert.True(Engine.RunUntil(() => warning.activeSelf, 300));
@@ -390,10 +383,8 @@ public class BattleTests
         Assert.Equal(DataCenter.instance.GetEnemySkinData(Prefabs.Boss).Name, panel.bossNameLabel.text);
         Assert.Equal("等级1", panel.bossLevelLabel.text);
         Assert.Equal(boss.RoleHp.hpTotal.ToString(), panel.bossHpLabel.text);
-        foreach (var path in ui.GetPathController().GetAllAlivePath().Where(p => p.RoleInPath != boss))
-        {
-            Hit(path.RoleInPath);
-        }
+        HitAll(PathSetType.EnemyRifle);
+        HitAll(PathSetType.EnemyVip);
         GameRun.Do("tick 90");
         Assert.Equal(BattleGameStates.Normal, ui.GameState);
         Hit(boss);
