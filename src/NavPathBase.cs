@@ -146,7 +146,10 @@ public class NavPathBase : MonoBehaviour
             Debug.LogError("角色预设缺少角色组件！" + skinData.Prefab);
             return;
         }
-        role.SkinData = skinData;
+        // Each role gets its own copy, so the level set in its Birth stays its own.
+        EnemySkinData roleData = new EnemySkinData();
+        roleData.CopyDataFrom(skinData);
+        role.SkinData = roleData;
         role.RoleNav.RolePath = this;
         RoleInPath = role;
         roleObj.transform.parent = BattlePoolManager.instance.GetTempGoRoot("PathBattleEnemys").transform;

@@ -324,8 +324,14 @@ public class BattleTests
     [Fact]
     public void OilDrumHurtsItsNeighboursRoadBlockTakesShotsKilledHostageFails()
     {
-        var ui = StartBattle(false, "81102");
+        var ui = StartBattle(false, "81102", false);
+        // Each role keeps its own path's level: a rifle of level 1 keeps its defence when one of level 50 is born after it.
+        ui.GetPathController().GetBattlePathSet(PathSetType.AllExcludePlayer).Paths[2].level = 50;
+        Alarm();
         GameRun.Do("tick 60");
+        var rifle = DataCenter.instance.GetEnemySkinData(Prefabs.Enemies[0]);
+        Assert.Equal(rifle.P1DefOnLevel(1), ((EnemySkinData)Enemy(0).SkinData).EquipP1Def);
+        Assert.Equal(rifle.P0HpOnLevel(50), Enemy(2).RoleHp.hpTotal);
         var oilDrum = Object.FindObjectOfType<FixedOilDrum>();
         Assert.Equal(DataCenter.instance.GetDefaultLevelData().HpOilDrum, oilDrum.RoleHp.hpTotal);
         int rifleHp = Enemy(0).RoleHp.hp;
@@ -340,7 +346,11 @@ public class BattleTests
         ShootAt(roadBlock.transform.position + new Vector3(0, 0.5f, 0));
         Assert.True(roadBlock.RoleHp.hp < DataCenter.instance.GetDefaultLevelData().HpRoadBlock);
         var hostage = ui.GetPathController().GetBattlePathSet(PathSetType.Hostage).Paths[0].RoleInPath;
-        ShootAt(hostage.transform.position + new Vector3(0, 1, 0));
+        Assert.Equal(DataCenter.instance.GetEnemySkinData(Prefabs.Hostage).LevelHp1, hostage.RoleHp.hpTotal);
+        for (int i = 0; i < 20 && hostage.RoleHp.hp > 0; i++)
+        {
+            ShootAt(hostage.transform.position + new Vector3(0, 1, 0));
+        }
         GameRun.Do("tick 90");
         Assert.Equal(BattleGameStates.Revive, ui.GameState);
         Assert.Equal(BattleFailTypes.KillHostage, ui.panelBattleFail.currentFailType);
