@@ -49,6 +49,7 @@ public class BattleCamera : MonoBehaviour {
     //与Cameradata对应
     private float mouseX = 0f;
     private float mouseY = 0f;
+    private float baseYaw = 0f; //绑定时玩家朝向的偏航角
 
     private Vector3 cameraPivotOffset = new Vector3(0.0f, 1f, 0.0f); //摄像机跟随相对目标点偏移
 
@@ -321,11 +322,11 @@ public class BattleCamera : MonoBehaviour {
         // receives that form.
         mouseY = cameraPivot.eulerAngles.x;
         mouseX = cameraPivot.eulerAngles.y;
+        baseYaw = mouseX;
 
         this.transform.parent = cameraPivot.transform;
-        // LookAt is given a direction vector as if it were a world position, so the result depends
-        // on where the camera currently is.
-        this.transform.LookAt(cameraPivot.transform.forward);
+        // The camera is turned to look along the pivot's forward direction.
+        this.transform.LookAt(this.transform.position + cameraPivot.transform.forward);
         // Zeroes the roll while keeping the pitch and yaw that LookAt produced.
         this.transform.rotation = Quaternion.Euler(this.transform.eulerAngles.x, this.transform.eulerAngles.y, 0);
 
@@ -333,10 +334,10 @@ public class BattleCamera : MonoBehaviour {
         //以缺省点为源，配置镜头配置点
         if (cameraPointDefaultLeft == null) {
             // The configuration points are children of the pivot, so they turn and move with it.
-            // Their offsets are fixed once, in world space, at this first bind.
+            // Their offsets are fixed once, relative to the pivot's facing, at this first bind.
             cameraPointDefaultLeft = new GameObject("CameraPointDefaultLeft").transform;
             cameraPointDefaultLeft.parent = cameraPivot.transform;
-            cameraPointDefaultLeft.position = player.transform.position + fixedCameraOffsetLeft;
+            cameraPointDefaultLeft.position = player.transform.position + cameraPivot.rotation * fixedCameraOffsetLeft;
         }
         if (cameraPointAimLeft == null) {
             cameraPointAimLeft = new GameObject("CameraPointAimLeft").transform;
@@ -347,7 +348,7 @@ public class BattleCamera : MonoBehaviour {
         if (cameraPointDefaultRight == null) {
             cameraPointDefaultRight = new GameObject("CameraPointDefaultRight").transform;
             cameraPointDefaultRight.parent = cameraPivot.transform;
-            cameraPointDefaultRight.position = player.transform.position + fixedCameraOffsetRight;
+            cameraPointDefaultRight.position = player.transform.position + cameraPivot.rotation * fixedCameraOffsetRight;
         }
         if (cameraPointAimRight == null) {
             cameraPointAimRight = new GameObject("CameraPointAimRight").transform;
@@ -369,18 +370,16 @@ public class BattleCamera : MonoBehaviour {
         //get the look axis from our controller implementations
         //方向配置用浮点数在[-0.2, 1.2]之间
         float sense = DataCenter.instance.PlayerArchive.RoleData.OpSensitive + 0.5f;
-        if (sense != 1) {
-            sense *= 1.5f; //映射到0~30,敏感度太低了
-            sense *= screenSizeSen; //根据屏幕尺寸适配灵敏度
-        }
+        sense *= 1.5f; //映射到0~30,敏感度太低了
+        sense *= screenSizeSen; //根据屏幕尺寸适配灵敏度
         //and pass it to our construct mover
         mouseX += lookAxis.x * xMouseSensitivity * sense * additionMouseSen;
         // Touch up (+y) decreases the pitch, so the camera looks up.
         mouseY -= lookAxis.y * yMouseSensitivity * sense * additionMouseSen;//反向颠倒
 
-        // Both limits are ±60 degrees of yaw and ±30 degrees of pitch around zero, regardless of
-        // the player's world facing.
-        mouseX = Extensions.ClampAngle(mouseX, xMinLimit, xMaxLimit);
+        // The limits are ±60 degrees of yaw around the player's facing at bind, and ±30 degrees
+        // of pitch around zero.
+        mouseX = baseYaw + Extensions.ClampAngle(mouseX - baseYaw, xMinLimit, xMaxLimit);
         mouseY = Extensions.ClampAngle(mouseY, yMinLimit, yMaxLimit);
     }
 
@@ -391,7 +390,7 @@ public class BattleCamera : MonoBehaviour {
         mouseX += lookAxis.x;
         mouseY -= lookAxis.y;
 
-        mouseX = Extensions.ClampAngle(mouseX, xMinLimit, xMaxLimit);
+        mouseX = baseYaw + Extensions.ClampAngle(mouseX - baseYaw, xMinLimit, xMaxLimit);
         mouseY = Extensions.ClampAngle(mouseY, yMinLimit, yMaxLimit);
 
         shakeByShot = true;

@@ -189,6 +189,11 @@ public class BattleTests
         Assert.True(Enemy(1).RoleHp.hp < Enemy(1).RoleHp.hpTotal);
         GameRun.Do("drag PanelBattleControl.lookTouchPad 100 0", "tick 30");
         Assert.True(Camera.main.transform.forward.x > 0.1f);
+        // The default sensitivity (the slider's middle) turns more than a lower setting does.
+        float yaw = Camera.main.transform.eulerAngles.y;
+        DataCenter.instance.PlayerArchive.RoleData.OpSensitive = 0.4f;
+        GameRun.Do("drag PanelBattleControl.lookTouchPad 100 0", "tick 30");
+        Assert.True(Camera.main.transform.eulerAngles.y - yaw < yaw);
         GameRun.Do("click PanelBattleControl.goRightBtn", "tick 60");
         Assert.Equal(PlayerStates.CrouchIdle, player.currentState);
         Assert.Equal(3f, player.transform.position.x, 2);
