@@ -143,12 +143,21 @@ public class GlobalPosterUtils : MonoBehaviour
             SmartPosterItem spi = transform.GetComponent<SmartPosterItem>();
             if (spi != null)
             {
-                allPosterItems.Add(spi);
+                if (!allPosterItems.Contains(spi))
+                {
+                    allPosterItems.Add(spi);
+                }
             }
             else
             {
                 SmartPosterItem[] spis = transform.GetComponentsInChildren<SmartPosterItem>(true);
-                allPosterItems.AddRange(spis);
+                foreach (SmartPosterItem child in spis)
+                {
+                    if (!allPosterItems.Contains(child))
+                    {
+                        allPosterItems.Add(child);
+                    }
+                }
             }
         }
 
