@@ -137,6 +137,8 @@ public class PanelChooseCard : MonoBehaviour
 
         HidePayContent();
 
+        ItemSelected = null;
+
         goChooseCardTip.SetActive(true);
         goChooseErrorTip.SetActive(false);
 
