@@ -97,6 +97,13 @@ public class PanelDailogue : MonoBehaviour
             itemDatas.Add(itemData);
         }
 
+        if (itemDatas.Count == 0)
+        {
+            // 没有对话则直接进入准备战斗界面
+            entryController.panelPreBattle.StartLevel(data);
+            return;
+        }
+
         // 显示第一个对话框
         ShowDailogue();
     }
