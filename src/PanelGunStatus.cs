@@ -251,21 +251,22 @@ public class PanelGunStatus : MonoBehaviour
             return;
         }
 
-        // 扣除材料
-        weaponDetails.CostMaterials();
-
-        // 扣除进阶所需金币
-        DataCenter.instance.CostGoods("63002", weaponDetails.QueryStarUpCoin(), GoodsCostReasons.WeaponStarUp);
-
-        // 更新武器，装备数据
-        DataCenter.instance.ChangeStatus();
-
         // 升级
+        var starUpCoin = weaponDetails.QueryStarUpCoin();
         if (!DataCenter.instance.WeaponStarUp(weaponDetails.WeaponArchive))
         {
             entryController.ShowConfirmDialog("进阶失败，武器已经是最高阶！");
             return;
         }
+
+        // 扣除材料
+        weaponDetails.CostMaterials();
+
+        // 扣除进阶所需金币
+        DataCenter.instance.CostGoods("63002", starUpCoin, GoodsCostReasons.WeaponStarUp);
+
+        // 更新武器，装备数据
+        DataCenter.instance.ChangeStatus();
 
         // This is read after WeaponStarUp, so the logged star is the new one; the level-up events
         // log the star before the change.
@@ -297,18 +298,19 @@ public class PanelGunStatus : MonoBehaviour
             return;
         }
 
-        // 扣除进阶所需钻石
-        DataCenter.instance.CostGoods("63003", weaponDetails.QueryStarUpDiamond(), GoodsCostReasons.WeaponStarUp);
-
-        // 更新武器，装备数据
-        DataCenter.instance.ChangeStatus();
-
         // 升级
+        var starUpDiamond = weaponDetails.QueryStarUpDiamond();
         if (!DataCenter.instance.WeaponStarUp(weaponDetails.WeaponArchive))
         {
             entryController.ShowConfirmDialog("进阶失败，武器已经是最高阶！");
             return;
         }
+
+        // 扣除进阶所需钻石
+        DataCenter.instance.CostGoods("63003", starUpDiamond, GoodsCostReasons.WeaponStarUp);
+
+        // 更新武器，装备数据
+        DataCenter.instance.ChangeStatus();
 
         WeaponStarData weaponStarData = DataCenter.instance.GetWeaponStarData(weaponDetails.WeaponArchive.WeaponID, true);
         AnalyseUtil.CountEventStarUpWeapon("一键进阶" + weaponStarData.WeaponBaseData.Name + "_" + weaponStarData.Star);
