@@ -175,7 +175,7 @@ public class PanelLevelSelect : MonoBehaviour {
 
         if (CloudUtil.instance.GetDefaultTriggerData().IsEnableMystical())
         {
-            giftBtn.SetActive(false);
+            giftBtn.SetActive(true);
         }
         else
         {

@@ -51,7 +51,9 @@ public class LevelSelectTests
     public void Job47_ChooseLevel_DetailsUnlockAndSecondClickOpensPreBattle()
     {
         ToMain(passStars: 2);
+        CloudUtil.instance.GetDefaultTriggerData().Mystical = 1;
         Click("PanelMain.battleBtn");
+        Assert.True(Shown("PanelLevelSelect.giftBtn"));   // the mystical gift is on
         Assert.Equal("新兵 边境哨所", Label("PanelLevelSelect.levelName"));
         Assert.Equal("200", Label("PanelLevelSelect.recommandPower"));
         Assert.Equal("[13FF00]305[-]", Label("PanelLevelSelect.rolePower"));
