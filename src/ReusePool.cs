@@ -16,7 +16,7 @@ public class ReusePool
 	// [public properties]
 	public List<GameObject> AllGos{
 		get{
-			return aliveGos;
+			return allGos;
 		}
 	}
 	
