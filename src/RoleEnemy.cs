@@ -753,7 +753,7 @@ public class RoleEnemy : RoleBase
 			Vector3 nextEuler = roleHead.transform.eulerAngles;
 			// The turret yaw moves 10 * deltaTime of the gap each frame. At 60 fps that is about
 			// 0.17 of the remaining angle, while pitch and roll stay as they were.
-			float rotY = Mathf.Lerp(preEuler.y, nextEuler.y, 10 * Time.deltaTime);
+			float rotY = Mathf.LerpAngle(preEuler.y, nextEuler.y, 10 * Time.deltaTime);
 			roleHead.transform.rotation = Quaternion.Euler(new Vector3(preEuler.x, rotY, preEuler.z));
 
 			break;
