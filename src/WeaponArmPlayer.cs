@@ -96,12 +96,15 @@ public class WeaponArmPlayer : WeaponArmBase
     /// <summary>
     /// NameToLayer gives -1 for a layer name that does not exist.
     /// </summary>
-    int layerWarhead = LayerMask.NameToLayer ("Warhead");
-    int layerWarheadEnemy = LayerMask.NameToLayer ("WarheadEnemy");
-    int layerWarheadPlayer = LayerMask.NameToLayer ("WarheadPlayer");
+    int layerWarhead;
+    int layerWarheadEnemy;
+    int layerWarheadPlayer;
 
     void Start()
     {
+        layerWarhead = LayerMask.NameToLayer ("Warhead");
+        layerWarheadEnemy = LayerMask.NameToLayer ("WarheadEnemy");
+        layerWarheadPlayer = LayerMask.NameToLayer ("WarheadPlayer");
         decalLayer = (LayerMask)LayerMask.GetMask ("GroundLayer");
         userShotIgnore = (LayerMask)LayerMask.GetMask ("Player","Bullet","WarheadPlayer");
         // Inverting turns the listed layers into exclusions. Player shots skip WarheadPlayer but
