@@ -251,8 +251,8 @@ public class WeaponQuality : MonoBehaviour {
     /// <returns></returns>
     public static int QueryLevelUpMaxDiamond(int star, int level) {
         // Walks the caps for stars 1 up to min(star, 8). For each cap above the current level, it
-        // adds (cap - level % 10) * (level / 10 + 1) * 20 and moves the level to that cap. Star 2
-        // at level 5: 100 + 800 = 900. A star below 1 gives 0.
+        // adds (cap - level) * (level / 10 + 1) * 20 and moves the level to that cap. Star 2
+        // at level 5: 100 + 400 = 500. A star below 1 gives 0.
         int maxDiamond = 0;
         int unDoLevel = level;
         for (int i = 1; i <= 8; i++) {
@@ -262,7 +262,7 @@ public class WeaponQuality : MonoBehaviour {
 
             int maxLevel = QueryMaxLevel(i);
             if (unDoLevel < maxLevel) {
-                maxDiamond += (maxLevel - (unDoLevel % 10)) * ((unDoLevel / 10) + 1) * 20;
+                maxDiamond += (maxLevel - unDoLevel) * ((unDoLevel / 10) + 1) * 20;
                 unDoLevel = maxLevel;
             }
         }
