@@ -1,4 +1,4 @@
-// Battle jobs (jobs.md §E, 53-65): each test fights on the start's level and role content (host/Prefabs.cs: a patrol
+// Battle: each test fights on the start's level and role content (host/Prefabs.cs: a patrol
 // and three rifles on every level; from the second level on a fourth kind of enemy, a hostage, an oil drum and a
 // road block; a boss where the level asks for one; supply boxes on the uncharted level) and runs the battle through
 // the game's own classes, frames stepped by the host's loop.

@@ -1,5 +1,5 @@
-// Jobs 66-70: billing, posters, analytics, cloud trigger and user-info post, the Android bridge and network time,
-// with the purchase checks of jobs.md §L in force (the billing stand-in answers unpaid unless a test sets AnswerPaid).
+// Billing, posters, analytics, cloud trigger and user-info post, the Android bridge and network time,
+// with the purchase checks in force (the billing stand-in answers unpaid unless a test sets AnswerPaid).
 using System;
 using System.Linq;
 using Android;

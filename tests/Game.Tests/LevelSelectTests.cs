@@ -1,4 +1,4 @@
-// Level select, sweep, pre-battle, dialogue, dungeon and uncharted entry (jobs.md §D, jobs 47-52).
+// Level select, sweep, pre-battle, dialogue, dungeon and uncharted entry.
 using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -48,7 +48,7 @@ public class LevelSelectTests
     }
 
     [Fact]
-    public void Job47_ChooseLevel_DetailsUnlockAndSecondClickOpensPreBattle()
+    public void ChooseLevel_DetailsUnlockAndSecondClickOpensPreBattle()
     {
         ToMain(passStars: 2);
         CloudUtil.instance.GetDefaultTriggerData().Mystical = 1;
@@ -82,7 +82,7 @@ public class LevelSelectTests
     }
 
     [Fact]
-    public void Job48_SweepThreeStarLevel_ChargesTicketsAndEnergyAndGrantsRewards()
+    public void SweepThreeStarLevel_ChargesTicketsAndEnergyAndGrantsRewards()
     {
         ToMain(passStars: 3);
         Click("PanelMain.battleBtn", "PanelLevelSelect.rakeBtn");
@@ -127,7 +127,7 @@ public class LevelSelectTests
     }
 
     [Fact]
-    public void Job49_PreBattle_BuyPropAndStart_SpendsEnergySavesBackupLoadsBattle()
+    public void PreBattle_BuyPropAndStart_SpendsEnergySavesBackupLoadsBattle()
     {
         var save = ToMain();
         Archive.GetDailogueArchive("81101").IsDone = true;
@@ -176,7 +176,7 @@ public class LevelSelectTests
     }
 
     [Fact]
-    public void Job50_StoryDialogueBeforeLevel_PlaysOnceThenStartsLevel()
+    public void StoryDialogueBeforeLevel_PlaysOnceThenStartsLevel()
     {
         ToMain();
         Click("PanelMain.battleBtn", "PanelLevelSelect.startBtn", "PanelPreBattle.startBtn");
@@ -195,7 +195,7 @@ public class LevelSelectTests
     }
 
     [Fact]
-    public void Job51_Dungeon_NewRunContinueAndRewardPreview()
+    public void Dungeon_NewRunContinueAndRewardPreview()
     {
         ToMain();
         Assert.Equal(new[] { "not clickable PanelMain.dungeonBtn" }, GameRun.Do("click PanelMain.dungeonBtn"));
@@ -234,7 +234,7 @@ public class LevelSelectTests
     }
 
     [Fact]
-    public void Job52_Uncharted_FreeRunsPlusVipBonus()
+    public void Uncharted_FreeRunsPlusVipBonus()
     {
         var save = ToMain();
         Assert.Equal(new[] { "not clickable PanelMain.goUnchartedBtn" }, GameRun.Do("click PanelMain.goUnchartedBtn"));

@@ -1,4 +1,4 @@
-// Main-menu screens (jobs 10-24): each job from a new start through the host's clicks, then the rules beneath.
+// Main-menu screens: each one from a new start through the host's clicks, then the rules beneath.
 using System;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Jobs 25-46 (jobs.md §C): shop, warehouse, weapons, equipment and mercenaries, from a new start.
+// Shop, warehouse, weapons, equipment and mercenaries, from a new start.
 using System.Linq;
 using UnityEngine;
 using Xunit;

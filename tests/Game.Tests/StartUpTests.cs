@@ -1,4 +1,4 @@
-// Jobs §A 1-9: boot, loading, saving, day change, cloud parameters, story and tutorial, login, exit, options;
+// Boot, loading, saving, day change, cloud parameters, story and tutorial, login, exit, options;
 // then the rules they rest on (archive fallbacks, version sync, weapon-slot repair, trigger matching).
 using System;
 using System.IO;
