@@ -2270,7 +2270,7 @@ public class DataCenter
         MercData merc = GetMercData(goodsID, false);
         if (merc != null)
         {
-            goodsSprite = skin.Sprite;
+            goodsSprite = merc.Icon;
             goodsName = merc.Name;
             goodsColor = WeaponQuality.GetPropColor(4);
             return GoodsTypes.Merc;

@@ -98,6 +98,9 @@ public class ShopWarehouseTests
         GameRun.Do("click PanelMain.shopBtn", "click PanelShop.goShopCategoryBtns4", "tick 2", "click 71001/GridItemMerc.goBuyBtn");
         Assert.Equal(count + 1, Archive.MercDatas.Count);
         Assert.Equal("恭喜！获取成功！", UI.confirmDialog.contentLabel.text);
+        // As goods (a reward's slot), the merc shows its own icon.
+        Assert.Equal(GoodsTypes.Merc, DC.QueryGoodsInfo("71001", out string sprite, out _, out _));
+        Assert.Equal(DC.GetMercData("71001").Icon, sprite);
     }
 
     [Fact]
