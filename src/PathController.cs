@@ -684,10 +684,11 @@ public class PathController : MonoBehaviour
     {
         //查佣兵，只一次，以后重用
         List<RoleMerc> roleMercs = BattleUIController.instance.GetRoleMercs();
-        // Mercs persist in BattleUIController's list after the first load, and later loads return
-        // early. Because of that, merc paths are not reloaded for a new level either.
+        // Mercs persist in BattleUIController's list after the first load. Later loads only bind
+        // them to this level's merc paths.
         if (roleMercs.Count > 0)
         {
+            LoadMercPaths();
             return;
         }
 

@@ -499,6 +499,7 @@ public class BattleTests
     public void DungeonRoundsAdvanceInPlaceAndPayTheClearedRounds()
     {
         var pa = ToMainAtLevel(DataCenter.endlessUnlockLevel);
+        pa.MercSeqID1 = "5";
         GameRun.Do("click PanelMain.dungeonBtn", "tick 3", "click PanelDungeonSelect.goNewBtn", "tick 3", "click PanelPreBattle.startBtn", "tick 2",
             "click PowerLackDialog.goForceStartBtn", "tick 10");
         var ui = BattleUIController.instance;
@@ -516,6 +517,8 @@ public class BattleTests
         Assert.Equal("85102", ui.GetRoundController().levelData.ID);
         Assert.Same(player, ui.GetRolePlayer());
         Alarm();
+        // The merc of the first round stands on the new round's merc path.
+        Assert.Same(ui.GetPathController().GetBattlePathSet(PathSetType.Merc)?.Paths[0], Assert.Single(ui.GetRoleMercs()).RoleNav.RolePath);
         GameRun.Do("tick 10");
         Assert.True(Enemy().gameObject.activeInHierarchy);
         int diamond = pa.Diamond;
